@@ -1,0 +1,61 @@
+namespace VALNEVIK.Huxley.UpgradeUtility.Multicurrency
+{
+    /// <summary>
+    /// Each member names one kind of multi-currency usage counted by a scan. Member order differs
+    /// from the settings dictionary (Threshold before Consolidated), so match the two by name,
+    /// never by position or numeric value.
+    /// </summary>
+    public enum MulticurrencyReport
+    {
+        CurrencyCode,
+        PurchaseBillMiscellaneous,
+        PurchaseBillProfessional,
+        PurchaseOrderMiscellaneous,
+        PurchaseOrderProfessional,
+        PurchaseQuoteMiscellaneous,
+        PurchaseQuoteProfessional,
+        PurchaseTax,
+        PurchaseTaxThreshold,
+        PurchaseTaxConsolidated,
+        PurchaseHistorical,
+        SaleInvItem,
+        SaleInvService,
+        SaleInvMiscellaneous,
+        SaleInvProfessional,
+        SaleInvTimeBilling,
+        SaleOrderItem,
+        SaleOrderService,
+        SaleOrderMiscellaneous,
+        SaleOrderProfessional,
+        SaleOrderTimeBilling,
+        SaleQuoteItem,
+        SaleQuoteService,
+        SaleQuoteMiscellaneous,
+        SaleQuoteProfessional,
+        SaleQuoteTimeBilling,
+        SaleTax,
+        SaleTaxThreshold,
+        SaleTaxConsolidated,
+        SaleHistorical,
+        SpendMoneyTax,
+        SpendMoneyTaxThreshold,
+        SpendMoneyTaxConsolidated,
+        ReceiveMoneyTax,
+        ReceiveMoneyTaxThreshold,
+        ReceiveMoneyTaxConsolidated,
+        GeneralJournal,
+        ReceivePayment,
+        SettleCredit,
+        CashOther,
+        AccountReceivable,
+        AccountOtherCurrentAsset,
+        AccountFixedAsset,
+        AccountOtherAsset,
+        AccountCreditCard,
+        AccountPayable,
+        AccountOtherCurrentLiability,
+        AccountLongTermLiability,
+        AccountOtherLiability,
+        AccountEquity
+    }
+}
