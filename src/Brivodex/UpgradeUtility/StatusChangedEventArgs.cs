@@ -1,6 +1,6 @@
 using System;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility
+namespace VALNEVIK.Huxley.UpgradeUtility
 {
 	/// <summary>
 	/// Carries the file being processed and the current record number for a status change.

@@ -1,13 +1,13 @@
 using System;
 using System.Data;
 using System.Data.SqlServerCe;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets.CurrencyTagDataSetTableAdapters;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets.CurrencyTagDataSetTableAdapters;
 using AR.Common.Database;
-using VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility
+namespace VALNEVIK.Huxley.UpgradeUtility
 {
 	/// <summary>
 	/// Base for one upgrade step: InitStep opens the destination connection and initialises,
@@ -129,7 +129,7 @@ namespace VALNEVIK.Brivodex.UpgradeUtility
 		}
 
 		/// <summary>
-		/// Operations on Brivodex repository (e.g. reading or updating) should use this connection.
+		/// Operations on Huxley repository (e.g. reading or updating) should use this connection.
 		/// To acquire/open this connection, initialise the step first. 
 		/// To close this connection, call Process().
 		/// </summary>

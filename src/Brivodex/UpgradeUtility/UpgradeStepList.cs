@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using VALNEVIK.Brivodex.API.Upgrader;
+using VALNEVIK.Huxley.API.Upgrader;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility
+namespace VALNEVIK.Huxley.UpgradeUtility
 {
 	/// <summary>
 	/// A list of upgrade steps that need to be executed. The upgrade steps can be 

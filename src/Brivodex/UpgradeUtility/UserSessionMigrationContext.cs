@@ -1,6 +1,6 @@
 using System;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility
+namespace VALNEVIK.Huxley.UpgradeUtility
 {
 	/// <summary>
 	/// Process-wide holder of the user and session for the whole upgrade.

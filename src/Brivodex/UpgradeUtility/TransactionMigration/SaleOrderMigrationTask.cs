@@ -1,27 +1,27 @@
 using System.Data.SqlServerCe;
 using System.Linq;
 
-using VALNEVIK.Brivodex.API.Entities;
-using VALNEVIK.Brivodex.UpgradeUtility.TransactionMigration;
-using VALNEVIK.Brivodex.UpgradeUtility.UpgradeSteps;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAdapters;
-using VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1;
-using VALNEVIK.Brivodex.Utilities.General;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.UpgradeUtility.TransactionMigration;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeSteps;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAdapters;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1;
+using VALNEVIK.Huxley.Utilities.General;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.TransactionMigration
+namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 {
     using System;
     using System.Collections.Generic;
 
     using DataSets;
     using static DataSets.SaleAndPurchaseDataSet;
-    using VALNEVIK.Brivodex.CL.Infrastructure;
+    using VALNEVIK.Huxley.CL.Infrastructure;
     using static DataSets.SaleOrderDataSet;
     using static DataSets.SaleOrderLineAutoInsertDataSet;
-    using VALNEVIK.Brivodex.UpgradeUtility.UpgradeSteps;
-    using VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1.TransactionMigration;
-    using VALNEVIK.Brivodex.Utilities;
+    using VALNEVIK.Huxley.UpgradeUtility.UpgradeSteps;
+    using VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1.TransactionMigration;
+    using VALNEVIK.Huxley.Utilities;
 
     /// <summary>
     /// Sale Order Migration Task

@@ -4,20 +4,20 @@ using System.Data;
 using System.Data.SqlServerCe;
 using System.Linq;
 
-using VALNEVIK.Brivodex.API.Entities;
-using VALNEVIK.Brivodex.UpgradeUtility.TransactionMigration;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAdapters;
-using VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1;
-using VALNEVIK.Brivodex.Utilities.General;
-using VALNEVIK.Brivodex.UpgradeUtility.UpgradeSteps;
-using VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1.TransactionMigration;
-using VALNEVIK.Brivodex.Utilities;
-using static VALNEVIK.Brivodex.UpgradeUtility.DataSets.SaleAndPurchaseDataSet;
-using static VALNEVIK.Brivodex.UpgradeUtility.DataSets.SaleQuoteDataSet;
-using static VALNEVIK.Brivodex.UpgradeUtility.DataSets.SaleQuoteLineAutoInsertDataSet;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.UpgradeUtility.TransactionMigration;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAdapters;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1;
+using VALNEVIK.Huxley.Utilities.General;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeSteps;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1.TransactionMigration;
+using VALNEVIK.Huxley.Utilities;
+using static VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSet;
+using static VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleQuoteDataSet;
+using static VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleQuoteLineAutoInsertDataSet;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.TransactionMigration
+namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 {
     /// <summary>
     /// Sale Quote Migration Task

@@ -1,8 +1,8 @@
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
     using System.Collections;
     using System.Linq;
-    using VALNEVIK.Brivodex.MigrationTool.PrmReader;
+    using VALNEVIK.Huxley.MigrationTool.PrmReader;
 
     /// <summary>
     /// Reads one preference bit from the misc file once and caches it.

@@ -1,4 +1,4 @@
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
     using System.Collections.Generic;
     using System.Data.SqlServerCe;

@@ -1,12 +1,12 @@
 using System;
-using Brivodex.Core.PrmReaderAPI;
-using VALNEVIK.Brivodex.API;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.MigrationTool.PrmReader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets.MemoDataSetTableAdapters;
+using Huxley.Core.PrmReaderAPI;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.MigrationTool.PrmReader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets.MemoDataSetTableAdapters;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
 	/// <summary>
 	/// Copies every memo row from the source table into the Memo table, one insert per row, then
@@ -47,7 +47,7 @@ namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
 					var infoString = dataRow[MEMO_INFO + "[V]"].ToString().Split(new char[] { '\0' });
 					if (infoString.Length != NUM_MEMO_STRINGS)
 					{
-						throw new BrivodexUpgraderException(ExceptionCodes.E_InvalidPremierDataFile, "Missing fields in MemoFile MemoInfo field");
+						throw new HuxleyUpgraderException(ExceptionCodes.E_InvalidPremierDataFile, "Missing fields in MemoFile MemoInfo field");
 					}
 					string[] sanitizedString = new string[infoString.Length];
 					for (int i = 0; i < NUM_MEMO_STRINGS; ++i)

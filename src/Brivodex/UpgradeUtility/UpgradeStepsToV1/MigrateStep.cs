@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlServerCe;
-using Brivodex.Core.PrmReaderAPI;
-using VALNEVIK.Brivodex.API;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.MigrationTool.PrmReader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets.AlphaFileDataSetTableAdapters;
+using Huxley.Core.PrmReaderAPI;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.MigrationTool.PrmReader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets.AlphaFileDataSetTableAdapters;
 
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
 	/// <summary>
 	/// Contains functionality common to those steps which migrate files from Premier to v1

@@ -1,15 +1,15 @@
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
     using API.Upgrader;
-    using Brivodex.UpgradeUtility.DataSets;
-    using VALNEVIK.Brivodex.UpgradeUtility;
-    using VALNEVIK.Brivodex.UpgradeUtility.DataSets.PayrollCategoryDataSetTableAdapters;
-    using VALNEVIK.Brivodex.UpgradeUtility.DataSets.LinkedPayrollCategoryMapDataSetTableAdapters;
-    using VALNEVIK.Brivodex.UpgradeUtility.DataSets.StatePayrollTaxPayrollCategoryDataSetTableAdapters;
-    using VALNEVIK.Brivodex.UpgradeUtility.DataSets.PayrollSettingsDataSetTableAdapters;
-    using VALNEVIK.Brivodex.UpgradeUtility.DataSets.ExemptPayrollCategoryMapDataSetTableAdapters;
-    using VALNEVIK.Brivodex.UpgradeUtility.DataSets.ReportablePaymentSummaryFieldPayrollCategoryMapDataSetTableAdapters;
-    using VALNEVIK.Brivodex.MigrationTool.PrmReader;
+    using Huxley.UpgradeUtility.DataSets;
+    using VALNEVIK.Huxley.UpgradeUtility;
+    using VALNEVIK.Huxley.UpgradeUtility.DataSets.PayrollCategoryDataSetTableAdapters;
+    using VALNEVIK.Huxley.UpgradeUtility.DataSets.LinkedPayrollCategoryMapDataSetTableAdapters;
+    using VALNEVIK.Huxley.UpgradeUtility.DataSets.StatePayrollTaxPayrollCategoryDataSetTableAdapters;
+    using VALNEVIK.Huxley.UpgradeUtility.DataSets.PayrollSettingsDataSetTableAdapters;
+    using VALNEVIK.Huxley.UpgradeUtility.DataSets.ExemptPayrollCategoryMapDataSetTableAdapters;
+    using VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportablePaymentSummaryFieldPayrollCategoryMapDataSetTableAdapters;
+    using VALNEVIK.Huxley.MigrationTool.PrmReader;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -1187,7 +1187,7 @@ namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
         private int GetPayrollYear()
         {
             // Get set the pay period
-            var obj = BrivodexSQLAccess.ExecuteScalar(DestDbCeConnection, "SELECT CurrentYear FROM PayrollSettings");
+            var obj = HuxleySQLAccess.ExecuteScalar(DestDbCeConnection, "SELECT CurrentYear FROM PayrollSettings");
             if (obj != null)
             {
                 return Convert.ToInt32(obj);

@@ -1,15 +1,15 @@
 using System;
 using System.Collections;
 using System.Data.Common;
-using VALNEVIK.Brivodex.API.Configuration;
-using VALNEVIK.Brivodex.API.Entities;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.MigrationTool.PrmReader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.Utilities;
-using VALNEVIK.Brivodex.Utilities.General;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.MigrationTool.PrmReader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.Utilities;
+using VALNEVIK.Huxley.Utilities.General;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
 	/// <summary>
 	/// Copies legacy tax codes into TaxCode plus one paid-account and one collected-account row per

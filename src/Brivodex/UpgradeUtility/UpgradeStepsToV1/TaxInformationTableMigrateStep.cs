@@ -1,12 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.MigrationTool.PrmReader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.Utilities;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.MigrationTool.PrmReader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.Utilities;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
 	/// <summary>
 	/// Copies per-transaction tax details and links each one to either a sale or purchase or a cash

@@ -1,9 +1,9 @@
 using System.Data.Common;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.MigrationTool.PrmReader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.MigrationTool.PrmReader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
 	/// <summary>
 	/// Copies payment terms and records each ID in TermsDataPremierIds for later steps.

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.UpgradeUtility.DataSets;
-using VALNEVIK.Brivodex.UpgradeUtility.TransactionMigration;
-using VALNEVIK.Brivodex.Utilities;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.TransactionMigration;
+using VALNEVIK.Huxley.Utilities;
 using VALNEVIK.Premier.Utilities.Data;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
 	/// <summary>
 	/// Runs after the cash transactions are copied. It passes each transaction set, with the bank

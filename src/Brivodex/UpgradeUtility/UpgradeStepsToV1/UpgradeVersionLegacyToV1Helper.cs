@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using VALNEVIK.Brivodex.API;
-using VALNEVIK.Brivodex.API.Upgrader;
-using VALNEVIK.Brivodex.MigrationTool.Common;
-using VALNEVIK.Brivodex.MigrationTool.PrmReader;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Upgrader;
+using VALNEVIK.Huxley.MigrationTool.Common;
+using VALNEVIK.Huxley.MigrationTool.PrmReader;
 
-namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
+namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
     internal class UpgradeVersionLegacyToV1Helper : UpgradeVersionHelper
     {
@@ -257,7 +257,7 @@ namespace VALNEVIK.Brivodex.UpgradeUtility.UpgradeStepsToV1
         {
             if (!CurrencyIdMapper.ContainsKey(prmCurrencyId))
             {
-                throw new BrivodexUpgraderException(ExceptionCodes.UpgradeUnknownCurrency);
+                throw new HuxleyUpgraderException(ExceptionCodes.UpgradeUnknownCurrency);
             }
 
             return CurrencyIdMapper[prmCurrencyId];
