@@ -17,6 +17,11 @@ namespace VALNEVIK.Huxley.API
     /// <summary>A fault of the upgrade of a Premier file.</summary>
     public class HuxleyUpgraderException : HuxleyException
     {
+        /// <summary>Longest directory path Windows accepts, and longest directory and file name.</summary>
+        public const int MAX_PATH_ALLOWED = 248;
+        public const int MAX_PATH_TB_ALLOWED = 260;
+
+        public HuxleyUpgraderException() : base(ExceptionCodes.HUX_UPGE_DEFAULT_EXCEPTION, null, null) { }
         public HuxleyUpgraderException(ExceptionCodes code) : base(code, null, null) { }
         public HuxleyUpgraderException(ExceptionCodes code, string message) : base(code, message, null) { }
         public HuxleyUpgraderException(int code, string message) : base((ExceptionCodes)code, message, null) { }
