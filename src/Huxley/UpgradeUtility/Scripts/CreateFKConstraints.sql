@@ -1,0 +1,1 @@
+-- Foreign key constraints, added once the data is migrated.

@@ -1,0 +1,1 @@
+-- Temporary tables used only while migrating.

@@ -1,0 +1,1 @@
+-- Drops the temporary migration tables.

@@ -1,0 +1,1 @@
+-- The DbVersionInfo row is written by SqlCeFileWrapper.SetProductVersionAndFeatureSetMask.
