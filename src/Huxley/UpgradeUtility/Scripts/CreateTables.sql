@@ -3,6 +3,7 @@ CREATE TABLE [DbVersionInfo] (
     [ProductVersion] nvarchar(50) NOT NULL,
     [FeatureSetMask] int NOT NULL
 )
+GO
 CREATE TABLE [Card] ([RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY, [CardType] smallint NOT NULL, [CompanyName] nvarchar(52), [Name] nvarchar(52), [CardIdentifier] nvarchar(15), [IsActive] bit NOT NULL, [IsIndividual] bit NOT NULL, [AssociatedSince] datetime, [CurrencyRecordId] int, [Notes] ntext, [PaymentDetailsId] int, [EmploymentStatus] int, [Name2] nvarchar(255), [IsSystem] bit NOT NULL)
 GO
 CREATE TABLE [CardAddress] ([RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY, [CardId] int NOT NULL, [AddressIndex] int NOT NULL, [AddressId] int NOT NULL)
