@@ -3,14 +3,12 @@ using System.Data.SqlServerCe;
 using System.IO;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.UpgradeUtility;
+using VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1;
 using Xunit;
 
 namespace UpgradeUtility.Tests
 {
-    /// <summary>
-    /// First-commit classes on a database made by the SQL Server Compact stand-in. The classes are
-    /// internal, so they are created by name.
-    /// </summary>
+    /// <summary>First-commit classes on a database made by the SQL Server Compact stand-in.</summary>
     public class SqlServerCeTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "sqlce-" + Guid.NewGuid().ToString("N"));
@@ -41,16 +39,13 @@ namespace UpgradeUtility.Tests
                 return command.ExecuteScalar();
         }
 
-        private static object Create(string typeName, params object[] args) =>
-            Activator.CreateInstance(typeof(PremierDecryption).Assembly.GetType("VALNEVIK.Huxley.UpgradeUtility." + typeName, true), args);
-
         [Fact]
         public void AutoIdentityInsertEnabler_AllowsExplicitIdsOnlyWhileInScope()
         {
             Execute("INSERT INTO [Item] ([Name]) VALUES ('Generated')");
             Assert.Throws<SqlCeException>(() => Execute("INSERT INTO [Item] ([RecordID], [Name]) VALUES (40, 'Explicit')"));
 
-            using ((IDisposable)Create("AutoIdentityInsertEnabler", "Item", _connection))
+            using (new AutoIdentityInsertEnabler("Item", _connection))
             {
                 Execute("INSERT INTO [Item] ([RecordID], [Name]) VALUES (40, 'Explicit')");
                 Assert.Equal(40, Convert.ToInt32(Execute("SELECT @@IDENTITY")));
@@ -66,10 +61,9 @@ namespace UpgradeUtility.Tests
         [Fact]
         public void AutoIdentityInsertEnabler_UnknownTable_ThrowsCantAutoIdentityInsert()
         {
-            var e = Assert.ThrowsAny<Exception>(() => Create("AutoIdentityInsertEnabler", "NoSuchTable", _connection));
-            var inner = Assert.IsType<HuxleyUpgraderException>(e.InnerException);
-            Assert.Equal(ExceptionCodes.CantAutoIdentityInsert, inner.ExceptionCode);
-            Assert.IsType<SqlCeException>(inner.InnerException);
+            var e = Assert.Throws<HuxleyUpgraderException>(() => new AutoIdentityInsertEnabler("NoSuchTable", _connection));
+            Assert.Equal(ExceptionCodes.CantAutoIdentityInsert, e.ExceptionCode);
+            Assert.IsType<SqlCeException>(e.InnerException);
         }
 
         [Fact]
@@ -80,16 +74,15 @@ namespace UpgradeUtility.Tests
             Execute("INSERT INTO [InventoriedItem] ([ItemId], [QuantityOnHandForPurchases], [CurrentValueOnHandForPurchases]) VALUES (1, 2.5, 10.75)");
 
             // The constructor unboxes int, double and decimal directly and throws on any other type.
-            object list = Create("UpgradeStepsToV1.ItemInfoList", _connection);
-            object Get(string method, int itemId) => list.GetType().GetMethod(method).Invoke(list, new object[] { itemId });
+            var list = new ItemInfoList(_connection);
 
-            Assert.Equal(11, Get("GetItemAssetAcctId", 1));
-            Assert.Equal(12, Get("GetItemCogsAcctId", 1));
-            Assert.Equal(2.5, Get("GetItemOnHand", 1));
-            Assert.Equal(10.75m, Get("GetItemCurrentValue", 1));
-            Assert.Null(Get("GetItemIncomeAcctId", 2));
-            Assert.Null(Get("GetItemOnHand", 2));
-            Assert.Null(Get("GetItemCurrentValue", 3));
+            Assert.Equal(11, list.GetItemAssetAcctId(1));
+            Assert.Equal(12, list.GetItemCogsAcctId(1));
+            Assert.Equal(2.5, list.GetItemOnHand(1));
+            Assert.Equal(10.75m, list.GetItemCurrentValue(1));
+            Assert.Null(list.GetItemIncomeAcctId(2));
+            Assert.Null(list.GetItemOnHand(2));
+            Assert.Null(list.GetItemCurrentValue(3));
         }
     }
 }
