@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.UpgradeUtility.ADO
+{
+    /// <summary>
+    /// CompanyProperty.Type.
+    /// </summary>
+    public enum eCompanyPropertyRecordType
+    {
+        eFlags
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
+{
+    public enum PremierDepositStatusType
+    {
+        Unmatched,
+        Matched,
+        Processed
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
+{
+    public enum PremierRecordType
+    {
+        PURCHASE_ORDER = 23
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
+{
+    public enum PremierSaleAndPurchaseRecordType
+    {
+        Sale = 22
+    }
+}
