@@ -6,3 +6,4 @@ namespace VALNEVIK.HuxleyApplication.DetailsTab { }
 namespace VALNEVIK.Huxley.CL.Infrastructure { }
 namespace VALNEVIK.Huxley.MigrationTool.Common { }
 namespace VALNEVIK.Huxley.Upgrader.Constants { }
+namespace PrmReader { }

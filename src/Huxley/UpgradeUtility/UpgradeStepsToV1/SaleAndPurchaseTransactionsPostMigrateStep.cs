@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data;
 using VALNEVIK.Huxley.API.Upgrader;
 using VALNEVIK.Huxley.UpgradeUtility.DataSets;
+using VALNEVIK.Huxley.UpgradeUtility.TransactionMigration;
 using System.Data.SqlServerCe;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
@@ -21,6 +22,33 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         {
             EventDetails.StepDescription = "Processing Sale and Purchase Transactions";
             _businessEventMigrator = new SaleAndPurchaseBusinessEventMigrationTask();
+        }
+
+        public override int InitialiseStep()
+        {
+            _businessEventMigrator.InitialiseTask(DestDbCeConnection);
+            // One header row (line 0) per set entered in the sale and purchase invoice and history windows.
+            using (var command = new SqlCeCommand("SELECT SetID FROM CashTransaction WHERE LineNumber = 0 AND EntryWindow IN (@p0, @p1, @p2, @p3) ORDER BY SetID", DestDbCeConnection))
+            {
+                var windows = new[] { PremierWindowOwner.SalesV2Invoice, PremierWindowOwner.PurchaseV2Invoice, PremierWindowOwner.SalesV2History, PremierWindowOwner.PurchaseV2History };
+                for (var i = 0; i < windows.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@p" + i, (int)windows[i]);
+                }
+
+                var setIds = new List<int>();
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        setIds.Add(Convert.ToInt32(reader[0]));
+                    }
+                }
+
+                _transactionSetIds = setIds;
+            }
+
+            return _transactionSetIds.Count();
         }
 
         protected override void ProcessStep()

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// Runs after the table copies and fills in tax code calculation methods on the destination
     /// database.
     /// </summary>
-    internal class TaxCodePostMigrateStep : UpgradeUtility.UpgradeStep
+    internal class TaxCodePostMigrateStep : UpgradeStep
     {
         private readonly TaxCodeMigrationTask _taxCodeMigrator;
 
