@@ -8,7 +8,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ActivitySlipTransactionDataTable : TypedTable<ActivitySlipTransactionRow>
         {
             public ActivitySlipTransactionDataTable()
-                : base("ActivitySlipTransaction", "RecordID", "RecordID", typeof(int), "CardId", typeof(int), "Date", typeof(DateTime), "Notes", typeof(string))
+                : base("ActivitySlipTransaction", "RecordID", "RecordID", typeof(int), "CardId", typeof(int), "Date", typeof(DateTime),
+                    "Notes", typeof(string))
             {
             }
         }

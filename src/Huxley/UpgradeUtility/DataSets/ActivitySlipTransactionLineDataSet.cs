@@ -7,8 +7,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ActivitySlipTransactionLineDataTable : TypedTable<ActivitySlipTransactionLineRow>
         {
             public ActivitySlipTransactionLineDataTable()
-                : base("ActivitySlipTransactionLine", "RecordID", "RecordID", typeof(int), "ActivitySlipTransactionId", typeof(int), "Amount", typeof(decimal), "Units", typeof(decimal),
-                    "Cost", typeof(decimal), "Adjustment", typeof(decimal), "ActivitySlipId", typeof(int))
+                : base("ActivitySlipTransactionLine", "RecordID", "RecordID", typeof(int), "ActivitySlipTransactionId", typeof(int),
+                    "Amount", typeof(decimal), "Units", typeof(decimal), "Cost", typeof(decimal), "Adjustment", typeof(decimal),
+                    "ActivitySlipId", typeof(int))
             {
             }
         }

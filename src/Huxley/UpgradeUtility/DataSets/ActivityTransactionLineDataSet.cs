@@ -7,9 +7,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ActivityTransactionLineDataTable : TypedTable<ActivityTransactionLineRow>
         {
             public ActivityTransactionLineDataTable()
-                : base("ActivityTransactionLine", "RecordID", "RecordID", typeof(int), "ActivityId", typeof(int), "ActivityTransactionId", typeof(int), "Amount", typeof(decimal),
-                    "Units", typeof(decimal), "Rate", typeof(decimal), "ChargeRate", typeof(decimal), "Quote", typeof(double),
-                    "ActualCost", typeof(decimal))
+                : base("ActivityTransactionLine", "RecordID", "RecordID", typeof(int), "ActivityId", typeof(int),
+                    "ActivityTransactionId", typeof(int), "Amount", typeof(decimal), "Units", typeof(decimal), "Rate", typeof(decimal),
+                    "ChargeRate", typeof(decimal), "Quote", typeof(double), "ActualCost", typeof(decimal))
             {
             }
         }
@@ -32,8 +32,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivityTransactionLineDataSet
         {
         }
 
-        public int Insert(int? activityId, int activityTransactionId, decimal? amount, decimal? units, decimal? rate, decimal? chargeRate, double? quote,
-            decimal? actualCost) =>
+        public int Insert(int? activityId, int activityTransactionId, decimal? amount, decimal? units, decimal? rate, decimal? chargeRate,
+            double? quote, decimal? actualCost) =>
             InsertRow(activityId, activityTransactionId, amount, units, rate, chargeRate, quote, actualCost);
     }
 }

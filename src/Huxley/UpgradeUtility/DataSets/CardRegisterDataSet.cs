@@ -7,8 +7,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class CardRegisterDataTable : TypedTable<CardRegisterRow>
         {
             public CardRegisterDataTable()
-                : base("CardRegister", "RecordID", "RecordID", typeof(int), "CardId", typeof(int), "Year", typeof(int), "Month", typeof(int), "Activity", typeof(decimal),
-                    "Adjustment", typeof(decimal))
+                : base("CardRegister", "RecordID", "RecordID", typeof(int), "CardId", typeof(int), "Year", typeof(int), "Month", typeof(int),
+                    "Activity", typeof(decimal), "Adjustment", typeof(decimal))
             {
             }
         }

@@ -8,8 +8,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class EtpDetailsDataTable : TypedTable<EtpDetailsRow>
         {
             public EtpDetailsDataTable()
-                : base("EtpDetails", "RecordID", "RecordID", typeof(int), "PaymentDate", typeof(DateTime), "IsTransitional", typeof(bool), "IsEarlyIncome", typeof(bool),
-                    "DeathBenefitType", typeof(int), "EtpCode", typeof(string))
+                : base("EtpDetails", "RecordID", "RecordID", typeof(int), "PaymentDate", typeof(DateTime), "IsTransitional", typeof(bool),
+                    "IsEarlyIncome", typeof(bool), "DeathBenefitType", typeof(int), "EtpCode", typeof(string))
             {
             }
         }

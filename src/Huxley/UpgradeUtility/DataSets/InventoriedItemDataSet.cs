@@ -7,9 +7,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class InventoriedItemDataTable : TypedTable<InventoriedItemRow>
         {
             public InventoriedItemDataTable()
-                : base("InventoriedItem", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "ReorderQuantity", typeof(double), "UnitQuantity", typeof(double),
-                    "DefaultBuyLocationId", typeof(int), "DefaultSellLocationId", typeof(int), "CurrentValueOnHandForPurchases", typeof(decimal),
-                    "QuantityOnHandForPurchases", typeof(double), "AverageUnitCost", typeof(decimal))
+                : base("InventoriedItem", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "ReorderQuantity", typeof(double),
+                    "UnitQuantity", typeof(double), "DefaultBuyLocationId", typeof(int), "DefaultSellLocationId", typeof(int),
+                    "CurrentValueOnHandForPurchases", typeof(decimal), "QuantityOnHandForPurchases", typeof(double),
+                    "AverageUnitCost", typeof(decimal))
             {
             }
         }
@@ -31,7 +32,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.InventoriedItemDataSetTableAda
     public class InventoriedItemTableAdapter : TableAdapterBase<InventoriedItemDataSet.InventoriedItemDataTable>
     {
         public InventoriedItemTableAdapter()
-            : base("ItemId,ReorderQuantity,UnitQuantity,DefaultBuyLocationId,DefaultSellLocationId,CurrentValueOnHandForPurchases,QuantityOnHandForPurchases,AverageUnitCost")
+            : base("ItemId,ReorderQuantity,UnitQuantity,DefaultBuyLocationId,DefaultSellLocationId,CurrentValueOnHandForPurchases," +
+                "QuantityOnHandForPurchases,AverageUnitCost")
         {
         }
 

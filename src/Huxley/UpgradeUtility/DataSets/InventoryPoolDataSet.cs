@@ -7,8 +7,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class InventoryPoolDataTable : TypedTable<InventoryPoolRow>
         {
             public InventoryPoolDataTable()
-                : base("InventoryPool", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "LocationId", typeof(int), "ActualCost", typeof(decimal),
-                    "Quantity", typeof(double), "Type", typeof(int), "EstimatedCost", typeof(decimal), "IsClosed", typeof(bool))
+                : base("InventoryPool", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "LocationId", typeof(int),
+                    "ActualCost", typeof(decimal), "Quantity", typeof(double), "Type", typeof(int), "EstimatedCost", typeof(decimal),
+                    "IsClosed", typeof(bool))
             {
                 Identity("RecordID");
             }
@@ -28,7 +29,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             public decimal ActualCost { get => Get<decimal>(nameof(ActualCost)); set => Set(nameof(ActualCost), value); }
             public double Quantity { get => Get<double>(nameof(Quantity)); set => Set(nameof(Quantity), value); }
             public int Type { get => Get<int>(nameof(Type)); set => Set(nameof(Type), value); }
-
             public bool IsClosed { get => Get<bool>(nameof(IsClosed)); set => Set(nameof(IsClosed), value); }
         }
     }

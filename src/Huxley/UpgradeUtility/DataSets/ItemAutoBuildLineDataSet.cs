@@ -7,7 +7,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ItemAutoBuildLineDataTable : TypedTable<ItemAutoBuildLineRow>
         {
             public ItemAutoBuildLineDataTable()
-                : base("ItemAutoBuildLine", "RecordID", "RecordID", typeof(int), "InventoriedItemId", typeof(int), "Quantity", typeof(double), "ItemAutoBuildId", typeof(int))
+                : base("ItemAutoBuildLine", "RecordID", "RecordID", typeof(int), "InventoriedItemId", typeof(int), "Quantity", typeof(double),
+                    "ItemAutoBuildId", typeof(int))
             {
             }
         }

@@ -7,7 +7,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ItemCustomFieldValueDataTable : TypedTable<ItemCustomFieldValueRow>
         {
             public ItemCustomFieldValueDataTable()
-                : base("ItemCustomFieldValue", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "Value", typeof(string), "CustomFieldIndex", typeof(int))
+                : base("ItemCustomFieldValue", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "Value", typeof(string),
+                    "CustomFieldIndex", typeof(int))
             {
             }
         }

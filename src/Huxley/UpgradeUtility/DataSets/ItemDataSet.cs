@@ -7,9 +7,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ItemDataTable : TypedTable<ItemRow>
         {
             public ItemDataTable()
-                : base("Item", "RecordID", "RecordID", typeof(int), "ItemNumber", typeof(string), "Name", typeof(string), "Description", typeof(string),
-                    "IsInactive", typeof(bool), "UseHighPrecisionPricing", typeof(bool), "ExpenseAccountId", typeof(int),
-                    "IncomeAccountId", typeof(int), "AssetAccountId", typeof(int), "CostOfSalesAccountId", typeof(int))
+                : base("Item", "RecordID", "RecordID", typeof(int), "ItemNumber", typeof(string), "Name", typeof(string),
+                    "Description", typeof(string), "IsInactive", typeof(bool), "UseHighPrecisionPricing", typeof(bool),
+                    "ExpenseAccountId", typeof(int), "IncomeAccountId", typeof(int), "AssetAccountId", typeof(int),
+                    "CostOfSalesAccountId", typeof(int))
             {
             }
 
@@ -27,10 +28,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             public int ExpenseAccountId => Get<int>(nameof(ExpenseAccountId));
             public int AssetAccountId => Get<int>(nameof(AssetAccountId));
 
-            public bool IsIncomeAccountIdNull() => IsNull("IncomeAccountId");
-            public bool IsCostOfSalesAccountIdNull() => IsNull("CostOfSalesAccountId");
-            public bool IsExpenseAccountIdNull() => IsNull("ExpenseAccountId");
-            public bool IsAssetAccountIdNull() => IsNull("AssetAccountId");
+            public bool IsIncomeAccountIdNull() => IsNull(nameof(IncomeAccountId));
+            public bool IsCostOfSalesAccountIdNull() => IsNull(nameof(CostOfSalesAccountId));
+            public bool IsExpenseAccountIdNull() => IsNull(nameof(ExpenseAccountId));
+            public bool IsAssetAccountIdNull() => IsNull(nameof(AssetAccountId));
         }
     }
 }
@@ -39,8 +40,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ItemDataSetTableAdapters
 {
     public class ItemTableAdapter : TableAdapterBase<ItemDataSet.ItemDataTable>
     {
-        public int Insert(int recordID, string itemNumber, string name, string description, bool isInactive, bool useHighPrecisionPricing, int? expenseAccountId,
-            int? incomeAccountId, int? assetAccountId, int? costOfSalesAccountId) =>
+        public int Insert(int recordID, string itemNumber, string name, string description, bool isInactive, bool useHighPrecisionPricing,
+            int? expenseAccountId, int? incomeAccountId, int? assetAccountId, int? costOfSalesAccountId) =>
             InsertRow(recordID, itemNumber, name, description, isInactive, useHighPrecisionPricing, expenseAccountId, incomeAccountId, assetAccountId,
                 costOfSalesAccountId);
     }

@@ -7,7 +7,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ItemImageDataTable : TypedTable<ItemImageRow>
         {
             public ItemImageDataTable()
-                : base("ItemImage", "RecordID", "RecordID", typeof(int), "Image", typeof(byte[]), "ImageFormat", typeof(string), "ItemId", typeof(int))
+                : base("ItemImage", "RecordID", "RecordID", typeof(int), "Image", typeof(byte[]), "ImageFormat", typeof(string),
+                    "ItemId", typeof(int))
             {
             }
         }

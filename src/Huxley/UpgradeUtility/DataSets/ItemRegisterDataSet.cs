@@ -7,8 +7,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class ItemRegisterDataTable : TypedTable<ItemRegisterRow>
         {
             public ItemRegisterDataTable()
-                : base("ItemRegister", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "Year", typeof(int), "Month", typeof(int), "PurchaseUnits", typeof(decimal),
-                    "PurchaseAmount", typeof(decimal), "SoldUnits", typeof(decimal), "SoldAmount", typeof(decimal), "CostOfSales", typeof(decimal))
+                : base("ItemRegister", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "Year", typeof(int), "Month", typeof(int),
+                    "PurchaseUnits", typeof(decimal), "PurchaseAmount", typeof(decimal), "SoldUnits", typeof(decimal), "SoldAmount", typeof(decimal),
+                    "CostOfSales", typeof(decimal))
             {
             }
         }

@@ -8,10 +8,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class PurchaseOrderLineTemplateDataTable : TypedTable<PurchaseOrderLineTemplateRow>
         {
             public PurchaseOrderLineTemplateDataTable()
-                : base("PurchaseOrderLineTemplate", "RecordID", "RecordID", typeof(int), "Type", typeof(int), "AccountId", typeof(int), "Amount", typeof(decimal),
-                    "AmountForeign", typeof(decimal), "JobId", typeof(int), "Description", typeof(string), "TaxCodeId", typeof(int),
-                    "ParentPurchaseOrderTemplateId", typeof(int), "UnitCount", typeof(decimal), "UnitAmount", typeof(decimal),
-                    "UnitAmountForeign", typeof(decimal), "PercentDiscount", typeof(decimal), "ItemId", typeof(int),
+                : base("PurchaseOrderLineTemplate", "RecordID", "RecordID", typeof(int), "Type", typeof(int), "AccountId", typeof(int),
+                    "Amount", typeof(decimal), "AmountForeign", typeof(decimal), "JobId", typeof(int), "Description", typeof(string),
+                    "TaxCodeId", typeof(int), "ParentPurchaseOrderTemplateId", typeof(int), "UnitCount", typeof(decimal),
+                    "UnitAmount", typeof(decimal), "UnitAmountForeign", typeof(decimal), "PercentDiscount", typeof(decimal), "ItemId", typeof(int),
                     "ActivityId", typeof(int), "Date", typeof(DateTime), "LocationId", typeof(int), "LineNumber", typeof(int))
             {
             }
@@ -28,18 +28,18 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseOrderLineTemplateDataSetTableAdapters
 {
-    /// <summary>Leaves RecordID out of its inserts, so the database numbers the lines.</summary>
     public class PurchaseOrderLineTemplateTableAdapter : TableAdapterBase<PurchaseOrderLineTemplateDataSet.PurchaseOrderLineTemplateDataTable>
     {
         public PurchaseOrderLineTemplateTableAdapter()
-            : base("Type,AccountId,Amount,AmountForeign,JobId,Description,TaxCodeId,ParentPurchaseOrderTemplateId,UnitCount,UnitAmount,UnitAmountForeign,PercentDiscount,ItemId,ActivityId,Date,LocationId,LineNumber")
+            : base("Type,AccountId,Amount,AmountForeign,JobId,Description,TaxCodeId,ParentPurchaseOrderTemplateId,UnitCount,UnitAmount," +
+                "UnitAmountForeign,PercentDiscount,ItemId,ActivityId,Date,LocationId,LineNumber")
         {
         }
 
         public int Insert(int type, int? accountId, decimal? amount, decimal? amountForeign, int? jobId, string description, int? taxCodeId,
-            int parentPurchaseOrderTemplateId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign,
-            decimal? percentDiscount, int? itemId, int? activityId, DateTime? date, int? locationId, int lineNumber) =>
-            InsertRow(type, accountId, amount, amountForeign, jobId, description, taxCodeId, parentPurchaseOrderTemplateId, unitCount,
-                unitAmount, unitAmountForeign, percentDiscount, itemId, activityId, date, locationId, lineNumber);
+            int parentPurchaseOrderTemplateId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign, decimal? percentDiscount,
+            int? itemId, int? activityId, DateTime? date, int? locationId, int lineNumber) =>
+            InsertRow(type, accountId, amount, amountForeign, jobId, description, taxCodeId, parentPurchaseOrderTemplateId, unitCount, unitAmount,
+                unitAmountForeign, percentDiscount, itemId, activityId, date, locationId, lineNumber);
     }
 }

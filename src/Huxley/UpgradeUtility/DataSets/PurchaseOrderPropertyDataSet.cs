@@ -31,8 +31,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseOrderPropertyDataSetTa
         {
         }
 
-        public int Insert(int type, int purchaseOrderId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool, DateTime? valueDateTime,
-            byte[] valueBinary) =>
+        public int Insert(int type, int purchaseOrderId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool,
+            DateTime? valueDateTime, byte[] valueBinary) =>
             InsertRow(type, purchaseOrderId, name, valueString, valueInt, valueDecimal, valueBool, valueDateTime, valueBinary);
     }
 }

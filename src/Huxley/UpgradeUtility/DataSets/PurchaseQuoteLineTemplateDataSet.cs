@@ -8,10 +8,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class PurchaseQuoteLineTemplateDataTable : TypedTable<PurchaseQuoteLineTemplateRow>
         {
             public PurchaseQuoteLineTemplateDataTable()
-                : base("PurchaseQuoteLineTemplate", "RecordID", "RecordID", typeof(int), "Type", typeof(int), "AccountId", typeof(int), "Amount", typeof(decimal),
-                    "AmountForeign", typeof(decimal), "JobId", typeof(int), "Description", typeof(string), "TaxCodeId", typeof(int),
-                    "ParentPurchaseQuoteTemplateId", typeof(int), "UnitCount", typeof(decimal), "UnitAmount", typeof(decimal),
-                    "UnitAmountForeign", typeof(decimal), "PercentDiscount", typeof(decimal), "ItemId", typeof(int),
+                : base("PurchaseQuoteLineTemplate", "RecordID", "RecordID", typeof(int), "Type", typeof(int), "AccountId", typeof(int),
+                    "Amount", typeof(decimal), "AmountForeign", typeof(decimal), "JobId", typeof(int), "Description", typeof(string),
+                    "TaxCodeId", typeof(int), "ParentPurchaseQuoteTemplateId", typeof(int), "UnitCount", typeof(decimal),
+                    "UnitAmount", typeof(decimal), "UnitAmountForeign", typeof(decimal), "PercentDiscount", typeof(decimal), "ItemId", typeof(int),
                     "ActivityId", typeof(int), "Date", typeof(DateTime), "LineNumber", typeof(int))
             {
             }
@@ -28,18 +28,18 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseQuoteLineTemplateDataSetTableAdapters
 {
-    /// <summary>Leaves RecordID out of its inserts, so the database numbers the lines.</summary>
     public class PurchaseQuoteLineTemplateTableAdapter : TableAdapterBase<PurchaseQuoteLineTemplateDataSet.PurchaseQuoteLineTemplateDataTable>
     {
         public PurchaseQuoteLineTemplateTableAdapter()
-            : base("Type,AccountId,Amount,AmountForeign,JobId,Description,TaxCodeId,ParentPurchaseQuoteTemplateId,UnitCount,UnitAmount,UnitAmountForeign,PercentDiscount,ItemId,ActivityId,Date,LineNumber")
+            : base("Type,AccountId,Amount,AmountForeign,JobId,Description,TaxCodeId,ParentPurchaseQuoteTemplateId,UnitCount,UnitAmount," +
+                "UnitAmountForeign,PercentDiscount,ItemId,ActivityId,Date,LineNumber")
         {
         }
 
         public int Insert(int type, int? accountId, decimal? amount, decimal? amountForeign, int? jobId, string description, int? taxCodeId,
-            int parentPurchaseQuoteTemplateId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign,
-            decimal? percentDiscount, int? itemId, int? activityId, DateTime? date, int lineNumber) =>
-            InsertRow(type, accountId, amount, amountForeign, jobId, description, taxCodeId, parentPurchaseQuoteTemplateId, unitCount,
-                unitAmount, unitAmountForeign, percentDiscount, itemId, activityId, date, lineNumber);
+            int parentPurchaseQuoteTemplateId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign, decimal? percentDiscount,
+            int? itemId, int? activityId, DateTime? date, int lineNumber) =>
+            InsertRow(type, accountId, amount, amountForeign, jobId, description, taxCodeId, parentPurchaseQuoteTemplateId, unitCount, unitAmount,
+                unitAmountForeign, percentDiscount, itemId, activityId, date, lineNumber);
     }
 }

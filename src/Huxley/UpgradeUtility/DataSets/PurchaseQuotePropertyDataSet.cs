@@ -31,8 +31,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseQuotePropertyDataSetTa
         {
         }
 
-        public int Insert(int type, int purchaseQuoteId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool, DateTime? valueDateTime,
-            byte[] valueBinary) =>
+        public int Insert(int type, int purchaseQuoteId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool,
+            DateTime? valueDateTime, byte[] valueBinary) =>
             InsertRow(type, purchaseQuoteId, name, valueString, valueInt, valueDecimal, valueBool, valueDateTime, valueBinary);
     }
 }

@@ -8,10 +8,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class PurchaseQuoteTemplateDataTable : TypedTable<PurchaseQuoteTemplateRow>
         {
             public PurchaseQuoteTemplateDataTable()
-                : base("PurchaseQuoteTemplate", "RecordID", "RecordID", typeof(int), "Date", typeof(DateTime), "ReferenceNumber", typeof(string), "BillToAddress", typeof(string),
-                    "CategoryId", typeof(int), "Amount", typeof(decimal), "AmountForeign", typeof(decimal), "CardId", typeof(int),
-                    "ShipToAddress", typeof(string), "VendorId", typeof(int), "ForeignCurrencyId", typeof(int), "Memo", typeof(string),
-                    "ShippingMethodId", typeof(int), "TermsId", typeof(int), "DeliveryIntention", typeof(int),
+                : base("PurchaseQuoteTemplate", "RecordID", "RecordID", typeof(int), "Date", typeof(DateTime), "ReferenceNumber", typeof(string),
+                    "BillToAddress", typeof(string), "CategoryId", typeof(int), "Amount", typeof(decimal), "AmountForeign", typeof(decimal),
+                    "CardId", typeof(int), "ShipToAddress", typeof(string), "VendorId", typeof(int), "ForeignCurrencyId", typeof(int),
+                    "Memo", typeof(string), "ShippingMethodId", typeof(int), "TermsId", typeof(int), "DeliveryIntention", typeof(int),
                     "IsDiscountAfterTax", typeof(bool), "CardDetailFlag", typeof(bool))
             {
             }
@@ -36,8 +36,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseQuoteTemplateDataSetTa
     public class PurchaseQuoteTemplateTableAdapter : TableAdapterBase<PurchaseQuoteTemplateDataSet.PurchaseQuoteTemplateDataTable>
     {
         public int Insert(int recordID, DateTime date, string referenceNumber, string billToAddress, int? categoryId, decimal amount,
-            decimal amountForeign, int? cardId, string shipToAddress, int? vendorId, int? foreignCurrencyId, string memo,
-            int? shippingMethodId, int? termsId, int? deliveryIntention, bool isDiscountAfterTax, bool cardDetailFlag) =>
+            decimal amountForeign, int? cardId, string shipToAddress, int? vendorId, int? foreignCurrencyId, string memo, int? shippingMethodId,
+            int? termsId, int? deliveryIntention, bool isDiscountAfterTax, bool cardDetailFlag) =>
             InsertRow(recordID, date, referenceNumber, billToAddress, categoryId, amount, amountForeign, cardId, shipToAddress, vendorId,
                 foreignCurrencyId, memo, shippingMethodId, termsId, deliveryIntention, isDiscountAfterTax, cardDetailFlag);
     }

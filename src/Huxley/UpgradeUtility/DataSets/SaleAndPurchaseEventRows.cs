@@ -16,11 +16,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             "RecordID", typeof(int), "Status", typeof(int), "DateOccurred", typeof(DateTime), "DateOccurredIs13Period", typeof(bool),
             "Description", typeof(string), "ReferenceForCard", typeof(string), "DeliveryAction", typeof(int), "DeliveryIntention", typeof(int),
             "TermsId", typeof(int), "PromisedDate", typeof(DateTime), "Address", typeof(string), "Memo", typeof(string), "Comment", typeof(string),
-            "ShippingMethodId", typeof(int), "CardId", typeof(int), "CategoryId", typeof(int), "ReferralSourceId", typeof(int), "SalesPersonId", typeof(int),
-            "CachedAmount", typeof(decimal), "CachedTaxAmount", typeof(decimal), "CachedAmountForeign", typeof(decimal), "CachedTaxAmountForeign", typeof(decimal),
-            "BackOrderedSaleEventId", typeof(int), "BackOrderedPurchaseEventId", typeof(int), "ForeignCurrencyId", typeof(int),
-            "ForeignCurrencyCode", typeof(string), "CurrencyExchangeRate", typeof(decimal), "ActivitySlipTransactionId", typeof(int),
-            "AllocatedAmount", typeof(decimal), "AllocatedAmountForeign", typeof(decimal),
+            "ShippingMethodId", typeof(int), "CardId", typeof(int), "CategoryId", typeof(int), "ReferralSourceId", typeof(int),
+            "SalesPersonId", typeof(int), "CachedAmount", typeof(decimal), "CachedTaxAmount", typeof(decimal), "CachedAmountForeign", typeof(decimal),
+            "CachedTaxAmountForeign", typeof(decimal), "BackOrderedSaleEventId", typeof(int), "BackOrderedPurchaseEventId", typeof(int),
+            "ForeignCurrencyId", typeof(int), "ForeignCurrencyCode", typeof(string), "CurrencyExchangeRate", typeof(decimal),
+            "ActivitySlipTransactionId", typeof(int), "AllocatedAmount", typeof(decimal), "AllocatedAmountForeign", typeof(decimal),
         };
 
         /// <summary>The line columns after RecordID: the parent key first, then the shared ones and any more given.</summary>
@@ -28,16 +28,17 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         {
             parentColumn, typeof(int), "Type", typeof(int), "LineNumber", typeof(int), "AccountId", typeof(int), "JobId", typeof(int),
             "Description", typeof(string), "Date", typeof(DateTime), "Amount", typeof(decimal), "AmountForeign", typeof(decimal),
-            "IsReimbursed", typeof(bool), "TaxTransactionId", typeof(int), "ItemId", typeof(int), "ActivityId", typeof(int), "LocationId", typeof(int),
-            "UnitCount", typeof(decimal), "UnitAmount", typeof(decimal), "UnitAmountForeign", typeof(decimal), "UnitAmountInclusive", typeof(decimal),
-            "UnitAmountInclusiveForeign", typeof(decimal), "PercentDiscount", typeof(decimal),
+            "IsReimbursed", typeof(bool), "TaxTransactionId", typeof(int), "ItemId", typeof(int), "ActivityId", typeof(int),
+            "LocationId", typeof(int), "UnitCount", typeof(decimal), "UnitAmount", typeof(decimal), "UnitAmountForeign", typeof(decimal),
+            "UnitAmountInclusive", typeof(decimal), "UnitAmountInclusiveForeign", typeof(decimal), "PercentDiscount", typeof(decimal),
         }.Concat(more).ToArray();
 
         /// <summary>An order or quote property: its type, owner, name and one value column per value type.</summary>
         public static object[] Property(string parentColumn) => new object[]
         {
             "RecordID", typeof(int), "Type", typeof(int), parentColumn, typeof(int), "Name", typeof(string), "ValueString", typeof(string),
-            "ValueInt", typeof(int), "ValueDecimal", typeof(decimal), "ValueBool", typeof(bool), "ValueDateTime", typeof(DateTime), "ValueBinary", typeof(byte[]),
+            "ValueInt", typeof(int), "ValueDecimal", typeof(decimal), "ValueBool", typeof(bool), "ValueDateTime", typeof(DateTime),
+            "ValueBinary", typeof(byte[]),
         };
 
         public static object[] WithRecordID(object[] columns) => new object[] { "RecordID", typeof(int) }.Concat(columns).ToArray();
@@ -74,21 +75,38 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public decimal CachedAmount { get => Get<decimal>(nameof(CachedAmount)); set => Set(nameof(CachedAmount), value); }
         public decimal CachedTaxAmount { get => Get<decimal>(nameof(CachedTaxAmount)); set => Set(nameof(CachedTaxAmount), value); }
         public decimal CachedAmountForeign { get => Get<decimal>(nameof(CachedAmountForeign)); set => Set(nameof(CachedAmountForeign), value); }
-        public decimal CachedTaxAmountForeign { get => Get<decimal>(nameof(CachedTaxAmountForeign)); set => Set(nameof(CachedTaxAmountForeign), value); }
+        public decimal CachedTaxAmountForeign
+        {
+            get => Get<decimal>(nameof(CachedTaxAmountForeign));
+            set => Set(nameof(CachedTaxAmountForeign), value);
+        }
         public int? BackOrderedSaleEventId { get => Get<int?>(nameof(BackOrderedSaleEventId)); set => Set(nameof(BackOrderedSaleEventId), value); }
-        public int? BackOrderedPurchaseEventId { get => Get<int?>(nameof(BackOrderedPurchaseEventId)); set => Set(nameof(BackOrderedPurchaseEventId), value); }
+        public int? BackOrderedPurchaseEventId
+        {
+            get => Get<int?>(nameof(BackOrderedPurchaseEventId));
+            set => Set(nameof(BackOrderedPurchaseEventId), value);
+        }
         public int ForeignCurrencyId { get => Get<int>(nameof(ForeignCurrencyId)); set => Set(nameof(ForeignCurrencyId), value); }
         public string ForeignCurrencyCode { get => Get<string>(nameof(ForeignCurrencyCode)); set => Set(nameof(ForeignCurrencyCode), value); }
         public decimal CurrencyExchangeRate { get => Get<decimal>(nameof(CurrencyExchangeRate)); set => Set(nameof(CurrencyExchangeRate), value); }
-        public int ActivitySlipTransactionId { get => Get<int>(nameof(ActivitySlipTransactionId)); set => Set(nameof(ActivitySlipTransactionId), value); }
+        public int ActivitySlipTransactionId
+        {
+            get => Get<int>(nameof(ActivitySlipTransactionId));
+            set => Set(nameof(ActivitySlipTransactionId), value);
+        }
         public decimal AllocatedAmount { get => Get<decimal>(nameof(AllocatedAmount)); set => Set(nameof(AllocatedAmount), value); }
-        public decimal AllocatedAmountForeign { get => Get<decimal>(nameof(AllocatedAmountForeign)); set => Set(nameof(AllocatedAmountForeign), value); }
+        public decimal AllocatedAmountForeign
+        {
+            get => Get<decimal>(nameof(AllocatedAmountForeign));
+            set => Set(nameof(AllocatedAmountForeign), value);
+        }
 
         public bool IsForeignCurrencyIdNull() => IsNull(nameof(ForeignCurrencyId));
     }
 
     /// <summary>A line of an order or quote.</summary>
-    public abstract class SaleAndPurchaseEventLineRow : TypedRow, ISaleAndPurchaseEventLine, ISaleAndPurchaseTaxEventLine, ISaleAndPurchaseItemEventLine
+    public abstract class SaleAndPurchaseEventLineRow
+        : TypedRow, ISaleAndPurchaseEventLine, ISaleAndPurchaseTaxEventLine, ISaleAndPurchaseItemEventLine
     {
         protected SaleAndPurchaseEventLineRow(DataRowBuilder builder) : base(builder)
         {
@@ -112,7 +130,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public decimal UnitAmount { get => Get<decimal>(nameof(UnitAmount)); set => Set(nameof(UnitAmount), value); }
         public decimal UnitAmountForeign { get => Get<decimal>(nameof(UnitAmountForeign)); set => Set(nameof(UnitAmountForeign), value); }
         public decimal UnitAmountInclusive { get => Get<decimal>(nameof(UnitAmountInclusive)); set => Set(nameof(UnitAmountInclusive), value); }
-        public decimal UnitAmountInclusiveForeign { get => Get<decimal>(nameof(UnitAmountInclusiveForeign)); set => Set(nameof(UnitAmountInclusiveForeign), value); }
+        public decimal UnitAmountInclusiveForeign
+        {
+            get => Get<decimal>(nameof(UnitAmountInclusiveForeign));
+            set => Set(nameof(UnitAmountInclusiveForeign), value);
+        }
         public decimal PercentDiscount { get => Get<decimal>(nameof(PercentDiscount)); set => Set(nameof(PercentDiscount), value); }
 
         public void SetAccountIdNull() => Set(nameof(AccountId), null);

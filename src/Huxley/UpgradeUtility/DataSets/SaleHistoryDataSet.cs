@@ -7,10 +7,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SaleHistoryDataTable : TypedTable<SaleHistoryRow>
         {
             public SaleHistoryDataTable()
-                : base("SaleHistory", "RecordID", "RecordID", typeof(int), "RecordType", typeof(short), "CardId", typeof(int), "Year", typeof(int), "DollarSold1", typeof(decimal),
-                    "DollarSold2", typeof(decimal), "DollarSold3", typeof(decimal), "DollarSold4", typeof(decimal), "DollarSold5", typeof(decimal),
-                    "DollarSold6", typeof(decimal), "DollarSold7", typeof(decimal), "DollarSold8", typeof(decimal), "DollarSold9", typeof(decimal),
-                    "DollarSold10", typeof(decimal), "DollarSold11", typeof(decimal), "DollarSold12", typeof(decimal),
+                : base("SaleHistory", "RecordID", "RecordID", typeof(int), "RecordType", typeof(short), "CardId", typeof(int), "Year", typeof(int),
+                    "DollarSold1", typeof(decimal), "DollarSold2", typeof(decimal), "DollarSold3", typeof(decimal), "DollarSold4", typeof(decimal),
+                    "DollarSold5", typeof(decimal), "DollarSold6", typeof(decimal), "DollarSold7", typeof(decimal), "DollarSold8", typeof(decimal),
+                    "DollarSold9", typeof(decimal), "DollarSold10", typeof(decimal), "DollarSold11", typeof(decimal), "DollarSold12", typeof(decimal),
                     "DollarSold13", typeof(decimal))
             {
             }

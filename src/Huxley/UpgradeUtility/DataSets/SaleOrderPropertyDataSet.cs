@@ -31,8 +31,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleOrderPropertyDataSetTableA
         {
         }
 
-        public int Insert(int type, int saleOrderId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool, DateTime? valueDateTime,
-            byte[] valueBinary) =>
+        public int Insert(int type, int saleOrderId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool,
+            DateTime? valueDateTime, byte[] valueBinary) =>
             InsertRow(type, saleOrderId, name, valueString, valueInt, valueDecimal, valueBool, valueDateTime, valueBinary);
     }
 }

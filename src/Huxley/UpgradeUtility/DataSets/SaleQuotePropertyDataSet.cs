@@ -31,8 +31,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleQuotePropertyDataSetTableA
         {
         }
 
-        public int Insert(int type, int saleQuoteId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool, DateTime? valueDateTime,
-            byte[] valueBinary) =>
+        public int Insert(int type, int saleQuoteId, string name, string valueString, int? valueInt, decimal? valueDecimal, bool? valueBool,
+            DateTime? valueDateTime, byte[] valueBinary) =>
             InsertRow(type, saleQuoteId, name, valueString, valueInt, valueDecimal, valueBool, valueDateTime, valueBinary);
     }
 }

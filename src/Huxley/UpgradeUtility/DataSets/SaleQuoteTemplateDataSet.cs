@@ -8,9 +8,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SaleQuoteTemplateDataTable : TypedTable<SaleQuoteTemplateRow>
         {
             public SaleQuoteTemplateDataTable()
-                : base("SaleQuoteTemplate", "RecordID", "RecordID", typeof(int), "Date", typeof(DateTime), "ReferenceNumber", typeof(string), "BillToAddress", typeof(string),
-                    "CategoryId", typeof(int), "Amount", typeof(decimal), "AmountForeign", typeof(decimal), "CardId", typeof(int),
-                    "ShipToAddress", typeof(string), "DeliveryIntention", typeof(int), "ForeignCurrencyId", typeof(int),
+                : base("SaleQuoteTemplate", "RecordID", "RecordID", typeof(int), "Date", typeof(DateTime), "ReferenceNumber", typeof(string),
+                    "BillToAddress", typeof(string), "CategoryId", typeof(int), "Amount", typeof(decimal), "AmountForeign", typeof(decimal),
+                    "CardId", typeof(int), "ShipToAddress", typeof(string), "DeliveryIntention", typeof(int), "ForeignCurrencyId", typeof(int),
                     "SalesPersonId", typeof(int), "Memo", typeof(string), "ShippingMethodId", typeof(int), "ReferralSourceId", typeof(int),
                     "TermsId", typeof(int), "IsDiscountAfterTax", typeof(bool), "CardDetailFlag", typeof(bool))
             {
@@ -36,10 +36,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleQuoteTemplateDataSetTableA
     public class SaleQuoteTemplateTableAdapter : TableAdapterBase<SaleQuoteTemplateDataSet.SaleQuoteTemplateDataTable>
     {
         public int Insert(int recordID, DateTime date, string referenceNumber, string billToAddress, int? categoryId, decimal amount,
-            decimal amountForeign, int? cardId, string shipToAddress, int? deliveryIntention, int? foreignCurrencyId, int? salesPersonId,
-            string memo, int? shippingMethodId, int? referralSourceId, int? termsId, bool isDiscountAfterTax, bool cardDetailFlag) =>
-            InsertRow(recordID, date, referenceNumber, billToAddress, categoryId, amount, amountForeign, cardId, shipToAddress,
-                deliveryIntention, foreignCurrencyId, salesPersonId, memo, shippingMethodId, referralSourceId, termsId, isDiscountAfterTax,
-                cardDetailFlag);
+            decimal amountForeign, int? cardId, string shipToAddress, int? deliveryIntention, int? foreignCurrencyId, int? salesPersonId, string memo,
+            int? shippingMethodId, int? referralSourceId, int? termsId, bool isDiscountAfterTax, bool cardDetailFlag) =>
+            InsertRow(recordID, date, referenceNumber, billToAddress, categoryId, amount, amountForeign, cardId, shipToAddress, deliveryIntention,
+                foreignCurrencyId, salesPersonId, memo, shippingMethodId, referralSourceId, termsId, isDiscountAfterTax, cardDetailFlag);
     }
 }

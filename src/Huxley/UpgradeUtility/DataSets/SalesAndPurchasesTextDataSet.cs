@@ -7,9 +7,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SaleAndPurchaseTextDataTable : TypedTable<SaleAndPurchaseTextRow>
         {
             public SaleAndPurchaseTextDataTable()
-                : base("SaleAndPurchaseText", "RecordID", "RecordID", typeof(int), "RecordType", typeof(short), "ParentSaleAndPurchaseId", typeof(int), "ParentRecordId", typeof(int),
-                    "Flags", typeof(int), "Status", typeof(int), "AlphaInfo1", typeof(string), "AlphaInfo2", typeof(string),
-                    "AlphaInfo3", typeof(string), "AlphaInfo4", typeof(string), "AlphaInfo5", typeof(string), "AlphaInfo6", typeof(string))
+                : base("SaleAndPurchaseText", "RecordID", "RecordID", typeof(int), "RecordType", typeof(short),
+                    "ParentSaleAndPurchaseId", typeof(int), "ParentRecordId", typeof(int), "Flags", typeof(int), "Status", typeof(int),
+                    "AlphaInfo1", typeof(string), "AlphaInfo2", typeof(string), "AlphaInfo3", typeof(string), "AlphaInfo4", typeof(string),
+                    "AlphaInfo5", typeof(string), "AlphaInfo6", typeof(string))
             {
             }
 

@@ -7,8 +7,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SoldItemDataTable : TypedTable<SoldItemRow>
         {
             public SoldItemDataTable()
-                : base("SoldItem", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "UnitPrice", typeof(decimal), "TaxCodeId", typeof(int), "Unit", typeof(string),
-                    "Ratio", typeof(double), "UnitPricingMethod", typeof(int), "CustomerTaxCodeId", typeof(int), "SellIncludesTax", typeof(bool))
+                : base("SoldItem", "RecordID", "RecordID", typeof(int), "ItemId", typeof(int), "UnitPrice", typeof(decimal), "TaxCodeId", typeof(int),
+                    "Unit", typeof(string), "Ratio", typeof(double), "UnitPricingMethod", typeof(int), "CustomerTaxCodeId", typeof(int),
+                    "SellIncludesTax", typeof(bool))
             {
             }
         }

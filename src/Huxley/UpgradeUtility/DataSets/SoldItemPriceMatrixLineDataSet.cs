@@ -7,8 +7,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SoldItemPriceMatrixLineDataTable : TypedTable<SoldItemPriceMatrixLineRow>
         {
             public SoldItemPriceMatrixLineDataTable()
-                : base("SoldItemPriceMatrixLine", "RecordID", "RecordID", typeof(int), "SoldItemId", typeof(int), "PriceLevelId", typeof(int), "QuantityBreak", typeof(double),
-                    "Price", typeof(decimal))
+                : base("SoldItemPriceMatrixLine", "RecordID", "RecordID", typeof(int), "SoldItemId", typeof(int), "PriceLevelId", typeof(int),
+                    "QuantityBreak", typeof(double), "Price", typeof(decimal))
             {
             }
         }

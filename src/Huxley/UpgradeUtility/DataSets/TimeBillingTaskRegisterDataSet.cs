@@ -7,8 +7,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class TimeBillingTaskRegisterDataTable : TypedTable<TimeBillingTaskRegisterRow>
         {
             public TimeBillingTaskRegisterDataTable()
-                : base("PeriodicActivityHistory", "RecordID", "RecordID", typeof(int), "ActivityHistoryId", typeof(int), "Units", typeof(decimal), "SalesAmount", typeof(decimal),
-                    "CostOfSalesAmount", typeof(decimal), "Period", typeof(int))
+                : base("PeriodicActivityHistory", "RecordID", "RecordID", typeof(int), "ActivityHistoryId", typeof(int), "Units", typeof(decimal),
+                    "SalesAmount", typeof(decimal), "CostOfSalesAmount", typeof(decimal), "Period", typeof(int))
             {
             }
         }
