@@ -1,1 +1,3 @@
 -- Drops the temporary migration tables.
+DROP TABLE [SaleAndPurchaseText]
+GO
