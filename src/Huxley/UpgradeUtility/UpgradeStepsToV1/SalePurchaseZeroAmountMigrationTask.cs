@@ -6,18 +6,18 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     using System.Data.SqlServerCe;
     using System.Linq;
 
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipInvoiceMappingDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipInvoiceMappingDataSet;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipTransactionDataSetTableAdapters;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipTransactionLineDataSetTableAdapters;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivityTransactionDataSetTableAdapters;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivityTransactionLineDataSetTableAdapters;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventDataSet;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventDataSetTableAdapters;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventLineAutoInsertDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventLineAutoInsertDataSet;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventLineAutoInsertDataSetTableAdapters;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSet;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.SalesAndPurchasesLineDataSet;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxInformationDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.SalesAndPurchasesLineDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxInformationDataSet;
     using VALNEVIK.Huxley.UpgradeUtility.TransactionMigration;
     using VALNEVIK.Huxley.Utilities;
     using VALNEVIK.Huxley.Utilities.General;

@@ -6,9 +6,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     using System.Linq;
 
     using VALNEVIK.Huxley.API.Entities;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.ConsolidatedTaxCodesDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.ConsolidatedTaxCodesDataSet;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.ConsolidatedTaxCodesDataSetTableAdapters;
-    using VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodeDataSet;
+    using static VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodeDataSet;
     using VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodeDataSetTableAdapters;
     using VALNEVIK.Huxley.Utilities.General;
 
