@@ -14,6 +14,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
                     "MemoInfo13", typeof(string), "MemoInfo14", typeof(string), "MemoInfo15", typeof(string), "MemoInfo16", typeof(string))
             {
             }
+
+            public MemoRow FindByRecordID(int recordID) => FindTypedRow(recordID);
         }
 
         public class MemoRow : TypedRow
@@ -50,5 +52,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.MemoDataSetTableAdapters
             string memoInfo13, string memoInfo14, string memoInfo15, string memoInfo16) =>
             InsertRow(recordID, recordType, parentPtr, parentFile, memoInfo1, memoInfo2, memoInfo3, memoInfo4, memoInfo5, memoInfo6, memoInfo7, memoInfo8,
                 memoInfo9, memoInfo10, memoInfo11, memoInfo12, memoInfo13, memoInfo14, memoInfo15, memoInfo16);
+    }
+}
+
+// Reached as MemoDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
+namespace VALNEVIK.Huxley.UpgradeUtility.MemoDataSetTableAdapters
+{
+    public class MemoTableAdapter : DataSets.MemoDataSetTableAdapters.MemoTableAdapter
+    {
     }
 }

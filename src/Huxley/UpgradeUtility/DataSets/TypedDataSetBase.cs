@@ -29,6 +29,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
         public TRow this[int index] => (TRow)Rows[index];
 
+        public int Count => Rows.Count;
+
         protected TRow NewTypedRow() => (TRow)NewRow();
 
         protected TRow FindTypedRow(params object[] keys) => (TRow)Rows.Find(keys);
