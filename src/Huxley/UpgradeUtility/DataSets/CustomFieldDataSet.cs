@@ -10,6 +10,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
                 : base("CustomField", "RecordID", "RecordID", typeof(int), "FieldName", typeof(string), "FieldIndex", typeof(int), "FieldType", typeof(int),
                     "IsSystem", typeof(bool))
             {
+                Columns["RecordID"].AutoIncrement = true;
+                Columns["RecordID"].AutoIncrementSeed = -1;
+                Columns["RecordID"].AutoIncrementStep = -1;
             }
 
             public CustomFieldRow NewCustomFieldRow() => NewTypedRow();

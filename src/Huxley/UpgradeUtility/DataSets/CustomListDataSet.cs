@@ -10,6 +10,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
                 : base("CustomList", "RecordID", "RecordID", typeof(int), "ListName", typeof(string), "ListIndex", typeof(int), "ListType", typeof(int),
                     "IsSystem", typeof(bool))
             {
+                Columns["RecordID"].AutoIncrement = true;
+                Columns["RecordID"].AutoIncrementSeed = -1;
+                Columns["RecordID"].AutoIncrementStep = -1;
             }
 
             public CustomListRow NewCustomListRow() => NewTypedRow();

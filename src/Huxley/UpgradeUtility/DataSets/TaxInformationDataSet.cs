@@ -26,7 +26,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             public decimal TaxBasis { get => Get<decimal>("TaxBasis"); set => Set("TaxBasis", value); }
             public decimal TaxTotal { get => Get<decimal>("TaxTotal"); set => Set("TaxTotal", value); }
             public decimal Rate => Get<decimal>("Rate");
-            public decimal ECRate => Get<decimal>("ECRate");
             public int SalesAndPurchaseRecordId => Get<int>("SalesAndPurchaseRecordId");
             public bool IsSalesAndPurchaseRecordIdNull() => IsNull("SalesAndPurchaseRecordId");
             public int CashTransactionRecordId => Get<int>("CashTransactionRecordId");

@@ -1,0 +1,8 @@
+DROP TABLE [AlphaFile]
+GO
+DROP TABLE [Memo]
+GO
+DROP TABLE [CurrencyTag]
+GO
+DROP TABLE [TaxInformation]
+GO
