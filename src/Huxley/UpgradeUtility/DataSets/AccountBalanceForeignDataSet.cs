@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountBalanceForeignDataSetTa
 {
     public class AccountBalanceForeignTableAdapter : TableAdapterBase<AccountBalanceForeignDataSet.AccountBalanceForeignDataTable>
     {
-        public AccountBalanceForeignTableAdapter() : base("AccountRecordID,ConversionOpeningBalanceForeign,CurrentBalanceForeign,CurrencyRecordID,CurrentBalance")
+        public AccountBalanceForeignTableAdapter()
+            : base("AccountRecordID,ConversionOpeningBalanceForeign,CurrentBalanceForeign,CurrencyRecordID,CurrentBalance")
         {
         }
 

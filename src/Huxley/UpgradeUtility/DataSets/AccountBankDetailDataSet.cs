@@ -28,11 +28,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountBankDetailDataSetTableA
 {
     public class AccountBankDetailTableAdapter : TableAdapterBase<AccountBankDetailDataSet.AccountBankDetailDataTable>
     {
-        public AccountBankDetailTableAdapter() : base("AccountRecordID,BankCode,DirectEntryUserName,DirectEntryUserId,IsValidBsb,IsDirectEntry,BankingDetailsRecordID")
+        public AccountBankDetailTableAdapter()
+            : base("AccountRecordID,BankCode,DirectEntryUserName,DirectEntryUserId,IsValidBsb,IsDirectEntry,BankingDetailsRecordID")
         {
         }
 
-        public int InsertNewRow(int accountRecordID, string bankCode, string directEntryUserName, string directEntryUserId, bool isValidBsb, bool isDirectEntry, int bankingDetailsRecordID)
+        public int InsertNewRow(int accountRecordID, string bankCode, string directEntryUserName, string directEntryUserId, bool isValidBsb,
+                bool isDirectEntry, int bankingDetailsRecordID)
         {
             InsertRow(accountRecordID, bankCode, directEntryUserName, directEntryUserId, isValidBsb, isDirectEntry, bankingDetailsRecordID);
             return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));

@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountBudgetDataSetTableAdapt
 {
     public class AccountBudgetTableAdapter : TableAdapterBase<AccountBudgetDataSet.AccountBudgetDataTable>
     {
-        public AccountBudgetTableAdapter() : base("AccountId,Year,Month,Amount,CurrencyRecordID")
+        public AccountBudgetTableAdapter()
+            : base("AccountId,Year,Month,Amount,CurrencyRecordID")
         {
         }
 

@@ -26,7 +26,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountRegisterDataSetTableAda
 {
     public class AccountRegisterTableAdapter : TableAdapterBase<AccountRegisterDataSet.AccountRegisterDataTable>
     {
-        public AccountRegisterTableAdapter() : base("AccountId,Year,Month,Activity,Adjustment,Activity13Period,Adjustment13Period")
+        public AccountRegisterTableAdapter()
+            : base("AccountId,Year,Month,Activity,Adjustment,Activity13Period,Adjustment13Period")
         {
         }
 

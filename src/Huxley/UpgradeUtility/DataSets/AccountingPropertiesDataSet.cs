@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountingPropertiesDataSetTab
 {
     public class AccountingPropertiesTableAdapter : TableAdapterBase<AccountingPropertiesDataSet.AccountingPropertiesDataTable>
     {
-        public AccountingPropertiesTableAdapter() : base("ConversionDate,LastFiscalMonth,CurrentFiscalYear,NumberOfPeriods,PayrollConversionDate")
+        public AccountingPropertiesTableAdapter()
+            : base("ConversionDate,LastFiscalMonth,CurrentFiscalYear,NumberOfPeriods,PayrollConversionDate")
         {
         }
 

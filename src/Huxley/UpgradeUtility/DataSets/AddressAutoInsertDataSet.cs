@@ -29,11 +29,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AddressAutoInsertDataSetTableA
 {
     public class AddressTableAdapter : TableAdapterBase<AddressAutoInsertDataSet.AddressDataTable>
     {
-        public AddressTableAdapter() : base("AddressLine1,AddressLine2,AddressLine3,City,State,Department,ProxyName,AddressLine4,Phone,Fax,ABN,PostCode,Country")
+        public AddressTableAdapter()
+            : base("AddressLine1,AddressLine2,AddressLine3,City,State,Department,ProxyName,AddressLine4,Phone,Fax,ABN,PostCode,Country")
         {
         }
 
-        public int InsertNewRow(string addressLine1, string addressLine2, string addressLine3, string city, string state, string department, string proxyName, string addressLine4, string phone, string fax, string abn, string postCode, string country)
+        public int InsertNewRow(string addressLine1, string addressLine2, string addressLine3, string city, string state, string department,
+                string proxyName, string addressLine4, string phone, string fax, string abn, string postCode, string country)
         {
             InsertRow(addressLine1, addressLine2, addressLine3, city, state, department, proxyName, addressLine4, phone, fax, abn, postCode, country);
             return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));

@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BankingDetailsDataSetTableAdap
 {
     public class BankingDetailsTableAdapter : TableAdapterBase<BankingDetailsDataSet.BankingDetailsDataTable>
     {
-        public BankingDetailsTableAdapter() : base("Detail1,Detail2,Detail3,Detail4,Detail5,Detail6,Detail7")
+        public BankingDetailsTableAdapter()
+            : base("Detail1,Detail2,Detail3,Detail4,Detail5,Detail6,Detail7")
         {
         }
 

@@ -31,7 +31,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BaslinkOptionsTableAdapters
 {
     public class BaslinkOptionsTableAdapter : TableAdapterBase<BaslinkOptions.BaslinkOptionsDataTable>
     {
-        public BaslinkOptionsTableAdapter() : base("GSTFreeSales,GSTFreePurchases,GSTInstalmentAmount,PAYGInstalmentAmount,PAYGInstalmentRate,FBTInstalmentAmount,UseStandardReportForm,SuppressErrorsOnPost,ForEmployee,UseGSTForPurchasesItems,ReportPAYGOnTrialBalance,GSTOption,GSTCalculationMethod,GSTAccountingBasis,GSTReportingFrequency,WithholdingFrequency,InstalmentReportingFrequency,InstalmentAccountingBasis,InstalmentOption,FinancialYear,Period")
+        public BaslinkOptionsTableAdapter()
+            : base("GSTFreeSales,GSTFreePurchases,GSTInstalmentAmount,PAYGInstalmentAmount,PAYGInstalmentRate,FBTInstalmentAmount," +
+                "UseStandardReportForm,SuppressErrorsOnPost,ForEmployee,UseGSTForPurchasesItems,ReportPAYGOnTrialBalance,GSTOption," +
+                "GSTCalculationMethod,GSTAccountingBasis,GSTReportingFrequency,WithholdingFrequency,InstalmentReportingFrequency," +
+                "InstalmentAccountingBasis,InstalmentOption,FinancialYear,Period")
         {
         }
 

@@ -26,7 +26,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CalendarDayDataSetTableAdapter
 {
     public class CalendarDayTableAdapter : TableAdapterBase<CalendarDayDataSet.CalendarDayDataTable>
     {
-        public CalendarDayTableAdapter() : base("Date,IsBusinessDay")
+        public CalendarDayTableAdapter()
+            : base("Date,IsBusinessDay")
         {
         }
 

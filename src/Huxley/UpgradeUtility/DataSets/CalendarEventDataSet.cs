@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CalendarEventDataSetTableAdapt
 {
     public class CalendarEventTableAdapter : TableAdapterBase<CalendarEventDataSet.CalendarEventDataTable>
     {
-        public CalendarEventTableAdapter() : base("Date,Description,IsRecurring")
+        public CalendarEventTableAdapter()
+            : base("Date,Description,IsRecurring")
         {
         }
 

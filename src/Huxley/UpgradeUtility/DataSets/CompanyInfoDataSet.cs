@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CompanyInfoDataSetTableAdapter
 {
     public class CompanyInfoTableAdapter : TableAdapterBase<CompanyInfoDataSet.CompanyInfoDataTable>
     {
-        public CompanyInfoTableAdapter() : base("Address1,Address2,Address3,Address4,Address5,AlphaInfo15,AlphaInfo18,AlphaInfo19,AlphaInfo20,CompanyName")
+        public CompanyInfoTableAdapter()
+            : base("Address1,Address2,Address3,Address4,Address5,AlphaInfo15,AlphaInfo18,AlphaInfo19,AlphaInfo20,CompanyName")
         {
         }
 

@@ -59,7 +59,24 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CompanyPreferencesDataSetTable
 {
     public class CompanyPreferencesTableAdapter : TableAdapterBase<CompanyPreferencesDataSet.CompanyPreferencesDataTable>
     {
-        public CompanyPreferencesTableAdapter() : base("CoPreferencesBit4,CoPreferencesBit5,CoPreferencesBit6,CoPreferencesBit7,CoPreferencesBit10,CoPreferencesBit11,CoPreferencesBit21,CoPreferencesBit23,CoPreferencesBit25,CoPreferencesBit26,CoPreferencesBit27,CoPreferencesBit29,MoreCoPreferencesBit7,MoreCoPreferencesBit8,MoreCoPreferencesBit10,MoreCoPreferencesBit18,MoreCoPreferencesBit24,MoreCoPreferencesBit26,MoreCoPreferencesBit27,MoreCoPreferencesBit28,MoreCoPreferencesBit29,MoreCoPreferencesBit30,CoPref3Bit8,CoPref3Bit16,CoPref3Bit17,CoPref3Bit22,CoPref3Bit23,CoPref4Bit4,CoPref4Bit5,CoPref4Bit21,CoPref4Bit22,CoPref4Bit23,CoPref4Bit27,CoPref5Bit2,CoPref5Bit3,CoPref5Bit20,AlarmWindowsOnTop,TimesheetWeekStart,DailyAging,AgeFirst,AgeSecond,AgeThird,IdentifyAgeBy,StsDate,DuplicateInvoiceWarningType,DuplicatePurchaseWarningType,LockDate,CoPref4Bit14,DefaultEmails01,DefaultEmails02,CoPref4Bit16,DefaultEmails05,DefaultEmails06,CoPref4Bit15,DefaultEmails03,DefaultEmails04,CoPref4Bit17,DefaultEmails07,DefaultEmails08,CoPref4Bit18,DefaultEmails09,DefaultEmails10,CoPref4Bit19,DefaultEmails11,DefaultEmails12,DefaultEmails13,DefaultEmails14,DefaultEmails15,DefaultEmails16,DefaultEmails17,DefaultEmails18,DefaultPriceLevelRecordID,MoreCoPreferencesBit20,MoreCoPreferencesBit21,DefaultTaxStatusCustomer,DefaultTaxStatusSupplier,DefaultFreightTaxStatusCustomer,DefaultFreightTaxStatusSupplier,DefaultCreditLimitCustomer,DefaultCreditLimitSupplier,CustomerPaymentType,CustomerNumberOfDaysForDiscount,CustomerNumberOfDaysForBalanceDue,CustomerDiscountForEarlyPayment,CustomerChargeForLatePayment,SupplierPaymentType,SupplierNumberOfDaysForDiscount,SupplierNumberOfDaysForBalanceDue,SupplierDiscountForEarlyPayment,SupplierChargeForLatePayment,TaxablePaymentsReporting,Preference92,Preference93,Preference94,Preference95,Preference96,DefaultSaleLayout,Preference98,Preference99,Preference100,ExportDetail,Preference102,Preference103,Preference104,Preference105,Preference106,Preference107")
+        public CompanyPreferencesTableAdapter()
+            : base("CoPreferencesBit4,CoPreferencesBit5,CoPreferencesBit6,CoPreferencesBit7,CoPreferencesBit10,CoPreferencesBit11," +
+                "CoPreferencesBit21,CoPreferencesBit23,CoPreferencesBit25,CoPreferencesBit26,CoPreferencesBit27,CoPreferencesBit29," +
+                "MoreCoPreferencesBit7,MoreCoPreferencesBit8,MoreCoPreferencesBit10,MoreCoPreferencesBit18,MoreCoPreferencesBit24," +
+                "MoreCoPreferencesBit26,MoreCoPreferencesBit27,MoreCoPreferencesBit28,MoreCoPreferencesBit29,MoreCoPreferencesBit30," +
+                "CoPref3Bit8,CoPref3Bit16,CoPref3Bit17,CoPref3Bit22,CoPref3Bit23,CoPref4Bit4,CoPref4Bit5,CoPref4Bit21,CoPref4Bit22," +
+                "CoPref4Bit23,CoPref4Bit27,CoPref5Bit2,CoPref5Bit3,CoPref5Bit20,AlarmWindowsOnTop,TimesheetWeekStart,DailyAging,AgeFirst," +
+                "AgeSecond,AgeThird,IdentifyAgeBy,StsDate,DuplicateInvoiceWarningType,DuplicatePurchaseWarningType,LockDate,CoPref4Bit14," +
+                "DefaultEmails01,DefaultEmails02,CoPref4Bit16,DefaultEmails05,DefaultEmails06,CoPref4Bit15,DefaultEmails03," +
+                "DefaultEmails04,CoPref4Bit17,DefaultEmails07,DefaultEmails08,CoPref4Bit18,DefaultEmails09,DefaultEmails10,CoPref4Bit19," +
+                "DefaultEmails11,DefaultEmails12,DefaultEmails13,DefaultEmails14,DefaultEmails15,DefaultEmails16,DefaultEmails17," +
+                "DefaultEmails18,DefaultPriceLevelRecordID,MoreCoPreferencesBit20,MoreCoPreferencesBit21,DefaultTaxStatusCustomer," +
+                "DefaultTaxStatusSupplier,DefaultFreightTaxStatusCustomer,DefaultFreightTaxStatusSupplier,DefaultCreditLimitCustomer," +
+                "DefaultCreditLimitSupplier,CustomerPaymentType,CustomerNumberOfDaysForDiscount,CustomerNumberOfDaysForBalanceDue," +
+                "CustomerDiscountForEarlyPayment,CustomerChargeForLatePayment,SupplierPaymentType,SupplierNumberOfDaysForDiscount," +
+                "SupplierNumberOfDaysForBalanceDue,SupplierDiscountForEarlyPayment,SupplierChargeForLatePayment,TaxablePaymentsReporting," +
+                "Preference92,Preference93,Preference94,Preference95,Preference96,DefaultSaleLayout,Preference98,Preference99," +
+                "Preference100,ExportDetail,Preference102,Preference103,Preference104,Preference105,Preference106,Preference107")
         {
         }
 

@@ -28,7 +28,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CompanyPropertyDataSetTableAda
 {
     public class CompanyPropertyTableAdapter : TableAdapterBase<CompanyPropertyDataSet.CompanyPropertyDataTable>
     {
-        public CompanyPropertyTableAdapter() : base("Type,Name,ValueString,ValueInt,ValueDouble,ValueBool,ValueDateTime,ValueLong")
+        public CompanyPropertyTableAdapter()
+            : base("Type,Name,ValueString,ValueInt,ValueDouble,ValueBool,ValueDateTime,ValueLong")
         {
         }
 

@@ -49,7 +49,20 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CompanySettingsDataSetTableAda
 {
     public class CompanySettingsTableAdapter : TableAdapterBase<CompanySettingsDataSet.CompanySettingsDataTable>
     {
-        public CompanySettingsTableAdapter() : base("CoSetupBit0,CoSetupBit1,CoSetupBit2,CoSetupBit3,CoSetupBit4,CoSetupBit5,CoSetupBit6,CoPref5Bit17,CoPref5Bit18,CoPreferencesBit8,MoreCoPreferencesBit22,CoPref3Bit24,CoPref3Bit25,CoPref3Bit26,CoPref3Bit27,CompanyAlphaInfo22,CompanyAlphaInfo21,LastJournalNumber0,LastJournalNumber1,LastJournalNumber2,LastJournalNumber3,LastJournalNumber4,LastJournalNumber5,LastInvoiceNumber,LastPurchaseNumber,PurgeDate,LastBackupDate,NeedTALExport,BusinessWeek,LastSlipNumber,LastVerifyDate,LastReceiptNumber,DefaultSalespersonRecordID,DefaultCustomerAccountRecordID,DefaultSupplierAccountRecordID,DefaultCustomerBillingRate,DefaultSupplierBillingRate,DefaultSupplierCostPerHour,DefaultSaleLayout,DefaultPurchaseLayout,AoEntityId,AoAccountantId,DefaultCustomerPaymentMethodRecordID,DefaultSupplierPaymentMethodRecordID,LastPaymentNumber,PurgeInvoiceDate,PurgeBillDate,PurgeInvoiceDetailDate,PurgeBillDetailDate,PaySuperAccountRecordID,ConnectionId,EPayAccountRecordID,NumberOfIBoxConnections,LocalCurrencyCode,LocalCurrencyName,LocalCurrencySymbol,CardCodePaymentAge,CardCodePriceLevel,CardCodeLetter,CardCodeLeadingZeroes,CardCodeCategory,CardCodeSeparator,CardCodeItemCategory,CoPref3Bit18,CoPref4Bit20,CoPref4Bit24,GeneralJournalPrefix,CashReceiptPrefix,InventoryJournalPrefix,CoPreferencesBit9,BusinessWeekSunday,BusinessWeekMonday,BusinessWeekTuesday,BusinessWeekWednesday,BusinessWeekThursday,BusinessWeekFriday,BusinessWeekSaturday")
+        public CompanySettingsTableAdapter()
+            : base("CoSetupBit0,CoSetupBit1,CoSetupBit2,CoSetupBit3,CoSetupBit4,CoSetupBit5,CoSetupBit6,CoPref5Bit17,CoPref5Bit18," +
+                "CoPreferencesBit8,MoreCoPreferencesBit22,CoPref3Bit24,CoPref3Bit25,CoPref3Bit26,CoPref3Bit27,CompanyAlphaInfo22," +
+                "CompanyAlphaInfo21,LastJournalNumber0,LastJournalNumber1,LastJournalNumber2,LastJournalNumber3,LastJournalNumber4," +
+                "LastJournalNumber5,LastInvoiceNumber,LastPurchaseNumber,PurgeDate,LastBackupDate,NeedTALExport,BusinessWeek," +
+                "LastSlipNumber,LastVerifyDate,LastReceiptNumber,DefaultSalespersonRecordID,DefaultCustomerAccountRecordID," +
+                "DefaultSupplierAccountRecordID,DefaultCustomerBillingRate,DefaultSupplierBillingRate,DefaultSupplierCostPerHour," +
+                "DefaultSaleLayout,DefaultPurchaseLayout,AoEntityId,AoAccountantId,DefaultCustomerPaymentMethodRecordID," +
+                "DefaultSupplierPaymentMethodRecordID,LastPaymentNumber,PurgeInvoiceDate,PurgeBillDate,PurgeInvoiceDetailDate," +
+                "PurgeBillDetailDate,PaySuperAccountRecordID,ConnectionId,EPayAccountRecordID,NumberOfIBoxConnections,LocalCurrencyCode," +
+                "LocalCurrencyName,LocalCurrencySymbol,CardCodePaymentAge,CardCodePriceLevel,CardCodeLetter,CardCodeLeadingZeroes," +
+                "CardCodeCategory,CardCodeSeparator,CardCodeItemCategory,CoPref3Bit18,CoPref4Bit20,CoPref4Bit24,GeneralJournalPrefix," +
+                "CashReceiptPrefix,InventoryJournalPrefix,CoPreferencesBit9,BusinessWeekSunday,BusinessWeekMonday,BusinessWeekTuesday," +
+                "BusinessWeekWednesday,BusinessWeekThursday,BusinessWeekFriday,BusinessWeekSaturday")
         {
         }
 

@@ -36,7 +36,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CustomFieldDataSetTableAdapter
 {
     public class CustomFieldTableAdapter : TableAdapterBase<CustomFieldDataSet.CustomFieldDataTable>
     {
-        public CustomFieldTableAdapter() : base("FieldName,FieldIndex,FieldType,IsSystem")
+        public CustomFieldTableAdapter()
+            : base("FieldName,FieldIndex,FieldType,IsSystem")
         {
         }
     }

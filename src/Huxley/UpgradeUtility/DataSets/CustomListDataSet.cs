@@ -36,7 +36,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CustomListDataSetTableAdapters
 {
     public class CustomListTableAdapter : TableAdapterBase<CustomListDataSet.CustomListDataTable>
     {
-        public CustomListTableAdapter() : base("ListName,ListIndex,ListType,IsSystem")
+        public CustomListTableAdapter()
+            : base("ListName,ListIndex,ListType,IsSystem")
         {
         }
     }

@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.IdentifierSequenceDataSetTable
 {
     public class IdentifierSequenceTableAdapter : TableAdapterBase<IdentifierSequenceDataSet.IdentifierSequenceDataTable>
     {
-        public IdentifierSequenceTableAdapter() : base("SequenceType,Prefix,SequenceNumberRecordID,AccountRecordID,EventType,MaxValue,Format")
+        public IdentifierSequenceTableAdapter()
+            : base("SequenceType,Prefix,SequenceNumberRecordID,AccountRecordID,EventType,MaxValue,Format")
         {
         }
 

@@ -29,7 +29,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.LicenceDataSetTableAdapters
 {
     public class LicenceTableAdapter : TableAdapterBase<LicenceDataSet.LicenceDataTable>
     {
-        public LicenceTableAdapter() : base("SerialNumber,ProductCode,CountryCode,LicenceMajor,LicenceMinor,DataFileId,ExpiryDate,MaxUsers,Setting1,ClientRegistrationId,ClientName,Setting2,Setting3,Setting4")
+        public LicenceTableAdapter()
+            : base("SerialNumber,ProductCode,CountryCode,LicenceMajor,LicenceMinor,DataFileId,ExpiryDate,MaxUsers,Setting1," +
+                "ClientRegistrationId,ClientName,Setting2,Setting3,Setting4")
         {
         }
 

@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.NZGSTReturnOptionsDataSetTable
 {
     public class NZGSTReturnOptionsTableAdapter : TableAdapterBase<NZGSTReturnOptionsDataSet.NZGSTReturnOptionsDataTable>
     {
-        public NZGSTReturnOptionsTableAdapter() : base("PeriodDate,Rff,ReportingPeriod,AccountingBasis,IncomeAccountRecordID,ExpenseAccountRecordID")
+        public NZGSTReturnOptionsTableAdapter()
+            : base("PeriodDate,Rff,ReportingPeriod,AccountingBasis,IncomeAccountRecordID,ExpenseAccountRecordID")
         {
         }
 

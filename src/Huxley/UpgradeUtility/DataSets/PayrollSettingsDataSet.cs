@@ -32,7 +32,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PayrollSettingsDataSetTableAda
 {
     public class PayrollSettingsTableAdapter : TableAdapterBase<PayrollSettingsDataSet.PayrollSettingsDataTable>
     {
-        public PayrollSettingsTableAdapter() : base("CurrentYear,WorkWeekHours,RoundNetPay,DefaultSuperFundRecordID,DefaultSalaryWagesPayrollCategoryId,DefaultHourlyWagesPayrollCategoryId,DefaultGrossWagesPayrollCategoryId,DefaultGrossHoursPayrollCategoryId,DefaultFederalWagesPayrollCategoryId,DefaultFederalHoursPayrollCategoryId,PayslipEmailMessage,PayslipNameOption,ActiveStatePayrollTaxRecordId,SuperRateAssistantState")
+        public PayrollSettingsTableAdapter()
+            : base("CurrentYear,WorkWeekHours,RoundNetPay,DefaultSuperFundRecordID,DefaultSalaryWagesPayrollCategoryId," +
+                "DefaultHourlyWagesPayrollCategoryId,DefaultGrossWagesPayrollCategoryId,DefaultGrossHoursPayrollCategoryId," +
+                "DefaultFederalWagesPayrollCategoryId,DefaultFederalHoursPayrollCategoryId,PayslipEmailMessage,PayslipNameOption," +
+                "ActiveStatePayrollTaxRecordId,SuperRateAssistantState")
         {
         }
 

@@ -29,7 +29,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PriceLevelDataSetTableAdapters
 {
     public class PriceLevelTableAdapter : TableAdapterBase<PriceLevelDataSet.PriceLevelDataTable>
     {
-        public PriceLevelTableAdapter() : base("LevelIndex,Name,IsActive")
+        public PriceLevelTableAdapter()
+            : base("LevelIndex,Name,IsActive")
         {
         }
 

@@ -25,7 +25,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportBatchDataSetTableAdapter
 {
     public class ReportBatchTableAdapter : TableAdapterBase<ReportBatchDataSet.ReportBatchDataTable>
     {
-        public ReportBatchTableAdapter() : base("Name")
+        public ReportBatchTableAdapter()
+            : base("Name")
         {
         }
 

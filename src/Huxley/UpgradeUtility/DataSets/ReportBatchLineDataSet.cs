@@ -25,7 +25,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportBatchLineDataSetTableAda
 {
     public class ReportBatchLineTableAdapter : TableAdapterBase<ReportBatchLineDataSet.ReportBatchLineDataTable>
     {
-        public ReportBatchLineTableAdapter() : base("ReportBatchRecordID,Zone")
+        public ReportBatchLineTableAdapter()
+            : base("ReportBatchRecordID,Zone")
         {
         }
 

@@ -26,7 +26,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SequenceNumberDataSetTableAdap
 {
     public class SequenceNumberTableAdapter : TableAdapterBase<SequenceNumberDataSet.SequenceNumberDataTable>
     {
-        public SequenceNumberTableAdapter() : base("LastNumber")
+        public SequenceNumberTableAdapter()
+            : base("LastNumber")
         {
         }
 

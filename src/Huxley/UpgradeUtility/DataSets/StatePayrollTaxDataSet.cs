@@ -28,7 +28,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.StatePayrollTaxDataSetTableAda
 {
     public class StatePayrollTaxTableAdapter : TableAdapterBase<StatePayrollTaxDataSet.StatePayrollTaxDataTable>
     {
-        public StatePayrollTaxTableAdapter() : base("StateIndex,PayrollTaxNumber,AlternatePayrollTaxNumber,MinWageForPayrollTax,MaxWageForPayrollTax,PayrollTaxReductionAmount,PayrollTaxReductionForEvery,PayrollTaxRate,Setting1,Setting2,Setting3")
+        public StatePayrollTaxTableAdapter()
+            : base("StateIndex,PayrollTaxNumber,AlternatePayrollTaxNumber,MinWageForPayrollTax,MaxWageForPayrollTax," +
+                "PayrollTaxReductionAmount,PayrollTaxReductionForEvery,PayrollTaxRate,Setting1,Setting2,Setting3")
         {
         }
 

@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TagDataSetTableAdapters
 {
     public class TagTableAdapter : TableAdapterBase<TagDataSet.TagDataTable>
     {
-        public TagTableAdapter() : base("Label")
+        public TagTableAdapter()
+            : base("Label")
         {
         }
     }

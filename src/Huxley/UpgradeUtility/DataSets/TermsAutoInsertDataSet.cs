@@ -35,7 +35,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TermsAutoInsertDataSetTableAda
 {
     public class TermTableAdapter : TableAdapterBase<TermsAutoInsertDataSet.TermDataTable>
     {
-        public TermTableAdapter() : base("PaymentType,NumberOfDaysForDiscount,NumberOfDaysForBalanceDue,DiscountForEarlyPayment,ChargeForLatePayment")
+        public TermTableAdapter()
+            : base("PaymentType,NumberOfDaysForDiscount,NumberOfDaysForBalanceDue,DiscountForEarlyPayment,ChargeForLatePayment")
         {
         }
     }

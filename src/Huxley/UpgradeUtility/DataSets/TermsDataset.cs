@@ -31,7 +31,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TermsDatasetTableAdapters
 {
     public class TermTableAdapter : TableAdapterBase<TermsDataset.TermDataTable>
     {
-        public TermTableAdapter() : base("RecordID,PaymentType,NumberOfDaysForDiscount,NumberOfDaysForBalanceDue,DiscountForEarlyPayment,ChargeForLatePayment")
+        public TermTableAdapter()
+            : base("RecordID,PaymentType,NumberOfDaysForDiscount,NumberOfDaysForBalanceDue,DiscountForEarlyPayment,ChargeForLatePayment")
         {
         }
 

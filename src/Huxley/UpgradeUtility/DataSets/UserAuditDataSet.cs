@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.UserAuditDataSetTableAdapters
 {
     public class UserAuditTableAdapter : TableAdapterBase<UserAuditDataSet.UserAuditDataTable>
     {
-        public UserAuditTableAdapter() : base("AuditDateTime,UserId,UserName,ChangeType,SessionId,RecordImage")
+        public UserAuditTableAdapter()
+            : base("AuditDateTime,UserId,UserName,ChangeType,SessionId,RecordImage")
         {
         }
 

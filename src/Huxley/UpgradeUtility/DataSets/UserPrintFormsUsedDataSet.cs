@@ -26,7 +26,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.UserPrintFormsUsedDataSetTable
 {
     public class UserPrintFormsUsedTableAdapter : TableAdapterBase<UserPrintFormsUsedDataSet.UserPrintFormsUsedDataTable>
     {
-        public UserPrintFormsUsedTableAdapter() : base("UserId,ReportType,ReportIndex,FormUsed")
+        public UserPrintFormsUsedTableAdapter()
+            : base("UserId,ReportType,ReportIndex,FormUsed")
         {
         }
 

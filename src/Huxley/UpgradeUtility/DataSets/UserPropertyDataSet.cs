@@ -28,7 +28,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.UserPropertyDataSetTableAdapte
 {
     public class UserPropertyTableAdapter : TableAdapterBase<UserPropertyDataSet.UserPropertyDataTable>
     {
-        public UserPropertyTableAdapter() : base("PropertyTypeId,PropertyName,UserId,StringValue,IntValue,DoubleValue,BoolValue,DateTimeValue,LongValue")
+        public UserPropertyTableAdapter()
+            : base("PropertyTypeId,PropertyName,UserId,StringValue,IntValue,DoubleValue,BoolValue,DateTimeValue,LongValue")
         {
         }
 
