@@ -41,6 +41,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             identity.AutoIncrementStep = -1;
         }
 
+        public int Count => Rows.Count;
+
         protected TRow NewTypedRow() => (TRow)NewRow();
 
         protected TRow FindTypedRow(params object[] keys) => (TRow)Rows.Find(keys);

@@ -1,3 +1,11 @@
 -- Drops the temporary migration tables.
 DROP TABLE [SaleAndPurchaseText]
 GO
+DROP TABLE [AlphaFile]
+GO
+DROP TABLE [Memo]
+GO
+DROP TABLE [CurrencyTag]
+GO
+DROP TABLE [TaxInformation]
+GO
