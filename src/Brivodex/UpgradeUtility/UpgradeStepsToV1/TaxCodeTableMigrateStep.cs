@@ -17,9 +17,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 	/// </summary>
 	internal class TaxCodeTableMigrateStep : MigrateStep
 	{
-		private readonly TaxCodeDataSetTableAdapters.TaxCodeTableAdapter _taxcodeTableAdapter;
-		private readonly TaxCodesPaidAccountDataSetTableAdapters.TaxCodePaidAccountTableAdapter _taxcodePaidAccountTableAdapter;
-		private readonly TaxCodesCollectedAccountDataSetTableAdapters.TaxCodeCollectedAccountTableAdapter _taxcodeCollectedAccountTableAdapter;
+		private readonly DataSets.TaxCodeDataSetTableAdapters.TaxCodeTableAdapter _taxcodeTableAdapter;
+		private readonly DataSets.TaxCodesPaidAccountDataSetTableAdapters.TaxCodePaidAccountTableAdapter _taxcodePaidAccountTableAdapter;
+		private readonly DataSets.TaxCodesCollectedAccountDataSetTableAdapters.TaxCodeCollectedAccountTableAdapter _taxcodeCollectedAccountTableAdapter;
 		private readonly DisposableHandle<TaxCodeDataSet.TaxCodeDataTable> _taxCodeTblHandler = new DisposableHandle<TaxCodeDataSet.TaxCodeDataTable>();
 		private const string RATE = "rate";
 		private const string TAX_THRESHOLD = "taxThreshold";
@@ -32,9 +32,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 		private const string TAX_COLLECTED_ACCT = "taxCollectedAcct";
 		public TaxCodeTableMigrateStep(PrmTableDataAccessor tableAccessor, IRepositoryDetails repositoryDetails, int stepNumber) : base(tableAccessor, repositoryDetails, stepNumber)
 		{
-			_taxcodeTableAdapter = new TaxCodeDataSetTableAdapters.TaxCodeTableAdapter { Connection = this.DestDbCeConnection };
-			_taxcodePaidAccountTableAdapter = new TaxCodesPaidAccountDataSetTableAdapters.TaxCodePaidAccountTableAdapter { Connection = this.DestDbCeConnection };
-			_taxcodeCollectedAccountTableAdapter = new TaxCodesCollectedAccountDataSetTableAdapters.TaxCodeCollectedAccountTableAdapter { Connection = this.DestDbCeConnection };
+			_taxcodeTableAdapter = new DataSets.TaxCodeDataSetTableAdapters.TaxCodeTableAdapter { Connection = this.DestDbCeConnection };
+			_taxcodePaidAccountTableAdapter = new DataSets.TaxCodesPaidAccountDataSetTableAdapters.TaxCodePaidAccountTableAdapter { Connection = this.DestDbCeConnection };
+			_taxcodeCollectedAccountTableAdapter = new DataSets.TaxCodesCollectedAccountDataSetTableAdapters.TaxCodeCollectedAccountTableAdapter { Connection = this.DestDbCeConnection };
 			EventDetails.StepDescription = "Tax Codes";
 		}
 		protected override void Migrate()

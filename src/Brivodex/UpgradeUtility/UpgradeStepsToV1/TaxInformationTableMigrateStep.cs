@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 	/// </summary>
 	internal class TaxInformationTableMigrateStep : MigrateStep
 	{
-		private readonly TaxInformationDataSetTableAdapters.TaxInformationTableAdapter _taxinformationTableAdapter;
+		private readonly DataSets.TaxInformationDataSetTableAdapters.TaxInformationTableAdapter _taxinformationTableAdapter;
 		private const int INVFILEID = 15;
 		private const string SUB_TOTAL = "subTotal";
 		private const string TAX_BASIS = "taxBasis";
@@ -27,7 +27,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 		private const string TIF = "tif";
 		public TaxInformationTableMigrateStep(PrmTableDataAccessor tableAccessor, IRepositoryDetails repositoryDetails, int stepNumber) : base(tableAccessor, repositoryDetails, stepNumber)
 		{
-			_taxinformationTableAdapter = new TaxInformationDataSetTableAdapters.TaxInformationTableAdapter
+			_taxinformationTableAdapter = new DataSets.TaxInformationDataSetTableAdapters.TaxInformationTableAdapter
 			{
 				Connection = this.DestDbCeConnection
 			};

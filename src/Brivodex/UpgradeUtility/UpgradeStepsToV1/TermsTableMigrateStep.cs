@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 	/// </summary>
 	internal class TermsTableMigrateStep : MigrateStep
 	{
-		private readonly TermsDatasetTableAdapters.TermTableAdapter _termsTableAdapter;
+		private readonly DataSets.TermsDatasetTableAdapters.TermTableAdapter _termsTableAdapter;
 		private const string TERMS_PERCENT = "termsPercent";
 		private const string FINANCE_PERCENT = "financePercent";
 		private const string FINANCE_TYPE = "financeType";
@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 		private const string FINANCE_DAYS = "financeDays";
 		public TermsTableMigrateStep(PrmTableDataAccessor tableAccessor, IRepositoryDetails repositoryDetails, int stepNumber) : base(tableAccessor, repositoryDetails, stepNumber)
 		{
-			_termsTableAdapter = new TermsDatasetTableAdapters.TermTableAdapter {Connection = this.DestDbCeConnection};
+			_termsTableAdapter = new DataSets.TermsDatasetTableAdapters.TermTableAdapter {Connection = this.DestDbCeConnection};
 			EventDetails.StepDescription = "Terms Table";
 		}
 		protected override void Migrate()

@@ -44,9 +44,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AddressAutoInsertDataSetTableA
 }
 
 // Reached as AddressAutoInsertDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.AddressAutoInsertDataSetTableAdapters
-{
-    public class AddressTableAdapter : DataSets.AddressAutoInsertDataSetTableAdapters.AddressTableAdapter
-    {
-    }
-}

@@ -71,9 +71,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AlphaFileDataSetTableAdapters
 }
 
 // Reached as AlphaFileDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.AlphaFileDataSetTableAdapters
-{
-    public class AlphaFileTableAdapter : DataSets.AlphaFileDataSetTableAdapters.AlphaFileTableAdapter
-    {
-    }
-}

@@ -38,9 +38,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CurrencyTagDataSetTableAdapter
 }
 
 // Reached as CurrencyTagDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.CurrencyTagDataSetTableAdapters
-{
-    public class CurrencyTagTableAdapter : DataSets.CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter
-    {
-    }
-}

@@ -56,9 +56,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.MemoDataSetTableAdapters
 }
 
 // Reached as MemoDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.MemoDataSetTableAdapters
-{
-    public class MemoTableAdapter : DataSets.MemoDataSetTableAdapters.MemoTableAdapter
-    {
-    }
-}

@@ -38,9 +38,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.NZGSTReturnOptionsDataSetTable
 }
 
 // Reached as NZGSTReturnOptionsDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.NZGSTReturnOptionsDataSetTableAdapters
-{
-    public class NZGSTReturnOptionsTableAdapter : DataSets.NZGSTReturnOptionsDataSetTableAdapters.NZGSTReturnOptionsTableAdapter
-    {
-    }
-}

@@ -41,14 +41,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseOrderLineAutoInsertDat
         }
     }
 }
-
-namespace VALNEVIK.Huxley.UpgradeUtility.PurchaseOrderLineAutoInsertDataSetTableAdapters
-{
-    /// <summary>
-    /// The adapter under the name that PurchaseOrderMigrationTask uses: it names the adapter namespace relative
-    /// to its own, which a using directive for the DataSets namespace does not reach.
-    /// </summary>
-    public class PurchaseOrderLineTableAdapter : DataSets.PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter
-    {
-    }
-}

@@ -36,14 +36,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseOrderPropertyDataSetTa
             InsertRow(type, purchaseOrderId, name, valueString, valueInt, valueDecimal, valueBool, valueDateTime, valueBinary);
     }
 }
-
-namespace VALNEVIK.Huxley.UpgradeUtility.PurchaseOrderPropertyDataSetTableAdapters
-{
-    /// <summary>
-    /// The adapter under the name that PurchaseOrderMigrationTask uses: it names the adapter namespace relative
-    /// to its own, which a using directive for the DataSets namespace does not reach.
-    /// </summary>
-    public class PurchaseOrderPropertyTableAdapter : DataSets.PurchaseOrderPropertyDataSetTableAdapters.PurchaseOrderPropertyTableAdapter
-    {
-    }
-}

@@ -39,14 +39,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseQuoteLineAutoInsertDat
         }
     }
 }
-
-namespace VALNEVIK.Huxley.UpgradeUtility.PurchaseQuoteLineAutoInsertDataSetTableAdapters
-{
-    /// <summary>
-    /// The adapter under the name that PurchaseQuoteMigrationTask uses: it names the adapter namespace relative
-    /// to its own, which a using directive for the DataSets namespace does not reach.
-    /// </summary>
-    public class PurchaseQuoteLineTableAdapter : DataSets.PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter
-    {
-    }
-}

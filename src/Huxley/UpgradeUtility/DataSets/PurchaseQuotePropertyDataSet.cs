@@ -36,14 +36,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PurchaseQuotePropertyDataSetTa
             InsertRow(type, purchaseQuoteId, name, valueString, valueInt, valueDecimal, valueBool, valueDateTime, valueBinary);
     }
 }
-
-namespace VALNEVIK.Huxley.UpgradeUtility.PurchaseQuotePropertyDataSetTableAdapters
-{
-    /// <summary>
-    /// The adapter under the name that PurchaseQuoteMigrationTask uses: it names the adapter namespace relative
-    /// to its own, which a using directive for the DataSets namespace does not reach.
-    /// </summary>
-    public class PurchaseQuotePropertyTableAdapter : DataSets.PurchaseQuotePropertyDataSetTableAdapters.PurchaseQuotePropertyTableAdapter
-    {
-    }
-}

@@ -36,9 +36,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportBatchDataSetTableAdapter
 }
 
 // Reached as ReportBatchDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.ReportBatchDataSetTableAdapters
-{
-    public class ReportBatchTableAdapter : DataSets.ReportBatchDataSetTableAdapters.ReportBatchTableAdapter
-    {
-    }
-}

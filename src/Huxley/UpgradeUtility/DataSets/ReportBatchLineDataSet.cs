@@ -36,9 +36,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportBatchLineDataSetTableAda
 }
 
 // Reached as ReportBatchLineDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.ReportBatchLineDataSetTableAdapters
-{
-    public class ReportBatchLineTableAdapter : DataSets.ReportBatchLineDataSetTableAdapters.ReportBatchLineTableAdapter
-    {
-    }
-}

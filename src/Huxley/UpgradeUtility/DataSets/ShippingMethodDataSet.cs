@@ -31,9 +31,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ShippingMethodDataSetTableAdap
 }
 
 // Reached as ShippingMethodDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.ShippingMethodDataSetTableAdapters
-{
-    public class ShippingMethodTableAdapter : DataSets.ShippingMethodDataSetTableAdapters.ShippingMethodTableAdapter
-    {
-    }
-}

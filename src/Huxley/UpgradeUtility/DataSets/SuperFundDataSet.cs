@@ -33,9 +33,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SuperFundDataSetTableAdapters
 }
 
 // Reached as SuperFundDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.SuperFundDataSetTableAdapters
-{
-    public class SuperannuationFundTableAdapter : DataSets.SuperFundDataSetTableAdapters.SuperannuationFundTableAdapter
-    {
-    }
-}

@@ -56,9 +56,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodeDataSetTableAdapters
 }
 
 // Reached as TaxCodeDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.TaxCodeDataSetTableAdapters
-{
-    public class TaxCodeTableAdapter : DataSets.TaxCodeDataSetTableAdapters.TaxCodeTableAdapter
-    {
-    }
-}

@@ -35,9 +35,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodesCollectedAccountDataSe
 }
 
 // Reached as TaxCodesCollectedAccountDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.TaxCodesCollectedAccountDataSetTableAdapters
-{
-    public class TaxCodeCollectedAccountTableAdapter : DataSets.TaxCodesCollectedAccountDataSetTableAdapters.TaxCodeCollectedAccountTableAdapter
-    {
-    }
-}

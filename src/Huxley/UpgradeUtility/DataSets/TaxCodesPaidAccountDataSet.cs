@@ -35,9 +35,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodesPaidAccountDataSetTabl
 }
 
 // Reached as TaxCodesPaidAccountDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.TaxCodesPaidAccountDataSetTableAdapters
-{
-    public class TaxCodePaidAccountTableAdapter : DataSets.TaxCodesPaidAccountDataSetTableAdapters.TaxCodePaidAccountTableAdapter
-    {
-    }
-}

@@ -56,9 +56,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxInformationDataSetTableAdap
 }
 
 // Reached as TaxInformationDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.TaxInformationDataSetTableAdapters
-{
-    public class TaxInformationTableAdapter : DataSets.TaxInformationDataSetTableAdapters.TaxInformationTableAdapter
-    {
-    }
-}

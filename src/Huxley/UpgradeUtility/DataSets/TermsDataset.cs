@@ -46,9 +46,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TermsDatasetTableAdapters
 }
 
 // Reached as TermsDatasetTableAdapters.<adapter> from code that imports only the DataSets namespace.
-namespace VALNEVIK.Huxley.UpgradeUtility.TermsDatasetTableAdapters
-{
-    public class TermTableAdapter : DataSets.TermsDatasetTableAdapters.TermTableAdapter
-    {
-    }
-}

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 
     public class AlphaData : IDisposable
     {
-        private readonly AlphaFileDataSetTableAdapters.AlphaFileTableAdapter _alphaTableAdapter;
+        private readonly DataSets.AlphaFileDataSetTableAdapters.AlphaFileTableAdapter _alphaTableAdapter;
 
         private bool _disposed;
 
@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 
         public AlphaData()
         {
-            this._alphaTableAdapter = new AlphaFileDataSetTableAdapters.AlphaFileTableAdapter();
+            this._alphaTableAdapter = new DataSets.AlphaFileDataSetTableAdapters.AlphaFileTableAdapter();
             this._cacheRecordId = 0;
             _cacheTable = null;
         }

@@ -31,8 +31,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         private readonly MemoData _memoData;
         private SqlCeConnection _sqlConnection;
         private CashTransactionTaskHelper _cashTransactionTaskHelper;
-        private readonly JournalTransactionDataSetTableAdapters.JournalTransactionTableAdapter _journalTransactionTableAdapter;
-        private readonly JournalLineDataSetTableAdapters.JournalLineTableAdapter _journalLineTableAdapter;
+        private readonly DataSets.JournalTransactionDataSetTableAdapters.JournalTransactionTableAdapter _journalTransactionTableAdapter;
+        private readonly DataSets.JournalLineDataSetTableAdapters.JournalLineTableAdapter _journalLineTableAdapter;
         private bool _disposed;
         private CurrencyTagDataSet.CurrencyTagDataTable _currencyTagDataTable;
         private readonly DisposableHandle<JournalTransactionDataSet.JournalTransactionDataTable> _journalTableHandle = new DisposableHandle<JournalTransactionDataSet.JournalTransactionDataTable>();
@@ -45,8 +45,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         public JournalTransactionMigrationTask()
         {
             _memoData = new MemoData();
-            _journalTransactionTableAdapter = new JournalTransactionDataSetTableAdapters.JournalTransactionTableAdapter();
-            _journalLineTableAdapter = new JournalLineDataSetTableAdapters.JournalLineTableAdapter();
+            _journalTransactionTableAdapter = new DataSets.JournalTransactionDataSetTableAdapters.JournalTransactionTableAdapter();
+            _journalLineTableAdapter = new DataSets.JournalLineDataSetTableAdapters.JournalLineTableAdapter();
         }
 
         /// <summary>

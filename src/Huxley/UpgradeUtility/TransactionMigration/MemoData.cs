@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
     /// </summary>
     public class MemoData : IDisposable
     {
-        private readonly MemoDataSetTableAdapters.MemoTableAdapter _memoTableAdapter;
+        private readonly DataSets.MemoDataSetTableAdapters.MemoTableAdapter _memoTableAdapter;
         private bool _disposed;
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 
         public MemoData()
         {
-            _memoTableAdapter = new MemoDataSetTableAdapters.MemoTableAdapter();
+            _memoTableAdapter = new DataSets.MemoDataSetTableAdapters.MemoTableAdapter();
             _cacheRecordId = 0;
         }
 

@@ -18,9 +18,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
     public class PurchaseOrderMigrationTask : BaseSaleAndPurchaseOrderQuoteMigrationTask<PurchaseOrderDataSet.PurchaseOrderRow, PurchaseOrderLineAutoInsertDataSet.PurchaseOrderLineRow>
     {
         private PurchaseOrderTableAdapter _purchaseOrderTableAdaptor;
-        private PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter _purchaseOrderLineTableAdaptor;
+        private DataSets.PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter _purchaseOrderLineTableAdaptor;
 
-        private readonly PurchaseOrderPropertyDataSetTableAdapters.PurchaseOrderPropertyTableAdapter _purchaseOrderPropertyTableAdapter;
+        private readonly DataSets.PurchaseOrderPropertyDataSetTableAdapters.PurchaseOrderPropertyTableAdapter _purchaseOrderPropertyTableAdapter;
         private readonly DisposableHandle<PurchaseOrderDataSet.PurchaseOrderDataTable> _purchaseOrderTableHandle = new DisposableHandle<PurchaseOrderDataSet.PurchaseOrderDataTable>();
         private readonly DisposableHandle<PurchaseOrderLineAutoInsertDataSet.PurchaseOrderLineDataTable> _purchaseOrderLineTableHandle = new DisposableHandle<PurchaseOrderLineAutoInsertDataSet.PurchaseOrderLineDataTable>();
 
@@ -29,8 +29,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         public PurchaseOrderMigrationTask()
         {
             _purchaseOrderTableAdaptor = new PurchaseOrderTableAdapter();
-            _purchaseOrderLineTableAdaptor = new PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter();
-            _purchaseOrderPropertyTableAdapter = new PurchaseOrderPropertyDataSetTableAdapters.PurchaseOrderPropertyTableAdapter();
+            _purchaseOrderLineTableAdaptor = new DataSets.PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter();
+            _purchaseOrderPropertyTableAdapter = new DataSets.PurchaseOrderPropertyDataSetTableAdapters.PurchaseOrderPropertyTableAdapter();
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             purchaseOrderLines.ForEach(r => _purchaseOrderLineTableHandle.Target.Rows.Add(r));
             UpgradeStepsToV1.MigrateStepHelpers.UpdateIdentityForTable("PurchaseOrderLine", _purchaseOrderLineTableAdaptor.Connection);
             
-            _purchaseOrderLineTableAdaptor = new PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter { Connection = SqlDbConnection };
+            _purchaseOrderLineTableAdaptor = new DataSets.PurchaseOrderLineAutoInsertDataSetTableAdapters.PurchaseOrderLineTableAdapter { Connection = SqlDbConnection };
             _purchaseOrderLineTableAdaptor.Update(_purchaseOrderLineTableHandle.Target);
             // Both working tables are cleared after each record, so the next call does not write
             // these rows again.

@@ -17,9 +17,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
     public class PurchaseQuoteMigrationTask : BaseSaleAndPurchaseOrderQuoteMigrationTask<PurchaseQuoteDataSet.PurchaseQuoteRow, PurchaseQuoteLineAutoInsertDataSet.PurchaseQuoteLineRow>
     {
         private PurchaseQuoteTableAdapter _purchaseQuoteTableAdaptor;
-        private PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter _purchaseQuoteLineTableAdaptor;
+        private DataSets.PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter _purchaseQuoteLineTableAdaptor;
 
-        private readonly PurchaseQuotePropertyDataSetTableAdapters.PurchaseQuotePropertyTableAdapter _purchaseQuotePropertyTableAdapter;
+        private readonly DataSets.PurchaseQuotePropertyDataSetTableAdapters.PurchaseQuotePropertyTableAdapter _purchaseQuotePropertyTableAdapter;
         private readonly DisposableHandle<PurchaseQuoteDataSet.PurchaseQuoteDataTable> _purchaseQuoteTableHandle = new DisposableHandle<PurchaseQuoteDataSet.PurchaseQuoteDataTable>();
         private readonly DisposableHandle<PurchaseQuoteLineAutoInsertDataSet.PurchaseQuoteLineDataTable> _purchaseQuoteLineTableHandle = new DisposableHandle<PurchaseQuoteLineAutoInsertDataSet.PurchaseQuoteLineDataTable>();
 
@@ -28,8 +28,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         public PurchaseQuoteMigrationTask()
         {
             _purchaseQuoteTableAdaptor = new PurchaseQuoteTableAdapter();
-            _purchaseQuoteLineTableAdaptor = new PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter();
-            _purchaseQuotePropertyTableAdapter = new PurchaseQuotePropertyDataSetTableAdapters.PurchaseQuotePropertyTableAdapter();
+            _purchaseQuoteLineTableAdaptor = new DataSets.PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter();
+            _purchaseQuotePropertyTableAdapter = new DataSets.PurchaseQuotePropertyDataSetTableAdapters.PurchaseQuotePropertyTableAdapter();
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 });
             purchaseQuoteLines.ForEach(r => _purchaseQuoteLineTableHandle.Target.Rows.Add(r));
             UpgradeStepsToV1.MigrateStepHelpers.UpdateIdentityForTable("PurchaseQuoteLine", _purchaseQuoteLineTableAdaptor.Connection);
-            _purchaseQuoteLineTableAdaptor = new PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter { Connection = SqlDbConnection };
+            _purchaseQuoteLineTableAdaptor = new DataSets.PurchaseQuoteLineAutoInsertDataSetTableAdapters.PurchaseQuoteLineTableAdapter { Connection = SqlDbConnection };
             _purchaseQuoteLineTableAdaptor.Update(_purchaseQuoteLineTableHandle.Target);
             // Clearing both working tables stops the next record from saving these rows again.
             _purchaseQuoteTableHandle.Target.Clear();

@@ -52,8 +52,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         private const short SLIPRECTYPE = 59;
         private const short TIMESLIPRECTYPE = 220;
         private const int TIME_ADJUST = 2082844800;
-        private readonly ActivitySlipDataSetTableAdapters.ActivitySlipTableAdapter _activitySlipTableAdapter;
-        private readonly TimeSheetEntryDataSetTableAdapters.TimesheetEntryTableAdapter _timesheetEntryTableAdapter;
+        private readonly DataSets.ActivitySlipDataSetTableAdapters.ActivitySlipTableAdapter _activitySlipTableAdapter;
+        private readonly DataSets.TimeSheetEntryDataSetTableAdapters.TimesheetEntryTableAdapter _timesheetEntryTableAdapter;
         private string _activitySlipTableName = string.Empty;
         
         private string _timesheetEntryTableName = string.Empty;
@@ -61,12 +61,12 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         public ActivitySlipTableMigrateStep(PrmTableDataAccessor tableAccessor, IRepositoryDetails repositoryDetails, int stepNumber)
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
-            _activitySlipTableAdapter = new ActivitySlipDataSetTableAdapters.ActivitySlipTableAdapter
+            _activitySlipTableAdapter = new DataSets.ActivitySlipDataSetTableAdapters.ActivitySlipTableAdapter
                                             {
                                                 Connection = DestDbCeConnection
                                             };
 
-            _timesheetEntryTableAdapter = new TimeSheetEntryDataSetTableAdapters.TimesheetEntryTableAdapter
+            _timesheetEntryTableAdapter = new DataSets.TimeSheetEntryDataSetTableAdapters.TimesheetEntryTableAdapter
                                               {
                                                   Connection = DestDbCeConnection
                                               };

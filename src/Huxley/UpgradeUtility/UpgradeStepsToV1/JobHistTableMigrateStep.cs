@@ -14,9 +14,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// </summary>
     internal class JobHistTableMigrateStep : MigrateStep
     {
-        private readonly JobBudgetDataSetTableAdapters.JobBudgetTableAdapter _jobBudgetTableAdapter;
-        private readonly JobRegisterDataSetTableAdapters.JobRegisterTableAdapter _jobRegisterTableAdapter;
-        private readonly JobBalanceDataSetTableAdapters.JobBalanceTableAdapter _jobBalanceTableAdapter;
+        private readonly DataSets.JobBudgetDataSetTableAdapters.JobBudgetTableAdapter _jobBudgetTableAdapter;
+        private readonly DataSets.JobRegisterDataSetTableAdapters.JobRegisterTableAdapter _jobRegisterTableAdapter;
+        private readonly DataSets.JobBalanceDataSetTableAdapters.JobBalanceTableAdapter _jobBalanceTableAdapter;
         private readonly ISuperFile _superFile;
         private const string ACCOUNT_PTR = "accountPtr";
         private const string OPEN_BALANCE = "openBalance";
@@ -30,9 +30,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         public JobHistTableMigrateStep(PrmTableDataAccessor tableAccessor, IRepositoryDetails repositoryDetails, int stepNumber, ISuperFile superfile)
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
-            _jobBudgetTableAdapter = new JobBudgetDataSetTableAdapters.JobBudgetTableAdapter { Connection = DestDbCeConnection };
-            _jobRegisterTableAdapter = new JobRegisterDataSetTableAdapters.JobRegisterTableAdapter { Connection = DestDbCeConnection };
-            _jobBalanceTableAdapter = new JobBalanceDataSetTableAdapters.JobBalanceTableAdapter { Connection = DestDbCeConnection };
+            _jobBudgetTableAdapter = new DataSets.JobBudgetDataSetTableAdapters.JobBudgetTableAdapter { Connection = DestDbCeConnection };
+            _jobRegisterTableAdapter = new DataSets.JobRegisterDataSetTableAdapters.JobRegisterTableAdapter { Connection = DestDbCeConnection };
+            _jobBalanceTableAdapter = new DataSets.JobBalanceDataSetTableAdapters.JobBalanceTableAdapter { Connection = DestDbCeConnection };
 
             _superFile = superfile;
             EventDetails.StepDescription = "Job History Table";

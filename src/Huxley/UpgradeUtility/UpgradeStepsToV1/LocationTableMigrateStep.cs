@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         #region Fields
 
         private readonly LocationTableAdapter _locationFileTableAdapter;
-        private AddressAutoInsertDataSetTableAdapters.AddressTableAdapter _addressTableAdapter;
+        private DataSets.AddressAutoInsertDataSetTableAdapters.AddressTableAdapter _addressTableAdapter;
 
         private const string LOCATION_ID11 = @"locationID[11]";
         private const string LOCATION_NAME31 = @"locationName[31]";
@@ -27,7 +27,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
             _locationFileTableAdapter = new LocationTableAdapter { Connection = DestDbCeConnection };
-            _addressTableAdapter = new AddressAutoInsertDataSetTableAdapters.AddressTableAdapter { Connection = DestDbCeConnection };
+            _addressTableAdapter = new DataSets.AddressAutoInsertDataSetTableAdapters.AddressTableAdapter { Connection = DestDbCeConnection };
 
             EventDetails.StepDescription = @"Location Table";
         }
@@ -113,7 +113,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     MigrateStepHelpers.UpdateIdentityForTable("Address", DestDbCeConnection);
 
                     // Add Address
-                    _addressTableAdapter = new AddressAutoInsertDataSetTableAdapters.AddressTableAdapter{Connection = DestDbCeConnection};
+                    _addressTableAdapter = new DataSets.AddressAutoInsertDataSetTableAdapters.AddressTableAdapter{Connection = DestDbCeConnection};
 
                     // The new address ID returned here becomes the location's address link on the
                     // next insert, so the address must be written first.

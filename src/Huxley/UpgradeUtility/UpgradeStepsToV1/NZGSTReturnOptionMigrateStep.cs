@@ -15,11 +15,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// </summary>
     internal class NZGSTReturnOptionMigrateStep : MigrateStep
     {
-        private readonly NZGSTReturnOptionsDataSetTableAdapters.NZGSTReturnOptionsTableAdapter _ta;
+        private readonly DataSets.NZGSTReturnOptionsDataSetTableAdapters.NZGSTReturnOptionsTableAdapter _ta;
         public NZGSTReturnOptionMigrateStep(PrmTableDataAccessor tableAccessor, IRepositoryDetails repositoryDetails, int stepNumber)
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
-            _ta = new NZGSTReturnOptionsDataSetTableAdapters.NZGSTReturnOptionsTableAdapter { Connection = DestDbCeConnection };
+            _ta = new DataSets.NZGSTReturnOptionsDataSetTableAdapters.NZGSTReturnOptionsTableAdapter { Connection = DestDbCeConnection };
             EventDetails.StepDescription = "GST Return Options Table";
         }
 

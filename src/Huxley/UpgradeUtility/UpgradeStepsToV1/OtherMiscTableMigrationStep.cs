@@ -11,8 +11,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// </summary>
     internal class OtherMiscTableMigrationStep : MigrateStep
     {
-        private readonly ReportBatchDataSetTableAdapters.ReportBatchTableAdapter _rptBatchTableAdapter;
-        private readonly ReportBatchLineDataSetTableAdapters.ReportBatchLineTableAdapter _rptBatchLineTableAdapter;
+        private readonly DataSets.ReportBatchDataSetTableAdapters.ReportBatchTableAdapter _rptBatchTableAdapter;
+        private readonly DataSets.ReportBatchLineDataSetTableAdapters.ReportBatchLineTableAdapter _rptBatchLineTableAdapter;
         /// <summary>
         /// Each header record carries a 598-byte chunk; the chunks are joined into one buffer and
         /// parsed as a single stream.
@@ -24,8 +24,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             int stepNumber)
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
-            _rptBatchTableAdapter = new ReportBatchDataSetTableAdapters.ReportBatchTableAdapter { Connection = DestDbCeConnection };
-            _rptBatchLineTableAdapter = new ReportBatchLineDataSetTableAdapters.ReportBatchLineTableAdapter { Connection = DestDbCeConnection };
+            _rptBatchTableAdapter = new DataSets.ReportBatchDataSetTableAdapters.ReportBatchTableAdapter { Connection = DestDbCeConnection };
+            _rptBatchLineTableAdapter = new DataSets.ReportBatchLineDataSetTableAdapters.ReportBatchLineTableAdapter { Connection = DestDbCeConnection };
             EventDetails.StepDescription = "Other MISC Tables";
         }
 

@@ -13,8 +13,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
     internal class SaleAndPurchaseMigrateStep : MigrateStep
     {
-        private readonly SaleAndPurchaseDataSetTableAdapters.SaleAndPurchaseTableAdapter _adpSaleAndPurchase;
-        private readonly CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter _currencyTagTable;
+        private readonly DataSets.SaleAndPurchaseDataSetTableAdapters.SaleAndPurchaseTableAdapter _adpSaleAndPurchase;
+        private readonly DataSets.CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter _currencyTagTable;
         private readonly TaxTransactionMigrationHelper _taxTransactionMigrationHelper;
         private const string ORIG_AMT = "origAmt";
         private const string TOTAL_PAID = "totalPaid";
@@ -55,11 +55,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             int stepNumber)
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
-            _adpSaleAndPurchase = new SaleAndPurchaseDataSetTableAdapters.SaleAndPurchaseTableAdapter
+            _adpSaleAndPurchase = new DataSets.SaleAndPurchaseDataSetTableAdapters.SaleAndPurchaseTableAdapter
             {
                 Connection = DestDbCeConnection
             };
-            _currencyTagTable = new CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter
+            _currencyTagTable = new DataSets.CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter
             {
                 Connection = DestDbCeConnection
             };

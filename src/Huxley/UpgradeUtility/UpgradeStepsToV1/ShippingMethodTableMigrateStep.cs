@@ -11,7 +11,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// </summary>
     internal class ShippingMethodTableMigrateStep : MigrateStep
     {
-        private readonly ShippingMethodDataSetTableAdapters.ShippingMethodTableAdapter
+        private readonly DataSets.ShippingMethodDataSetTableAdapters.ShippingMethodTableAdapter
             _shippingMethodTableAdapter;
 
         private const string DESC = "textInfo[V]";
@@ -21,7 +21,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
             _shippingMethodTableAdapter =
-                new ShippingMethodDataSetTableAdapters.ShippingMethodTableAdapter {Connection = DestDbCeConnection};
+                new DataSets.ShippingMethodDataSetTableAdapters.ShippingMethodTableAdapter {Connection = DestDbCeConnection};
 
             EventDetails.StepDescription = "Shipping Method Table";
         }

@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// </summary>
     internal class SuperannuationFundTableMigrateStep : MigrateStep
     {
-        private readonly SuperFundDataSetTableAdapters.SuperannuationFundTableAdapter _superFundAdapter;
+        private readonly DataSets.SuperFundDataSetTableAdapters.SuperannuationFundTableAdapter _superFundAdapter;
         private readonly DisposableHandle<AlphaFileDataSet.AlphaFileDataTable> _alphaTableHandle = new();
         private const string DESC = "textInfo[V]";
 
@@ -21,7 +21,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             IRepositoryDetails repositoryDetails, int stepNumber)
             : base(tableAccessor, repositoryDetails, stepNumber)
         {
-            _superFundAdapter = new SuperFundDataSetTableAdapters.SuperannuationFundTableAdapter
+            _superFundAdapter = new DataSets.SuperFundDataSetTableAdapters.SuperannuationFundTableAdapter
             {
                 Connection = DestDbCeConnection
             };
