@@ -42,5 +42,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AddressAutoInsertDataSetTableA
         }
     }
 }
-
-// Reached as AddressAutoInsertDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -69,5 +69,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AlphaFileDataSetTableAdapters
                 alphaInfo19, alphaInfo20, alphaInfo21, alphaInfo22, alphaInfo23, alphaInfo24, alphaInfo25, alphaInfo26);
     }
 }
-
-// Reached as AlphaFileDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -36,5 +36,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CurrencyTagDataSetTableAdapter
             InsertRow(recordID, exchangeRate, currencyRecordId, ownerRecordId, ownerFileId);
     }
 }
-
-// Reached as CurrencyTagDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

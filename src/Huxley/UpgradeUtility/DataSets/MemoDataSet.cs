@@ -54,5 +54,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.MemoDataSetTableAdapters
                 memoInfo9, memoInfo10, memoInfo11, memoInfo12, memoInfo13, memoInfo14, memoInfo15, memoInfo16);
     }
 }
-
-// Reached as MemoDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -36,5 +36,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.NZGSTReturnOptionsDataSetTable
             InsertRow(periodDate, rff, reportingPeriod, accountingBasis, incomeAccountRecordID, expenseAccountRecordID);
     }
 }
-
-// Reached as NZGSTReturnOptionsDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -34,5 +34,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportBatchDataSetTableAdapter
             InsertRow(name);
     }
 }
-
-// Reached as ReportBatchDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

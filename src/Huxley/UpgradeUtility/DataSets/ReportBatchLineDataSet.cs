@@ -34,5 +34,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ReportBatchLineDataSetTableAda
             InsertRow(reportBatchRecordID, zone);
     }
 }
-
-// Reached as ReportBatchLineDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

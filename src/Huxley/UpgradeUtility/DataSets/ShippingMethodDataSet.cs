@@ -29,5 +29,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ShippingMethodDataSetTableAdap
             InsertRow(recordID, description);
     }
 }
-
-// Reached as ShippingMethodDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -31,5 +31,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SuperFundDataSetTableAdapters
             InsertRow(recordID, name, contractNumber, employerNumber, memberNumber, isSpectrumSuper, organisationId);
     }
 }
-
-// Reached as SuperFundDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

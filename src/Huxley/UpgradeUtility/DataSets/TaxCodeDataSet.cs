@@ -54,5 +54,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodeDataSetTableAdapters
             Execute("UPDATE [TaxCode] SET [CalculationMethod] = @p0 WHERE [RecordID] = @p1", calculationMethod, original_RecordID);
     }
 }
-
-// Reached as TaxCodeDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -33,5 +33,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodesCollectedAccountDataSe
             InsertRow(taxCodeId, accountRecordID);
     }
 }
-
-// Reached as TaxCodesCollectedAccountDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

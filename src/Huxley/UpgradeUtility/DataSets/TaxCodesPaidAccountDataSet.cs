@@ -33,5 +33,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxCodesPaidAccountDataSetTabl
             InsertRow(taxCodeId, accountRecordID);
     }
 }
-
-// Reached as TaxCodesPaidAccountDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -54,5 +54,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxInformationDataSetTableAdap
             GetDataBy("SELECT * FROM [TaxInformation] WHERE [CashTransactionRecordId] = @p0", cashTransactionID);
     }
 }
-
-// Reached as TaxInformationDataSetTableAdapters.<adapter> from code that imports only the DataSets namespace.

@@ -44,5 +44,3 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TermsDatasetTableAdapters
             Execute("DELETE FROM [Term] WHERE [RecordID] = @p0 AND [ChangeCtr] = @p1", original_RecordID, original_ChangeCtr);
     }
 }
-
-// Reached as TermsDatasetTableAdapters.<adapter> from code that imports only the DataSets namespace.
