@@ -29,6 +29,18 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
         public TRow this[int index] => (TRow)Rows[index];
 
+        /// <summary>
+        /// Makes a database identity column number new rows -1, -2, ... as generated tables do, so
+        /// rows added before the database gives them their value still have a key.
+        /// </summary>
+        protected void Identity(string column)
+        {
+            var identity = Columns[column];
+            identity.AutoIncrement = true;
+            identity.AutoIncrementSeed = -1;
+            identity.AutoIncrementStep = -1;
+        }
+
         protected TRow NewTypedRow() => (TRow)NewRow();
 
         protected TRow FindTypedRow(params object[] keys) => (TRow)Rows.Find(keys);
@@ -122,6 +134,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         protected int InsertRow(params object[] values) =>
             Execute("INSERT INTO [" + TableName + "] (" + string.Join(", ", _insertColumns.Select(c => "[" + c + "]")) + ") VALUES (" +
                 string.Join(", ", values.Select((v, i) => "@p" + i)) + ")", values);
+
+        /// <summary>Inserts one row and returns the identity value the database gave it.</summary>
+        protected int InsertIdentity(params object[] values) => Run(() =>
+        {
+            InsertRow(values);
+            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
+        });
 
         /// <summary>Fills the table with the rows of a query; the query's values are @p0, @p1, ...</summary>
         protected int FillBy(TTable dataTable, string query, params object[] values)
