@@ -1,3 +1,5 @@
+// Some first-commit files name the adapters as JournalLineDataSetTableAdapters.X under a using of the DataSets namespace.
+global using JournalLineDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JournalLineDataSetTableAdapters;
 using System;
 using System.Data;
 

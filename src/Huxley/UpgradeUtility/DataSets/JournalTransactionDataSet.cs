@@ -1,3 +1,5 @@
+// Some first-commit files name the adapters as JournalTransactionDataSetTableAdapters.X under a using of the DataSets namespace.
+global using JournalTransactionDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JournalTransactionDataSetTableAdapters;
 using System;
 using System.Data;
 

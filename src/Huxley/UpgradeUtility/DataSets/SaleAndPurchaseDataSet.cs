@@ -1,3 +1,5 @@
+// Some first-commit files name the adapters as SaleAndPurchaseDataSetTableAdapters.X under a using of the DataSets namespace.
+global using SaleAndPurchaseDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAdapters;
 using System;
 using System.Data;
 
