@@ -38,7 +38,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ActionDataSetTableAdapters
 
         public int Insert(short type, int? businessEventTemplateId, int? saleOrderTemplateId, int? saleQuoteTemplateId, int? purchaseOrderTemplateId,
             int? purchaseQuoteTemplateId, int? userId, bool isNotifyScreenRecalc, string uniqueId, string reference, bool doSecurityCheck) =>
-            InsertRow(type, businessEventTemplateId, saleOrderTemplateId, saleQuoteTemplateId, purchaseOrderTemplateId, purchaseQuoteTemplateId, userId,
-                isNotifyScreenRecalc, uniqueId, reference, doSecurityCheck);
+            InsertRow(type, businessEventTemplateId, saleOrderTemplateId, saleQuoteTemplateId, purchaseOrderTemplateId, purchaseQuoteTemplateId,
+                userId, isNotifyScreenRecalc, uniqueId, reference, doSecurityCheck);
     }
 }

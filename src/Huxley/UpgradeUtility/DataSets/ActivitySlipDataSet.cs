@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as ActivitySlipDataSetTableAdapters.X under a using of the DataSets namespace.
-global using ActivitySlipDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipDataSetTableAdapters;
 using System;
 using System.Data;
 
@@ -35,10 +33,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipDataSetTableAdapte
     public class ActivitySlipTableAdapter : TableAdapterBase<ActivitySlipDataSet.ActivitySlipDataTable>
     {
         public int Insert(int recordID, int providerCardId, string identifier, DateTime date, int? customerCardId, int activityId, decimal unitCount,
-            string externalReference, decimal adjustmentCount, decimal alreadyBilledCount, decimal rate, decimal adjustmentAmount, decimal alreadyBilledAmount,
-            DateTime? startTime, DateTime? endTime, int? jobId, int? payrollCategoryId, string notes, decimal hoursPaidAmount, decimal hoursPaid,
-            int? expenseDuration) =>
-            InsertRow(recordID, providerCardId, identifier, date, customerCardId, activityId, unitCount, externalReference, adjustmentCount, alreadyBilledCount,
-                rate, adjustmentAmount, alreadyBilledAmount, startTime, endTime, jobId, payrollCategoryId, notes, hoursPaidAmount, hoursPaid, expenseDuration);
+            string externalReference, decimal adjustmentCount, decimal alreadyBilledCount, decimal rate, decimal adjustmentAmount,
+            decimal alreadyBilledAmount, DateTime? startTime, DateTime? endTime, int? jobId, int? payrollCategoryId, string notes,
+            decimal hoursPaidAmount, decimal hoursPaid, int? expenseDuration) =>
+            InsertRow(recordID, providerCardId, identifier, date, customerCardId, activityId, unitCount, externalReference, adjustmentCount,
+                alreadyBilledCount, rate, adjustmentAmount, alreadyBilledAmount, startTime, endTime, jobId, payrollCategoryId, notes,
+                hoursPaidAmount, hoursPaid, expenseDuration);
     }
 }

@@ -30,9 +30,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ActivitySlipInvoiceMappingDataSetTableAdapters
 {
-    public class ActivitySlipInvoiceMappingTableAdapter : TableAdapterBase<ActivitySlipInvoiceMappingDataSet.ActivitySlipInvoiceMappingDataTable>
+    public class ActivitySlipInvoiceMappingTableAdapter
+        : TableAdapterBase<ActivitySlipInvoiceMappingDataSet.ActivitySlipInvoiceMappingDataTable>
     {
-        public int Insert(int recordID, short recordType, decimal allocatedUnits, decimal allocatedDollars, int? slipPtr, int? invPurChqPtr, short recordFlag) =>
+        public int Insert(int recordID, short recordType, decimal allocatedUnits, decimal allocatedDollars, int? slipPtr, int? invPurChqPtr,
+            short recordFlag) =>
             InsertRow(recordID, recordType, allocatedUnits, allocatedDollars, slipPtr, invPurChqPtr, recordFlag);
     }
 }

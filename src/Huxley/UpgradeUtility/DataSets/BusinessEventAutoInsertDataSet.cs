@@ -141,25 +141,28 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventAutoInsertDataSet
         }
 
         /// <summary>Inserts a business event and returns its new RecordID.</summary>
-        public int Insert(int type, DateTime dateOccurred, string description, string memo, int? categoryId, int? cardId, int? accountId, int? termsId,
-            int? shippingMethodId, string address, int? referralSourceId, int? salesPersonId, decimal? cachedAmount, decimal? cachedTaxAmount,
-            decimal? cachedAmountForeign, decimal? cachedTaxAmountForeign, bool dateOccurredIs13Period, string referenceForCard, int? foreignCurrencyId,
-            string comment, string foreignCurrencyCode, decimal? currencyExchangeRate, int? paymentDetailsId, string cardFirstName, string cardLastName,
-            string cardCompanyName, int? deliveryAction, int? deliveryIntention, decimal? allocatedAmount, decimal? allocatedAmountForeign, decimal? appliedAmount,
-            decimal? appliedAmountForeign, DateTime? cachedDateClosed, DateTime? cachedLastPaymentDate, int? saleEventId, int? purchaseEventId,
-            int? sourceSaleOrderId, int? sourcePurchaseOrderId, int? saleOrigin, int? purchaseOrigin, bool? receiptPrinted, bool isEditable, bool? isDeposited,
+        public int Insert(int type, DateTime dateOccurred, string description, string memo, int? categoryId, int? cardId, int? accountId,
+            int? termsId, int? shippingMethodId, string address, int? referralSourceId, int? salesPersonId, decimal? cachedAmount,
+            decimal? cachedTaxAmount, decimal? cachedAmountForeign, decimal? cachedTaxAmountForeign, bool dateOccurredIs13Period,
+            string referenceForCard, int? foreignCurrencyId, string comment, string foreignCurrencyCode, decimal? currencyExchangeRate,
+            int? paymentDetailsId, string cardFirstName, string cardLastName, string cardCompanyName, int? deliveryAction, int? deliveryIntention,
+            decimal? allocatedAmount, decimal? allocatedAmountForeign, decimal? appliedAmount, decimal? appliedAmountForeign,
+            DateTime? cachedDateClosed, DateTime? cachedLastPaymentDate, int? saleEventId, int? purchaseEventId, int? sourceSaleOrderId,
+            int? sourcePurchaseOrderId, int? saleOrigin, int? purchaseOrigin, bool? receiptPrinted, bool isEditable, bool? isDeposited,
             bool? isElectronicallyProcessed, bool? isTransfer, bool? chequeAlreadyPrinted, int? employeePaymentMethod, DateTime? payPeriodStart,
-            DateTime? payPeriodEnd, int? payPeriodCount, double? numberOfPayPeriods, int? timeSheetEntryTransactionId, int? activitySlipTransactionId,
-            int? activityTransactionId, int? reversalBusinessEventId, int? status, bool isDeletable, int? backOrderedSaleEventId, int? backOrderedPurchaseEventId,
-            DateTime? insertDateTime, bool isSystem, string text01, string text02, string text03, DateTime? promisedDate, bool isExcludedFromReportablePayments) =>
-            InsertIdentity(type, dateOccurred, description, memo, categoryId, cardId, accountId, termsId, shippingMethodId, address, referralSourceId,
-                salesPersonId, cachedAmount, cachedTaxAmount, cachedAmountForeign, cachedTaxAmountForeign, dateOccurredIs13Period, referenceForCard,
-                foreignCurrencyId, comment, foreignCurrencyCode, currencyExchangeRate, paymentDetailsId, cardFirstName, cardLastName, cardCompanyName,
-                deliveryAction, deliveryIntention, allocatedAmount, allocatedAmountForeign, appliedAmount, appliedAmountForeign, cachedDateClosed,
-                cachedLastPaymentDate, saleEventId, purchaseEventId, sourceSaleOrderId, sourcePurchaseOrderId, saleOrigin, purchaseOrigin, receiptPrinted,
-                isEditable, isDeposited, isElectronicallyProcessed, isTransfer, chequeAlreadyPrinted, employeePaymentMethod, payPeriodStart, payPeriodEnd,
-                payPeriodCount, numberOfPayPeriods, timeSheetEntryTransactionId, activitySlipTransactionId, activityTransactionId, reversalBusinessEventId,
-                status, isDeletable, backOrderedSaleEventId, backOrderedPurchaseEventId, insertDateTime, isSystem, text01, text02, text03, promisedDate,
+            DateTime? payPeriodEnd, int? payPeriodCount, double? numberOfPayPeriods, int? timeSheetEntryTransactionId,
+            int? activitySlipTransactionId, int? activityTransactionId, int? reversalBusinessEventId, int? status, bool isDeletable,
+            int? backOrderedSaleEventId, int? backOrderedPurchaseEventId, DateTime? insertDateTime, bool isSystem, string text01, string text02,
+            string text03, DateTime? promisedDate, bool isExcludedFromReportablePayments) =>
+            InsertIdentity(type, dateOccurred, description, memo, categoryId, cardId, accountId, termsId, shippingMethodId, address,
+                referralSourceId, salesPersonId, cachedAmount, cachedTaxAmount, cachedAmountForeign, cachedTaxAmountForeign, dateOccurredIs13Period,
+                referenceForCard, foreignCurrencyId, comment, foreignCurrencyCode, currencyExchangeRate, paymentDetailsId, cardFirstName,
+                cardLastName, cardCompanyName, deliveryAction, deliveryIntention, allocatedAmount, allocatedAmountForeign, appliedAmount,
+                appliedAmountForeign, cachedDateClosed, cachedLastPaymentDate, saleEventId, purchaseEventId, sourceSaleOrderId,
+                sourcePurchaseOrderId, saleOrigin, purchaseOrigin, receiptPrinted, isEditable, isDeposited, isElectronicallyProcessed, isTransfer,
+                chequeAlreadyPrinted, employeePaymentMethod, payPeriodStart, payPeriodEnd, payPeriodCount, numberOfPayPeriods,
+                timeSheetEntryTransactionId, activitySlipTransactionId, activityTransactionId, reversalBusinessEventId, status, isDeletable,
+                backOrderedSaleEventId, backOrderedPurchaseEventId, insertDateTime, isSystem, text01, text02, text03, promisedDate,
                 isExcludedFromReportablePayments);
 
         public BusinessEventAutoInsertDataSet.BusinessEventDataTable GetDataBy(int recordID) =>

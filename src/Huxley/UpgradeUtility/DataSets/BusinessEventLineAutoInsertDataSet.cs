@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             public BusinessEventLineRow NewBusinessEventLineRow() => NewTypedRow();
         }
 
-        public class BusinessEventLineRow : TypedRow, ISaleAndPurchaseEventLine, ISaleAndPurchaseTaxEventLine, ISaleAndPurchaseItemEventLine, IGainAndLostEventLine
+        public class BusinessEventLineRow : TypedRow, ISaleAndPurchaseEventLine, ISaleAndPurchaseTaxEventLine, ISaleAndPurchaseItemEventLine,
+            IGainAndLostEventLine
         {
             internal BusinessEventLineRow(DataRowBuilder builder) : base(builder)
             {
@@ -64,7 +65,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             public int EmployeePaymentEventId { set => Set("EmployeePaymentEventId", value); }
             public int EmployeePaymentEventLineId { set => Set("EmployeePaymentEventLineId", value); }
             public decimal UnitAmountInclusive { get => Get<decimal>("UnitAmountInclusive"); set => Set("UnitAmountInclusive", value); }
-            public decimal UnitAmountInclusiveForeign { get => Get<decimal>("UnitAmountInclusiveForeign"); set => Set("UnitAmountInclusiveForeign", value); }
+            public decimal UnitAmountInclusiveForeign { get => Get<decimal>("UnitAmountInclusiveForeign"); set => Set("UnitAmountInclusiveForeign",
+                value); }
             public int GainLossAccountId { get => Get<int>("GainLossAccountId"); set => Set("GainLossAccountId", value); }
             public decimal GainLossAmount { get => Get<decimal>("GainLossAmount"); set => Set("GainLossAmount", value); }
             public bool IsAccountIdNull() => IsNull("AccountId");
@@ -94,15 +96,17 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventLineAutoInsertDat
         {
         }
 
-        public int Insert(int type, int? accountId, bool? isCredit, decimal amount, decimal? amountForeign, int? jobId, string description, DateTime? date,
-            int parentBusinessEventId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign, decimal? percentDiscount, int? itemId, int? activityId,
-            int? taxTransactionId, int? locationId, int? originalEventId, int lineNumber, int? saleEventId, int? purchaseEventId, int? saleOrderId,
-            int? purchaseOrderId, int? purchaseOrderItemLineId, bool isReimbursed, int? payrollCategoryId, int? superannuationFundId, int? employeePaymentEventId,
-            int? employeePaymentEventLineId, decimal? unitAmountInclusive, decimal? unitAmountInclusiveForeign, int? gainLossAccountId, decimal? gainLossAmount) =>
-            InsertRow(type, accountId, isCredit, amount, amountForeign, jobId, description, date, parentBusinessEventId, unitCount, unitAmount, unitAmountForeign,
-                percentDiscount, itemId, activityId, taxTransactionId, locationId, originalEventId, lineNumber, saleEventId, purchaseEventId, saleOrderId,
-                purchaseOrderId, purchaseOrderItemLineId, isReimbursed, payrollCategoryId, superannuationFundId, employeePaymentEventId, employeePaymentEventLineId,
-                unitAmountInclusive, unitAmountInclusiveForeign, gainLossAccountId, gainLossAmount);
+        public int Insert(int type, int? accountId, bool? isCredit, decimal amount, decimal? amountForeign, int? jobId, string description,
+            DateTime? date, int parentBusinessEventId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign, decimal? percentDiscount,
+            int? itemId, int? activityId, int? taxTransactionId, int? locationId, int? originalEventId, int lineNumber, int? saleEventId,
+            int? purchaseEventId, int? saleOrderId, int? purchaseOrderId, int? purchaseOrderItemLineId, bool isReimbursed, int? payrollCategoryId,
+            int? superannuationFundId, int? employeePaymentEventId, int? employeePaymentEventLineId, decimal? unitAmountInclusive,
+            decimal? unitAmountInclusiveForeign, int? gainLossAccountId, decimal? gainLossAmount) =>
+            InsertRow(type, accountId, isCredit, amount, amountForeign, jobId, description, date, parentBusinessEventId, unitCount, unitAmount,
+                unitAmountForeign, percentDiscount, itemId, activityId, taxTransactionId, locationId, originalEventId, lineNumber, saleEventId,
+                purchaseEventId, saleOrderId, purchaseOrderId, purchaseOrderItemLineId, isReimbursed, payrollCategoryId, superannuationFundId,
+                employeePaymentEventId, employeePaymentEventLineId, unitAmountInclusive, unitAmountInclusiveForeign, gainLossAccountId,
+                gainLossAmount);
 
         public BusinessEventLineAutoInsertDataSet.BusinessEventLineDataTable GetDataBy(int recordID) =>
             GetDataBy("SELECT * FROM [BusinessEventLine] WHERE [RecordID] = @p0", recordID);

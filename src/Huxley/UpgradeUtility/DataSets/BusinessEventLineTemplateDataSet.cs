@@ -39,9 +39,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventLineTemplateDataS
         }
 
         public int Insert(int type, int? accountId, bool? isDebit, decimal? amount, decimal? amountForeign, int? jobId, string description,
-            int? parentBusinessEventTemplateId, int? cardItemId, int? currencyId, decimal? unitCount, decimal? unitAmount, decimal? unitAmountForeign,
-            decimal? percentDiscount, int? itemId, int? activityId, DateTime? date, int? taxCodeId, int? locationId, int lineNumber) =>
-            InsertRow(type, accountId, isDebit, amount, amountForeign, jobId, description, parentBusinessEventTemplateId, cardItemId, currencyId, unitCount,
-                unitAmount, unitAmountForeign, percentDiscount, itemId, activityId, date, taxCodeId, locationId, lineNumber);
+            int? parentBusinessEventTemplateId, int? cardItemId, int? currencyId, decimal? unitCount, decimal? unitAmount,
+            decimal? unitAmountForeign, decimal? percentDiscount, int? itemId, int? activityId, DateTime? date, int? taxCodeId, int? locationId,
+            int lineNumber) =>
+            InsertRow(type, accountId, isDebit, amount, amountForeign, jobId, description, parentBusinessEventTemplateId, cardItemId, currencyId,
+                unitCount, unitAmount, unitAmountForeign, percentDiscount, itemId, activityId, date, taxCodeId, locationId, lineNumber);
     }
 }

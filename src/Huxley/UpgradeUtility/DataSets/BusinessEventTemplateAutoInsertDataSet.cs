@@ -40,12 +40,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BusinessEventTemplateAutoInser
         {
         }
 
-        public int Insert(int type, DateTime date, string payee, string description, int? categoryId, int? accountId, decimal? amount, decimal? amountForeign,
-            int? cardId, string reference, bool? isPaid, int? paidStatus, int? currencyId, int? invoiceId, bool shouldExport, string notes,
-            int? actualToFollowPeriod, string fileName, int? linkedEventId, int? linkedTemplateId, string fileNo, string exportedTransactionID,
-            string followingID, bool isTaxInclusive, int? termsId, bool? taxCollected, int? paymentDetailId, bool launchStatus) =>
-            InsertRow(type, date, payee, description, categoryId, accountId, amount, amountForeign, cardId, reference, isPaid, paidStatus, currencyId,
-                invoiceId, shouldExport, notes, actualToFollowPeriod, fileName, linkedEventId, linkedTemplateId, fileNo, exportedTransactionID, followingID,
-                isTaxInclusive, termsId, taxCollected, paymentDetailId, launchStatus);
+        public int Insert(int type, DateTime date, string payee, string description, int? categoryId, int? accountId, decimal? amount,
+            decimal? amountForeign, int? cardId, string reference, bool? isPaid, int? paidStatus, int? currencyId, int? invoiceId, bool shouldExport,
+            string notes, int? actualToFollowPeriod, string fileName, int? linkedEventId, int? linkedTemplateId, string fileNo,
+            string exportedTransactionID, string followingID, bool isTaxInclusive, int? termsId, bool? taxCollected, int? paymentDetailId,
+            bool launchStatus) =>
+            InsertRow(type, date, payee, description, categoryId, accountId, amount, amountForeign, cardId, reference, isPaid, paidStatus,
+                currencyId, invoiceId, shouldExport, notes, actualToFollowPeriod, fileName, linkedEventId, linkedTemplateId, fileNo,
+                exportedTransactionID, followingID, isTaxInclusive, termsId, taxCollected, paymentDetailId, launchStatus);
     }
 }

@@ -106,19 +106,21 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.CashTransactionDataSetTableAda
 {
     public class CashTransactionTableAdapter : TableAdapterBase<CashTransactionDataSet.CashTransactionDataTable>
     {
-        public int Insert(int recordID, short recordType, decimal amount, decimal amountForeign, double units, decimal inclusiveAmount, decimal inclusiveAmountForeign,
-            int? accountRecordId, int? cardPtr, int? cardRecordId, int? invoiceRecordId, int? payrollCategoryRecordId, int? jobRecordId, int? memoRecordId, int setId,
-            int lineNumber, int? userRecordId, int? taxCodeRecordId, DateTime? transDate, DateTime? entryDateTime, int cf, short sourceJournal, short thePeriod,
-            short theYear, short sourceWindow, short entryWindow, short reqChkPriv, string idNumber, short authStatus, DateTime? reconDate, int? currencyTagRecordId,
-            short status, short payFrequency, int? paymentMethodRecordId, int? depositCashTransactionPtr, short depositStatus, short advHolTaxPeriod,
-            DateTime? thePayDate, int? itemRecordId, int? activityRecordId, int? lineMemoRecordId, int? memo2RecordId, DateTime? payStartDate, double numPayPeriods,
-            int? bankDetailEmployeeAppPayRecordId, int? locationRecordId, int? negInvoiceRecordId, int? negInvoiceLineRecordId, short remitStatus,
-            int? payrollLeaveRecordId, DateTime? leaveStartDate, DateTime? leaveEndDate) =>
-            InsertRow(recordID, recordType, amount, amountForeign, units, inclusiveAmount, inclusiveAmountForeign, accountRecordId, cardPtr, cardRecordId,
-                invoiceRecordId, payrollCategoryRecordId, jobRecordId, memoRecordId, setId, lineNumber, userRecordId, taxCodeRecordId, transDate, entryDateTime, cf,
-                sourceJournal, thePeriod, theYear, sourceWindow, entryWindow, reqChkPriv, idNumber, authStatus, reconDate, currencyTagRecordId, status, payFrequency,
-                paymentMethodRecordId, depositCashTransactionPtr, depositStatus, advHolTaxPeriod, thePayDate, itemRecordId, activityRecordId, lineMemoRecordId,
-                memo2RecordId, payStartDate, numPayPeriods, bankDetailEmployeeAppPayRecordId, locationRecordId, negInvoiceRecordId, negInvoiceLineRecordId,
-                remitStatus, payrollLeaveRecordId, leaveStartDate, leaveEndDate);
+        public int Insert(int recordID, short recordType, decimal amount, decimal amountForeign, double units, decimal inclusiveAmount,
+            decimal inclusiveAmountForeign, int? accountRecordId, int? cardPtr, int? cardRecordId, int? invoiceRecordId,
+            int? payrollCategoryRecordId, int? jobRecordId, int? memoRecordId, int setId, int lineNumber, int? userRecordId, int? taxCodeRecordId,
+            DateTime? transDate, DateTime? entryDateTime, int cf, short sourceJournal, short thePeriod, short theYear, short sourceWindow,
+            short entryWindow, short reqChkPriv, string idNumber, short authStatus, DateTime? reconDate, int? currencyTagRecordId, short status,
+            short payFrequency, int? paymentMethodRecordId, int? depositCashTransactionPtr, short depositStatus, short advHolTaxPeriod,
+            DateTime? thePayDate, int? itemRecordId, int? activityRecordId, int? lineMemoRecordId, int? memo2RecordId, DateTime? payStartDate,
+            double numPayPeriods, int? bankDetailEmployeeAppPayRecordId, int? locationRecordId, int? negInvoiceRecordId, int? negInvoiceLineRecordId,
+            short remitStatus, int? payrollLeaveRecordId, DateTime? leaveStartDate, DateTime? leaveEndDate) =>
+            InsertRow(recordID, recordType, amount, amountForeign, units, inclusiveAmount, inclusiveAmountForeign, accountRecordId, cardPtr,
+                cardRecordId, invoiceRecordId, payrollCategoryRecordId, jobRecordId, memoRecordId, setId, lineNumber, userRecordId, taxCodeRecordId,
+                transDate, entryDateTime, cf, sourceJournal, thePeriod, theYear, sourceWindow, entryWindow, reqChkPriv, idNumber, authStatus,
+                reconDate, currencyTagRecordId, status, payFrequency, paymentMethodRecordId, depositCashTransactionPtr, depositStatus,
+                advHolTaxPeriod, thePayDate, itemRecordId, activityRecordId, lineMemoRecordId, memo2RecordId, payStartDate, numPayPeriods,
+                bankDetailEmployeeAppPayRecordId, locationRecordId, negInvoiceRecordId, negInvoiceLineRecordId, remitStatus, payrollLeaveRecordId,
+                leaveStartDate, leaveEndDate);
     }
 }

@@ -28,14 +28,16 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.EmployeePaymentEventAllocationDataSetTableAdapters
 {
-    public class EmployeePaymentEventAllocationTableAdapter : TableAdapterBase<EmployeePaymentEventAllocationDataSet.EmployeePaymentEventAllocationDataTable>
+    public class EmployeePaymentEventAllocationTableAdapter
+        : TableAdapterBase<EmployeePaymentEventAllocationDataSet.EmployeePaymentEventAllocationDataTable>
     {
         public EmployeePaymentEventAllocationTableAdapter()
             : base(AutoInsertColumns.Of<EmployeePaymentEventAllocationDataSet.EmployeePaymentEventAllocationDataTable>())
         {
         }
 
-        public int Insert(int employeePaymentEventId, int allocationType, decimal amount, int bankingDetailsId, int accountNumber, decimal calculatedAmount) =>
+        public int Insert(int employeePaymentEventId, int allocationType, decimal amount, int bankingDetailsId, int accountNumber,
+            decimal calculatedAmount) =>
             InsertRow(employeePaymentEventId, allocationType, amount, bankingDetailsId, accountNumber, calculatedAmount);
     }
 }

@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.EmployeePaymentEventTimeAllocationDataSetTableAdapters
 {
-    public class EmployeePaymentEventTimeAllocationTableAdapter : TableAdapterBase<EmployeePaymentEventTimeAllocationDataSet.EmployeePaymentEventTimeAllocationDataTable>
+    public class EmployeePaymentEventTimeAllocationTableAdapter
+        : TableAdapterBase<EmployeePaymentEventTimeAllocationDataSet.EmployeePaymentEventTimeAllocationDataTable>
     {
         public EmployeePaymentEventTimeAllocationTableAdapter()
             : base(AutoInsertColumns.Of<EmployeePaymentEventTimeAllocationDataSet.EmployeePaymentEventTimeAllocationDataTable>())

@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as JobBalanceDataSetTableAdapters.X under a using of the DataSets namespace.
-global using JobBalanceDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JobBalanceDataSetTableAdapters;
 using System;
 using System.Data;
 
@@ -36,6 +34,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.JobBalanceDataSetTableAdapters
         {
         }
 
-        public int Insert(int jobId, int accountId, decimal openingBalance, decimal currentBalance) => InsertRow(jobId, accountId, openingBalance, currentBalance);
+        public int Insert(int jobId, int accountId, decimal openingBalance, decimal currentBalance) => InsertRow(jobId, accountId, openingBalance,
+            currentBalance);
     }
 }

@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as JobBudgetDataSetTableAdapters.X under a using of the DataSets namespace.
-global using JobBudgetDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JobBudgetDataSetTableAdapters;
 using System;
 using System.Data;
 

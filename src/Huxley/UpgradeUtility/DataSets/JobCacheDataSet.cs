@@ -28,7 +28,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.JobCacheDataSetTableAdapters
 {
     public class JobCacheTableAdapter : TableAdapterBase<JobCacheDataSet.JobCacheDataTable>
     {
-        public int Insert(int jobId, decimal income, decimal expenses, decimal cost, decimal ytdGrossIncome, decimal ytdGrossExpenses, decimal ytdGrossCosts) =>
+        public int Insert(int jobId, decimal income, decimal expenses, decimal cost, decimal ytdGrossIncome, decimal ytdGrossExpenses,
+            decimal ytdGrossCosts) =>
             InsertRow(jobId, income, expenses, cost, ytdGrossIncome, ytdGrossExpenses, ytdGrossCosts);
     }
 }

@@ -34,7 +34,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.JobDataSetTableAdapters
         public int Insert(int recordID, decimal openIncome, decimal openCosts, decimal openExpenses, double percentCompleted, DateTime? startDate,
             DateTime? endDate, int? parentPtr, int? customerId, bool isTaxable, bool isHeader, string code, bool isActive, string description1,
             string description2, string description3, string description4, decimal cachedTotalBudget, decimal cachedBudgetedAmountCompleted) =>
-            InsertRow(recordID, openIncome, openCosts, openExpenses, percentCompleted, startDate, endDate, parentPtr, customerId, isTaxable, isHeader, code,
-                isActive, description1, description2, description3, description4, cachedTotalBudget, cachedBudgetedAmountCompleted);
+            InsertRow(recordID, openIncome, openCosts, openExpenses, percentCompleted, startDate, endDate, parentPtr, customerId, isTaxable,
+                isHeader, code, isActive, description1, description2, description3, description4, cachedTotalBudget, cachedBudgetedAmountCompleted);
     }
 }

@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as JobRegisterDataSetTableAdapters.X under a using of the DataSets namespace.
-global using JobRegisterDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JobRegisterDataSetTableAdapters;
 using System;
 using System.Data;
 

@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as JournalLineDataSetTableAdapters.X under a using of the DataSets namespace.
-global using JournalLineDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JournalLineDataSetTableAdapters;
 using System;
 using System.Data;
 
@@ -50,8 +48,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.JournalLineDataSetTableAdapter
         {
         }
 
-        public int Insert(int journalTransactionRecordId, string description, int? accountRecordId, decimal amount, decimal amountForeign, bool isCredit, int? jobId,
-            bool cleared, DateTime? reconciledDate) =>
+        public int Insert(int journalTransactionRecordId, string description, int? accountRecordId, decimal amount, decimal amountForeign,
+            bool isCredit, int? jobId, bool cleared, DateTime? reconciledDate) =>
             InsertRow(journalTransactionRecordId, description, accountRecordId, amount, amountForeign, isCredit, jobId, cleared, reconciledDate);
     }
 }

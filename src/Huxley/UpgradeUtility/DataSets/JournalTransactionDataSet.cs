@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as JournalTransactionDataSetTableAdapters.X under a using of the DataSets namespace.
-global using JournalTransactionDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.JournalTransactionDataSetTableAdapters;
 using System;
 using System.Data;
 
@@ -61,9 +59,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.JournalTransactionDataSetTable
 
         /// <summary>Inserts a journal transaction and returns its new RecordID.</summary>
         public int Insert(int journalType, string description, bool is13Period, DateTime? dateOccurred, int? businessEventId, DateTime? datePosted,
-            int? foreignCurrencyId, string foreignCurrencyCode, int status, string eventIdentifier, int userId, Guid sessionId, DateTime auditDateOccurred,
-            int auditOperationType, int? reversalJournalTransactionId, byte[] rowIntegrity) =>
-            InsertIdentity(journalType, description, is13Period, dateOccurred, businessEventId, datePosted, foreignCurrencyId, foreignCurrencyCode, status,
-                eventIdentifier, userId, sessionId, auditDateOccurred, auditOperationType, reversalJournalTransactionId, rowIntegrity);
+            int? foreignCurrencyId, string foreignCurrencyCode, int status, string eventIdentifier, int userId, Guid sessionId,
+            DateTime auditDateOccurred, int auditOperationType, int? reversalJournalTransactionId, byte[] rowIntegrity) =>
+            InsertIdentity(journalType, description, is13Period, dateOccurred, businessEventId, datePosted, foreignCurrencyId, foreignCurrencyCode,
+                status, eventIdentifier, userId, sessionId, auditDateOccurred, auditOperationType, reversalJournalTransactionId, rowIntegrity);
     }
 }

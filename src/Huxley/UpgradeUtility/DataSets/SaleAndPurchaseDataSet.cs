@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as SaleAndPurchaseDataSetTableAdapters.X under a using of the DataSets namespace.
-global using SaleAndPurchaseDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAdapters;
 using System;
 using System.Data;
 
@@ -93,23 +91,24 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SaleAndPurchaseDataSetTableAda
 {
     public class SaleAndPurchaseTableAdapter : TableAdapterBase<SaleAndPurchaseDataSet.SaleAndPurchaseDataTable>
     {
-        public int Insert(int recordID, short recordType, decimal originalAmount, decimal originalAmountForeign, decimal totalPaid, decimal totalPaidForeign,
-            decimal totalDeposits, decimal totalDepositsForeign, decimal totalTaxes, decimal totalTaxesForeign, decimal totalCredits, decimal totalCreditsForeign,
-            decimal totalFreight, decimal totalFreightForeign, decimal totalDiscounts, decimal totalDiscountsForeign, decimal totalDue, decimal totalDueForeign,
-            double taxRate, int? customerCardRecordId, int? saleCardRecordId, int? saleAndPurchaseTextRecordId, int? shippingMethodRecordId, int setId,
-            int? termRecordId, int? taxCodeRecordId, DateTime? promiseDate, DateTime? date, int ivf, short invType, short sourceWindow, short theYear,
-            short thePeriod, short status, short paidDays, string orderNumber, string theirOrderNumber, int? currencyTagRecordId, int? referralSourceRecordId,
+        public int Insert(int recordID, short recordType, decimal originalAmount, decimal originalAmountForeign, decimal totalPaid,
+            decimal totalPaidForeign, decimal totalDeposits, decimal totalDepositsForeign, decimal totalTaxes, decimal totalTaxesForeign,
+            decimal totalCredits, decimal totalCreditsForeign, decimal totalFreight, decimal totalFreightForeign, decimal totalDiscounts,
+            decimal totalDiscountsForeign, decimal totalDue, decimal totalDueForeign, double taxRate, int? customerCardRecordId,
+            int? saleCardRecordId, int? saleAndPurchaseTextRecordId, int? shippingMethodRecordId, int setId, int? termRecordId, int? taxCodeRecordId,
+            DateTime? promiseDate, DateTime? date, int ivf, short invType, short sourceWindow, short theYear, short thePeriod, short status,
+            short paidDays, string orderNumber, string theirOrderNumber, int? currencyTagRecordId, int? referralSourceRecordId,
             decimal totalInclusiveFreight, decimal totalInclusiveFreightForeign, int? categoryRecordId, short invoiceDeliveryType, short orderStatus,
             int? inventoryItemRecordId, int? migratedEventRecordId) =>
-            InsertRow(recordID, recordType, originalAmount, originalAmountForeign, totalPaid, totalPaidForeign, totalDeposits, totalDepositsForeign, totalTaxes,
-                totalTaxesForeign, totalCredits, totalCreditsForeign, totalFreight, totalFreightForeign, totalDiscounts, totalDiscountsForeign, totalDue,
-                totalDueForeign, taxRate, customerCardRecordId, saleCardRecordId, saleAndPurchaseTextRecordId, shippingMethodRecordId, setId, termRecordId,
-                taxCodeRecordId, promiseDate, date, ivf, invType, sourceWindow, theYear, thePeriod, status, paidDays, orderNumber, theirOrderNumber,
-                currencyTagRecordId, referralSourceRecordId, totalInclusiveFreight, totalInclusiveFreightForeign, categoryRecordId, invoiceDeliveryType, orderStatus,
-                inventoryItemRecordId, migratedEventRecordId);
+            InsertRow(recordID, recordType, originalAmount, originalAmountForeign, totalPaid, totalPaidForeign, totalDeposits, totalDepositsForeign,
+                totalTaxes, totalTaxesForeign, totalCredits, totalCreditsForeign, totalFreight, totalFreightForeign, totalDiscounts,
+                totalDiscountsForeign, totalDue, totalDueForeign, taxRate, customerCardRecordId, saleCardRecordId, saleAndPurchaseTextRecordId,
+                shippingMethodRecordId, setId, termRecordId, taxCodeRecordId, promiseDate, date, ivf, invType, sourceWindow, theYear, thePeriod,
+                status, paidDays, orderNumber, theirOrderNumber, currencyTagRecordId, referralSourceRecordId, totalInclusiveFreight,
+                totalInclusiveFreightForeign, categoryRecordId, invoiceDeliveryType, orderStatus, inventoryItemRecordId, migratedEventRecordId);
 
         public int UpdateMigratedEventId(int? migratedEventRecordId, int recordID, int originalRecordID) =>
-            Execute("UPDATE [SaleAndPurchase] SET [MigratedEventRecordId] = @p0, [RecordID] = @p1 WHERE [RecordID] = @p2", migratedEventRecordId, recordID,
-                originalRecordID);
+            Execute("UPDATE [SaleAndPurchase] SET [MigratedEventRecordId] = @p0, [RecordID] = @p1 WHERE [RecordID] = @p2", migratedEventRecordId,
+                recordID, originalRecordID);
     }
 }

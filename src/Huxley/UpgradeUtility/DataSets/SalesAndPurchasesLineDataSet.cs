@@ -68,14 +68,16 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SalesAndPurchasesLineDataSetTa
 {
     public class SaleAndPurchaseLineTableAdapter : TableAdapterBase<SalesAndPurchasesLineDataSet.SaleAndPurchaseLineDataTable>
     {
-        public int Insert(int recordID, short recordType, decimal quantity, decimal unitPrice, decimal unitPriceForeign, decimal discount, decimal discountForeign,
-            decimal totalAmount, decimal totalAmountForeign, decimal cogsAmount, decimal cogsAmountForeign, int? saleAndPurchaseRecordId, int? itemRecordId,
-            int? activityRecordId, int? jobRecordId, int? alphaFileRecordId, int? accountRecordId, int? taxCodeRecordId, int lineNumber, DateTime? lineDate, int ilf,
-            short calcMethod, short lineType, decimal taxBasisAmount, decimal taxBasisAmountForeign, decimal inclusiveAmount, decimal inclusiveAmountForeign,
-            decimal inclusivePrice, decimal inclusivePriceForeign, double qtyReceived, double qtyBilled, int? locationRecordId, int orderBillRecordId) =>
-            InsertRow(recordID, recordType, quantity, unitPrice, unitPriceForeign, discount, discountForeign, totalAmount, totalAmountForeign, cogsAmount,
-                cogsAmountForeign, saleAndPurchaseRecordId, itemRecordId, activityRecordId, jobRecordId, alphaFileRecordId, accountRecordId, taxCodeRecordId,
-                lineNumber, lineDate, ilf, calcMethod, lineType, taxBasisAmount, taxBasisAmountForeign, inclusiveAmount, inclusiveAmountForeign, inclusivePrice,
-                inclusivePriceForeign, qtyReceived, qtyBilled, locationRecordId, orderBillRecordId);
+        public int Insert(int recordID, short recordType, decimal quantity, decimal unitPrice, decimal unitPriceForeign, decimal discount,
+            decimal discountForeign, decimal totalAmount, decimal totalAmountForeign, decimal cogsAmount, decimal cogsAmountForeign,
+            int? saleAndPurchaseRecordId, int? itemRecordId, int? activityRecordId, int? jobRecordId, int? alphaFileRecordId, int? accountRecordId,
+            int? taxCodeRecordId, int lineNumber, DateTime? lineDate, int ilf, short calcMethod, short lineType, decimal taxBasisAmount,
+            decimal taxBasisAmountForeign, decimal inclusiveAmount, decimal inclusiveAmountForeign, decimal inclusivePrice,
+            decimal inclusivePriceForeign, double qtyReceived, double qtyBilled, int? locationRecordId, int orderBillRecordId) =>
+            InsertRow(recordID, recordType, quantity, unitPrice, unitPriceForeign, discount, discountForeign, totalAmount, totalAmountForeign,
+                cogsAmount, cogsAmountForeign, saleAndPurchaseRecordId, itemRecordId, activityRecordId, jobRecordId, alphaFileRecordId,
+                accountRecordId, taxCodeRecordId, lineNumber, lineDate, ilf, calcMethod, lineType, taxBasisAmount, taxBasisAmountForeign,
+                inclusiveAmount, inclusiveAmountForeign, inclusivePrice, inclusivePriceForeign, qtyReceived, qtyBilled, locationRecordId,
+                orderBillRecordId);
     }
 }

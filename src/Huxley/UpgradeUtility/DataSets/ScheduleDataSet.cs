@@ -37,10 +37,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.ScheduleDataSetTableAdapters
         {
         }
 
-        public int Insert(int type, string name, DateTime nextDue, short? frequency, DateTime? lastDue, DateTime dueDate, DateTime? endDate, int recurrence,
-            int? occurrences, int? remainingOccurrences, int? dateInterval, int? subPeriod, DateTime? subPeriodicNextDueDate, DateTime? repeatDate,
-            DateTime? adjustedNextDueDate, DateTime startDate) =>
-            InsertRow(type, name, nextDue, frequency, lastDue, dueDate, endDate, recurrence, occurrences, remainingOccurrences, dateInterval, subPeriod,
-                subPeriodicNextDueDate, repeatDate, adjustedNextDueDate, startDate);
+        public int Insert(int type, string name, DateTime nextDue, short? frequency, DateTime? lastDue, DateTime dueDate, DateTime? endDate,
+            int recurrence, int? occurrences, int? remainingOccurrences, int? dateInterval, int? subPeriod, DateTime? subPeriodicNextDueDate,
+            DateTime? repeatDate, DateTime? adjustedNextDueDate, DateTime startDate) =>
+            InsertRow(type, name, nextDue, frequency, lastDue, dueDate, endDate, recurrence, occurrences, remainingOccurrences, dateInterval,
+                subPeriod, subPeriodicNextDueDate, repeatDate, adjustedNextDueDate, startDate);
     }
 }

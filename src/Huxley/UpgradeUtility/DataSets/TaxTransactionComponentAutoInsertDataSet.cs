@@ -49,7 +49,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TaxTransactionComponentAutoInsertDataSetTableAdapters
 {
-    public class TaxTransactionComponentTableAdapter : TableAdapterBase<TaxTransactionComponentAutoInsertDataSet.TaxTransactionComponentDataTable>
+    public class TaxTransactionComponentTableAdapter
+        : TableAdapterBase<TaxTransactionComponentAutoInsertDataSet.TaxTransactionComponentDataTable>
     {
         public TaxTransactionComponentTableAdapter()
             : base(AutoInsertColumns.Of<TaxTransactionComponentAutoInsertDataSet.TaxTransactionComponentDataTable>())

@@ -1,5 +1,3 @@
-// Some first-commit files name the adapters as TimeSheetEntryDataSetTableAdapters.X under a using of the DataSets namespace.
-global using TimeSheetEntryDataSetTableAdapters = VALNEVIK.Huxley.UpgradeUtility.DataSets.TimeSheetEntryDataSetTableAdapters;
 using System;
 using System.Data;
 

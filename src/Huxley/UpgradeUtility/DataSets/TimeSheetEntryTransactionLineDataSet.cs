@@ -27,7 +27,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.TimeSheetEntryTransactionLineDataSetTableAdapters
 {
-    public class TimeSheetEntryTransactionLineTableAdapter : TableAdapterBase<TimeSheetEntryTransactionLineDataSet.TimeSheetEntryTransactionLineDataTable>
+    public class TimeSheetEntryTransactionLineTableAdapter
+        : TableAdapterBase<TimeSheetEntryTransactionLineDataSet.TimeSheetEntryTransactionLineDataTable>
     {
         public TimeSheetEntryTransactionLineTableAdapter()
             : base(AutoInsertColumns.Of<TimeSheetEntryTransactionLineDataSet.TimeSheetEntryTransactionLineDataTable>())
