@@ -9,3 +9,13 @@ DROP TABLE [CurrencyTag]
 GO
 DROP TABLE [TaxInformation]
 GO
+DROP TABLE [CashTransaction]
+GO
+DROP TABLE [SaleAndPurchase]
+GO
+DROP TABLE [SaleAndPurchaseLine]
+GO
+DROP TABLE [ActivitySlipInvoiceMapping]
+GO
+DROP TABLE [FreightLineTaxInformation]
+GO
