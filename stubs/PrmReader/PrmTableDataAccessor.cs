@@ -137,17 +137,38 @@ namespace VALNEVIK.Huxley.MigrationTool.PrmReader
         }
 
         /// <summary>The field's value as its CLR type, or null for a NULL field.</summary>
-        public object this[string fieldName]
+        public object this[string fieldName] => _values[IndexOf(fieldName)];
+
+        /// <summary>The field's value holder: setting its Data changes what this row reads for the field.</summary>
+        public PrmColumnData GetColumnData(string fieldName) => new PrmColumnData(_values, IndexOf(fieldName));
+
+        int IndexOf(string fieldName)
         {
-            get
+            int index;
+            if (!_fields.TryGetValue(fieldName, out index))
             {
-                int index;
-                if (!_fields.TryGetValue(fieldName, out index))
-                {
-                    throw new ArgumentException("Premier file " + _tableName + " has no field " + fieldName, nameof(fieldName));
-                }
-                return _values[index];
+                throw new ArgumentException("Premier file " + _tableName + " has no field " + fieldName, nameof(fieldName));
             }
+            return index;
+        }
+    }
+
+    /// <summary>One field of a record read from a Premier file.</summary>
+    public sealed class PrmColumnData
+    {
+        readonly object[] _values;
+        readonly int _index;
+
+        internal PrmColumnData(object[] values, int index)
+        {
+            _values = values;
+            _index = index;
+        }
+
+        public object Data
+        {
+            get => _values[_index];
+            set => _values[_index] = value;
         }
     }
 }

@@ -223,6 +223,30 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 			return currencyTag;
 		}
 
+		/// <summary>
+		/// A foreign-currency sale or purchase migrates when its kind (window, status and layout,
+		/// as MulticurrencyCheck counts them) is enabled in MulticurrencyMigrateV19FilesSettings;
+		/// a kind the settings do not list is migrated.
+		/// </summary>
+		protected static bool CanMigrateFxTransaction(short sourceWindow, short status, short invType)
+		{
+			string kind;
+			if (sourceWindow == 8 || sourceWindow == 9)
+			{
+				kind = sourceWindow == 8 ? "SaleHistorical" : "PurchaseHistorical";
+			}
+			else
+			{
+				var isPurchase = sourceWindow == 27;
+				var document = status == 0 ? "Quote" : status == 1 || status == 5 ? "Order" : isPurchase ? "Bill" : "Inv";
+				var layouts = new[] { "Service", "Item", "Professional", "TimeBilling", "Miscellaneous" };
+				kind = (isPurchase ? "Purchase" : "Sale") + document + (invType >= 0 && invType < layouts.Length ? layouts[invType] : string.Empty);
+			}
+
+			bool enabled;
+			return !Multicurrency.MulticurrencyMigrateV19FilesSettings.Settings.TryGetValue(kind, out enabled) || enabled;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);

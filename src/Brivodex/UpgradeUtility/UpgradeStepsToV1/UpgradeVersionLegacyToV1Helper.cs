@@ -244,7 +244,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         /// </summary>
         private static bool GetIsBasicDataFile()
         {
-            string fileExtension = System.IO.Path.GetExtension(UpgradeUtility.UpgradeUtility.OriginalFilePath);
+            string fileExtension = System.IO.Path.GetExtension(UpgradeUtility.OriginalFilePath);
 
             return string.Compare(fileExtension, ".MYO", StringComparison.InvariantCultureIgnoreCase) != 0;
         }

@@ -28,34 +28,10 @@ namespace VALNEVIK.Huxley.API.Entities
         PurchaseQuoteTemplate,
     }
 
-    /// <summary>
-    /// The status of a sale or purchase. QUOTE and ORDER are the statuses a Premier sale or
-    /// purchase stores; NONE is what a migrated sale order starts with.
-    /// </summary>
-    public enum TransactionStatus
-    {
-        QUOTE = 0,
-        ORDER = 1,
-        NONE = 2,
-    }
-
-    /// <summary>Record types of Premier sales and purchases (22 sale, 23 purchase).</summary>
-    public enum SaleOrPurchaseRecordType
-    {
-        OrderEntry = 22,
-    }
-
     /// <summary>How an event is meant to be delivered; Premier remit statuses map on by adding one.</summary>
     public enum DeliveryType
     {
         None = 0,
-    }
-
-    /// <summary>Bit positions in the "ivf" flags of a Premier sale or purchase.</summary>
-    public enum SaleAndPurchaseRowFlags
-    {
-        /// <summary>Amounts include tax.</summary>
-        Ivf2 = 2,
     }
 
     /// <summary>Bit positions in the "ivf" flags of a Premier sale or purchase.</summary>

@@ -41,10 +41,4 @@ namespace VALNEVIK.Huxley.API.Entities
         Journal,
     }
 
-    /// <summary>Premier entry windows of cash transactions (19 is the general journal).</summary>
-    public enum TransactionTypeV1
-    {
-        JournalEntry = 19,
-        WriteCheque = 20,
-    }
 }

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 {
@@ -7,7 +8,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SaleQuoteDataTable : TypedTable<SaleQuoteRow>
         {
             public SaleQuoteDataTable()
-                : base("SaleQuote", "RecordID", SaleAndPurchaseColumns.Event)
+                : base("SaleQuote", "RecordID", SaleAndPurchaseColumns.Event.Concat(new object[] { "PreviousStatus", typeof(int) }).ToArray())
             {
             }
 
@@ -19,6 +20,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             internal SaleQuoteRow(DataRowBuilder builder) : base(builder)
             {
             }
+
+            public int PreviousStatus { get => Get<int>(nameof(PreviousStatus)); set => Set(nameof(PreviousStatus), value); }
         }
     }
 }

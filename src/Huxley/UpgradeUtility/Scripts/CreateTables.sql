@@ -176,7 +176,8 @@ CREATE TABLE [SaleQuote] (
     [CurrencyExchangeRate] numeric(19,8),
     [ActivitySlipTransactionId] int,
     [AllocatedAmount] numeric(19,4),
-    [AllocatedAmountForeign] numeric(19,4)
+    [AllocatedAmountForeign] numeric(19,4),
+    [PreviousStatus] int
 )
 GO
 CREATE TABLE [PurchaseOrder] (

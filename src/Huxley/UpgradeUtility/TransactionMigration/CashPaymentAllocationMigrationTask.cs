@@ -325,7 +325,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             if (!CanMigrate(primaryTransactionRow) 
                 || IsFinancialChargeTransaction(cashTransactionSet)
                 || (!primaryTransactionRow.IsCurrencyTagRecordIdNull()
-                   && !_cashTransactionTaskHelper.CanMigratedForeignCashTransaction(cashTransactionSet.ToListWithCheck())))
+                   && !_cashTransactionTaskHelper.AreAllComponentsMigrated(cashTransactionSet.ToListWithCheck())))
             {
                 return;
             }

@@ -286,7 +286,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             // the helper rejects are left untouched. Nothing is read or written for them.
             if (!CanMigrate(firstCashTrans) ||
                 IsFinancialChargeTransaction(cashTransactionSet) ||
-                (!firstCashTrans.IsCurrencyTagRecordIdNull() && !_cashTransactionTaskHelper.CanMigratedForeignCashTransaction(cashTransactionSet.ToListWithCheck()))
+                (!firstCashTrans.IsCurrencyTagRecordIdNull() && !_cashTransactionTaskHelper.AreAllComponentsMigrated(cashTransactionSet.ToListWithCheck()))
             )
             {
                 return;

@@ -403,7 +403,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 // set with a local first row skips the helper check completely.
                 canMigratedForeignCashTransaction = CanMigrate(firstCashTransactionRow)
                     && (firstCashTransactionRow.IsCurrencyTagRecordIdNull()
-                        || _cashTransactionTaskHelper.CanMigratedForeignCashTransaction(cashTransactionSet.ToListWithCheck()));
+                        || _cashTransactionTaskHelper.AreAllComponentsMigrated(cashTransactionSet.ToListWithCheck()));
             }
 
             if (canMigratedForeignCashTransaction)
@@ -503,7 +503,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             {
                 if (_currencyTagDataTable == null)
                 {
-                    using (var adapter = new CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter { Connection = _sqlConnection })
+                    using (var adapter = new DataSets.CurrencyTagDataSetTableAdapters.CurrencyTagTableAdapter { Connection = _sqlConnection })
                     {
                         _currencyTagDataTable = adapter.GetData();
                     }

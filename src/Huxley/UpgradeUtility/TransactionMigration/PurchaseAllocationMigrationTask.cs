@@ -198,7 +198,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 return;
             }
             if (!cashEntryDataRows.IsCurrencyTagRecordIdNull() &&
-                !_cashTransactionTaskHelper.CanMigratedForeignCashTransaction(cashTransactionSet.ToListWithCheck()))
+                !_cashTransactionTaskHelper.AreAllComponentsMigrated(cashTransactionSet.ToListWithCheck()))
             {
                 return;
             }

@@ -159,7 +159,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             {
                 // A foreign-currency set that the helper rejects is left unmigrated, and nothing
                 // is written.
-                if (!cashRow.IsCurrencyTagRecordIdNull() && !_cashTransactionTaskHelper.CanMigratedForeignCashTransaction(cashTransactionSet.ToListWithCheck()))
+                if (!cashRow.IsCurrencyTagRecordIdNull() && !_cashTransactionTaskHelper.AreAllComponentsMigrated(cashTransactionSet.ToListWithCheck()))
                 {
                     return;
                 }

@@ -55,7 +55,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     // On journals, the basis is updated only for credit report types. Invoices
                     // update it when they are not sales, and other transactions update it only for
                     // cash disbursements.
-                    updateTaxCalculationBasis = PBASReportType.Credit == this.GetBasReportType(taxInformationRows);
+                    updateTaxCalculationBasis = PBASReportType.Credit == GetBasReportType(taxInformationRows);
                 }
                 else if (isInvoice)
                 {

@@ -570,7 +570,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 			}
 
 			// There may be discounts in these taxes, so we need to recalc
-			RecalcAbsTaxBasisTotals(LineStructType.InvStructType, invRow, invLineRows);
+			RecalcAbsTaxBasisTotals(LineStructType.InvStructType, invRow, invLineRows, null, false);
 
 			bool isPurchase = invRow.IsPurchase;
 
@@ -602,7 +602,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 				}
 				else
 				{
-					var taxArray = this.NewTaxArray();
+					var taxArray = NewTaxArray();
 					this.TransactionsFreightTax.Add(invLineTaxCode.Value, taxArray);
 				}
 
@@ -645,7 +645,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 				}
 				else
 				{
-					var taxArray = this.NewTaxArray();
+					var taxArray = NewTaxArray();
 					taxTransactions.Add(invLineTaxCode.Value, taxArray);
 				}
 

@@ -284,7 +284,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
               // The null check on invRow applies only to sales lines, yet invRow.Ivf is read
               // further down for every non-cash path. That means invRow must not be null for those
               // calls.
-              if (lineStructType == LineStructType.SalesStructType && invRow == null)
+              if (lineStructType == LineStructType.InvStructType && invRow == null)
                     return;
 
                 if (!invLineRows.Any()) return;

@@ -122,7 +122,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     {
                         // Signed rates are summed, so a child with a negative rate lowers the
                         // total.
-                        rateTotal += GetTaxRateWithSign(code);
+                        rateTotal += (decimal)GetTaxRateWithSign(code);
                     }
                 }
             }

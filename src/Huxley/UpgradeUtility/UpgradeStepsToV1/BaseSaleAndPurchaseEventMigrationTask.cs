@@ -931,7 +931,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 : Convert.ToDecimal(value);
         }
 
-        protected void UpdateTaxTransactionTaxBasis(int? taxTransactionId, decimal eventAmount, bool isInclusive, IEnumerable<TaxInformationRow> taxInformationRows, decimal quantity)
+        protected void UpdateTaxTransactionTaxBasis(int? taxTransactionId, decimal eventAmount, bool isInclusive, IEnumerable<TaxInformationRow> taxInformationRows, decimal quantity = 1)
         {
             if (taxTransactionId == null) return;
 

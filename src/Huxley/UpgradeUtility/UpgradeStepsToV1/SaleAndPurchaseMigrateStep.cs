@@ -375,7 +375,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 
         protected bool HasTaxAmount(int recordId)
         {
-            using (var taxAdapter = new TaxInformationDataSetTableAdapters.TaxInformationTableAdapter
+            using (var taxAdapter = new DataSets.TaxInformationDataSetTableAdapters.TaxInformationTableAdapter
             {
                 Connection = DestDbCeConnection
             })

@@ -449,7 +449,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 // sign flip; e.g. an inclusive sale freight of 5 gives a flag of false even though
                 // the amount passed is -5.
                 int? taxTransactionId = this.MigrateTaxTransaction(saleAndPurchase.Date, saleAndPurchase.TaxCodeRecordId, taxInformationRows, isTaxCollected, 
-                    freightTaxBasis, totalInclFreightAmt, totalInclusiveFreight < 0, codeRateUpdated: false, isIpl:isIpl, saleAndPurchase.RecordID, isTopTransaction: true);
+                    freightTaxBasis, totalInclFreightAmt, totalInclusiveFreight < 0, false, isIpl, saleAndPurchase.RecordID, true);
 
                 // When no tax transaction id comes back, TaxTransactionId stays unset, and the
                 // caller then skips the tax basis update.

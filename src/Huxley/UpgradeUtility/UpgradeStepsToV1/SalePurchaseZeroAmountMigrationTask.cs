@@ -161,7 +161,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             double? unitAmount = null;
             if (!belRow.IsUnitAmountNull())
             {
-                unitAmount = belRow.UnitAmount;
+                unitAmount = (double)belRow.UnitAmount;
             }
 
             decimal? totalCost = null;

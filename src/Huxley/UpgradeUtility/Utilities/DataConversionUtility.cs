@@ -5,10 +5,12 @@ namespace VALNEVIK.Huxley.Utilities
     /// </summary>
     public static class DataConversionUtility
     {
-        public static bool GetBooleanFromBitFields(long bitFields, int bit)
+        public static bool GetBooleanFromBitFields(this long bitFields, int bit)
         {
             return ((bitFields >> bit) & 1) == 1;
         }
+
+        public static bool GetBooleanFromBitFields(this int bitFields, int bit) => GetBooleanFromBitFields((long)bitFields, bit);
 
         /// <summary>
         /// Reads a number stored in bitCount bits starting at firstBit, e.g. (0x50, 4, 4) gives 5.

@@ -177,7 +177,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1.TransactionMigration
                                              IEnumerable<TaxInformationDataSet.TaxInformationRow> taxInformationRows, bool isTaxCollected,
                                              decimal lineAmount, decimal lineInclusiveAmount,
                                              bool isNegative, bool isGeneralJournal, bool isTaxInclusive,
-                                             int lineId, bool isInvoice)
+                                             int lineId, bool isInvoice = false)
         {
             return
                 TaxTransactionMigrator.MigrateTaxTransaction(transactionDate, taxCodeRecordId, taxInformationRows,
@@ -291,8 +291,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1.TransactionMigration
             return TaxTransactionMigrator.GetTaxRateWithSign(taxCodeRow);
         }
 
-        protected decimal GetTaxExclusiveAmount(int taxCodeId, decimal totalTaxInclusiveAmount, decimal quantity, bool isTaxBasis,
-            IEnumerable<TaxInformationDataSet.TaxInformationRow> taxInformationRows)
+        protected decimal GetTaxExclusiveAmount(int taxCodeId, decimal totalTaxInclusiveAmount, decimal quantity, bool isTaxBasis = false,
+            IEnumerable<TaxInformationDataSet.TaxInformationRow> taxInformationRows = null)
         {
             return TaxTransactionMigrator.GetTaxExclusiveAmount(taxCodeId, totalTaxInclusiveAmount, quantity, isTaxBasis, taxInformationRows);
         }
