@@ -1,18 +1,126 @@
--- Misc: the company record (type 2), the system record (type 1) and the users (type 52).
--- Company: empty serial number and registration; CoPref5 bit 2 (enterprise) and bit 8 (CDEP missing) clear;
--- defAccount(4) is the default purchase account.
+-- Misc: the system record (type 1), the company record (type 2), report batch headers (type 48), the users
+-- (type 52), the BASLink options (type 126) and the NZ GST return options (type 129); one company record only.
+-- Company: empty serial number and registration; CoPref5 bit 2 (enterprise) and bit 8 (CDEP missing) clear; coSetup
+-- bit 8 (payroll) and 9 (tax tables) set; defAccount(i) is default account slot i+1 (1 undeposited funds 17,
+-- 2 retained earnings 31, 3 current year earnings 32, 4 historical balancing 33, 5 electronic payments 16, 7 trade
+-- debtors 21, 8/14 late charges 43/65, 9/16 freight 42/64, 13 trade creditors 22, 22 wages 62, 24 payroll liabilities 25).
 -- System: customInfo[600] holds the password of files before 7.05 at offset 56 (offset 4 before 2.00).
 -- Users: passInfo[16] is MD5 over the ASCII text PASSWORD + recordID + Julian day number of userSince
--- (Administrator: SECRET12457205, Alice: ALICE22457463).
-CREATE TABLE Misc (recordID INT, recordType SHORT,
-    "compName[42]" BYTES, "serialNumber[14]" BYTES, "regInfo[14]" BYTES, CoPref5 BITS, "defAccount(4)" INT,
-    "customInfo[600]" BYTES,
-    "userName[26]" BYTES, userSince DATE, "passInfo[16]" BYTES);
-INSERT INTO Misc (recordID, recordType, "compName[42]", "serialNumber[14]", "regInfo[14]", CoPref5, "defAccount(4)")
-    VALUES (1, 2, CAST('Sample Company Pty Ltd' AS BLOB), CAST('' AS BLOB), CAST('' AS BLOB), X'00000000', 22);
-INSERT INTO Misc (recordID, recordType, "customInfo[600]")
-    VALUES (2, 1, X'000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000053454352455400');
-INSERT INTO Misc (recordID, recordType, "userName[26]", userSince, "passInfo[16]")
-    VALUES (1, 52, CAST('Administrator' AS BLOB), '2015-07-01', X'C0D2B2146A947A403ECF36808FFFDCB9');
-INSERT INTO Misc (recordID, recordType, "userName[26]", userSince, "passInfo[16]")
-    VALUES (2, 52, CAST('Alice' AS BLOB), '2016-03-15', X'FBA4E7A3FDCEE029C427EC7560E57977');
+-- (Administrator: SECRET12457205, Alice: ALICE22457463); userType non-zero is the administrator.
+-- Batch headers: batchInfo[598] holds the batches (alpha id, line count, lines of account/zone/line), over both records.
+CREATE TABLE Misc (recordID INT, recordType SHORT, coSetup BITS, coPreferences BITS, moreCoPref BITS,
+    CoPref3 BITS, CoPref4 BITS, CoPref5 BITS, coAlphaInfo INT, "defCreditLimit(0)" DECIMAL,
+    "defCreditLimit(1)" DECIMAL, "lastJournalNum(0)" INT, "lastJournalNum(1)" INT, "lastJournalNum(2)" INT,
+    "lastJournalNum(3)" INT, "lastJournalNum(4)" INT, "lastJournalNum(5)" INT, "lastInvNum(0)" INT,
+    "lastInvNum(1)" INT, "defTaxStatus(0)" INT, "defTaxStatus(1)" INT, "defTermsPtr(0)" INT, "defTermsPtr(1)" INT,
+    cardCodes INT, "baseWageRec(0)" INT, "baseWageRec(1)" INT, purgeDate DATE, "purgeInvoiceDate(0)" DATE,
+    "purgeInvoiceDate(1)" DATE, lockDate DATE, convertDate DATE, prRevDate DATE, lastBackup DATE,
+    fiscalMonth SHORT, fiscalYear SHORT, numPeriods SHORT, prCurrentYear SHORT, prWorkWeek INT,
+    prRoundNetPay SHORT, needTALExport SHORT, businessWeek BITS, "compName[42]" BYTES, lastSlipNum INT,
+    coCustomFieldNames INT, coCustomListNames INT, LocalCurrencyRecordID INT, defPriceLevel SHORT, ageFirst SHORT,
+    ageSecond SHORT, ageThird SHORT, dailyAging SHORT, identifyAgeBy SHORT, lastVerify DATE, coPRInfo INT,
+    lastReceiptNumber INT, defSalesperson INT, "defCardAccount(0)" INT, "defCardAccount(1)" INT,
+    "defTaxStatusFreight(0)" INT, "defTaxStatusFreight(1)" INT, "defBillingRate(0)" DECIMAL,
+    "defBillingRate(1)" DECIMAL, defCostPerHour DECIMAL, "defInvLayout(0)" SHORT, "defInvLayout(1)" SHORT,
+    "dupInvPOWarnType(0)" SHORT, "dupInvPOWarnType(1)" SHORT, aoEntityID INT, aoAccountantID INT,
+    "defPaymentMethod(0)" INT, "defPaymentMethod(1)" INT, lastPaymentNum INT, "purgeInvDetailDate(0)" DATE,
+    "purgeInvDetailDate(1)" DATE, paySuperAcct INT, connectionID INT, ePayAccount INT, maxUsers SHORT,
+    "serialNumber[14]" BYTES, "regInfo[14]" BYTES, coDefaultEmails INT, defSuperFund INT, numIBoxConnections INT,
+    thresholdLower DECIMAL, thresholdUpper DECIMAL, reduceBy DECIMAL, reduceForEvery DECIMAL,
+    payrollTaxRate DECIMAL, payrollTaxState SHORT, stsDate DATE, sbecDate DATE, timesheetWeekStart SHORT,
+    needDefAcct BITS, "defAccount(0)" INT, "defAccount(1)" INT, "defAccount(2)" INT, "defAccount(3)" INT,
+    "defAccount(4)" INT, "defAccount(5)" INT, "defAccount(6)" INT, "defAccount(7)" INT, "defAccount(8)" INT,
+    "defAccount(9)" INT, "defAccount(10)" INT, "defAccount(11)" INT, "defAccount(12)" INT, "defAccount(13)" INT,
+    "defAccount(14)" INT, "defAccount(15)" INT, "defAccount(16)" INT, "defAccount(17)" INT, "defAccount(18)" INT,
+    "defAccount(19)" INT, "defAccount(20)" INT, "defAccount(21)" INT, "defAccount(22)" INT, "defAccount(23)" INT,
+    "defAccount(24)" INT, "defAccount(25)" INT, "defAccount(26)" INT, "defAccount(27)" INT, "defAccount(28)" INT,
+    "defAccount(29)" INT, "defAccount(30)" INT, "defAccount(31)" INT, lastPaySuperNum INT,
+    "customInfo[600]" BYTES, numBatches SHORT, "batchInfo[598]" BYTES, "userName[26]" BYTES, userSince DATE,
+    userType SHORT, lastAccess DATE, "passInfo[16]" BYTES, isInactive SHORT, userPreferences BITS,
+    moreUserPref BITS, userPref3 BITS, userPref4 BITS, userPrtPreferences BITS, startUpScreen SHORT,
+    billingUnit SHORT, roundingUnit SHORT, minuteIncrement SHORT, "prtFormsUsed(0)(0)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(1)" SHORT DEFAULT 0, "prtFormsUsed(0)(2)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(3)" SHORT DEFAULT 0, "prtFormsUsed(0)(4)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(5)" SHORT DEFAULT 0, "prtFormsUsed(0)(6)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(7)" SHORT DEFAULT 0, "prtFormsUsed(0)(8)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(9)" SHORT DEFAULT 0, "prtFormsUsed(0)(10)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(11)" SHORT DEFAULT 0, "prtFormsUsed(0)(12)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(13)" SHORT DEFAULT 0, "prtFormsUsed(0)(14)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(15)" SHORT DEFAULT 0, "prtFormsUsed(0)(16)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(17)" SHORT DEFAULT 0, "prtFormsUsed(0)(18)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(19)" SHORT DEFAULT 0, "prtFormsUsed(0)(20)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(21)" SHORT DEFAULT 0, "prtFormsUsed(0)(22)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(23)" SHORT DEFAULT 0, "prtFormsUsed(0)(24)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(25)" SHORT DEFAULT 0, "prtFormsUsed(0)(26)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(27)" SHORT DEFAULT 0, "prtFormsUsed(0)(28)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(29)" SHORT DEFAULT 0, "prtFormsUsed(0)(30)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(31)" SHORT DEFAULT 0, "prtFormsUsed(0)(32)" SHORT DEFAULT 0,
+    "prtFormsUsed(0)(33)" SHORT DEFAULT 0, "prtFormsUsed(0)(34)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(0)" SHORT DEFAULT 0, "prtFormsUsed(1)(1)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(2)" SHORT DEFAULT 0, "prtFormsUsed(1)(3)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(4)" SHORT DEFAULT 0, "prtFormsUsed(1)(5)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(6)" SHORT DEFAULT 0, "prtFormsUsed(1)(7)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(8)" SHORT DEFAULT 0, "prtFormsUsed(1)(9)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(10)" SHORT DEFAULT 0, "prtFormsUsed(1)(11)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(12)" SHORT DEFAULT 0, "prtFormsUsed(1)(13)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(14)" SHORT DEFAULT 0, "prtFormsUsed(1)(15)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(16)" SHORT DEFAULT 0, "prtFormsUsed(1)(17)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(18)" SHORT DEFAULT 0, "prtFormsUsed(1)(19)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(20)" SHORT DEFAULT 0, "prtFormsUsed(1)(21)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(22)" SHORT DEFAULT 0, "prtFormsUsed(1)(23)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(24)" SHORT DEFAULT 0, "prtFormsUsed(1)(25)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(26)" SHORT DEFAULT 0, "prtFormsUsed(1)(27)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(28)" SHORT DEFAULT 0, "prtFormsUsed(1)(29)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(30)" SHORT DEFAULT 0, "prtFormsUsed(1)(31)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(32)" SHORT DEFAULT 0, "prtFormsUsed(1)(33)" SHORT DEFAULT 0,
+    "prtFormsUsed(1)(34)" SHORT DEFAULT 0, bf BITS, gstFreeSales DECIMAL, gstFreePurchases DECIMAL,
+    gstInstalmentAmount DECIMAL, paygInstalmentAmount DECIMAL, paygInstalmentRate DECIMAL,
+    fbtInstalmentAmount DECIMAL, gstOption SHORT, gstCalcMethod SHORT, gstAccountingBasis SHORT,
+    gstReportingFreq SHORT, withholdingFreq SHORT, installmentRepFreq SHORT, instalmentAcctBasis SHORT,
+    instalmentOption SHORT, fyRadio SHORT, period SHORT, rff BITS, repFreq SHORT, acctBasis SHORT, incomeAcct INT,
+    expenseAcct INT);
+INSERT INTO Misc (recordID, recordType, coSetup, coPreferences, moreCoPref, CoPref3, CoPref4, CoPref5,
+    coAlphaInfo, "defCreditLimit(0)", "defCreditLimit(1)", "lastJournalNum(0)", "lastJournalNum(1)",
+    "lastJournalNum(2)", "lastJournalNum(3)", "lastJournalNum(4)", "lastJournalNum(5)", "lastInvNum(0)",
+    "lastInvNum(1)", "defTaxStatus(0)", "defTaxStatus(1)", "defTermsPtr(0)", "defTermsPtr(1)", cardCodes,
+    "baseWageRec(0)", "baseWageRec(1)", purgeDate, "purgeInvoiceDate(0)", "purgeInvoiceDate(1)", lockDate,
+    convertDate, prRevDate, lastBackup, fiscalMonth, fiscalYear, numPeriods, prCurrentYear, prWorkWeek,
+    prRoundNetPay, needTALExport, businessWeek, "compName[42]", lastSlipNum, coCustomFieldNames,
+    coCustomListNames, LocalCurrencyRecordID, defPriceLevel, ageFirst, ageSecond, ageThird, dailyAging,
+    identifyAgeBy, lastVerify, coPRInfo, lastReceiptNumber, defSalesperson, "defCardAccount(0)",
+    "defCardAccount(1)", "defTaxStatusFreight(0)", "defTaxStatusFreight(1)", "defBillingRate(0)",
+    "defBillingRate(1)", defCostPerHour, "defInvLayout(0)", "defInvLayout(1)", "dupInvPOWarnType(0)",
+    "dupInvPOWarnType(1)", aoEntityID, aoAccountantID, "defPaymentMethod(0)", "defPaymentMethod(1)",
+    lastPaymentNum, "purgeInvDetailDate(0)", "purgeInvDetailDate(1)", paySuperAcct, connectionID, ePayAccount,
+    maxUsers, "serialNumber[14]", "regInfo[14]", coDefaultEmails, defSuperFund, numIBoxConnections,
+    thresholdLower, thresholdUpper, reduceBy, reduceForEvery, payrollTaxRate, payrollTaxState, stsDate, sbecDate,
+    timesheetWeekStart, needDefAcct, "defAccount(0)", "defAccount(1)", "defAccount(2)", "defAccount(3)",
+    "defAccount(4)", "defAccount(6)", "defAccount(7)", "defAccount(8)", "defAccount(12)", "defAccount(13)",
+    "defAccount(15)", "defAccount(21)", "defAccount(23)", lastPaySuperNum) VALUES (1, 2, X'7F030000', X'30040002',
+    X'80001000', X'00000100', X'10000000', X'00000000', 1, 5000, 10000, 3, 6, 5, 2, 2, 1, 8, 6, 1, 1, 1, 2, 6, 1,
+    2, NULL, NULL, NULL, '2015-06-30', '2015-07-01', '2015-07-01', '2016-06-15', 6, 2016, 12, 2016, 3800, 0, 0,
+    X'82', CAST('Sample Company Pty Ltd' AS BLOB), 2, 4, 5, NULL, 1, 30, 60, 90, 0, 0, '2016-06-15', 2, 3, 301,
+    41, 51, 1, 1, 80, 60, 40, 1, 1, 1, 1, 0, NULL, 7, 8, 4, NULL, NULL, 11, 0, 11, 3, CAST('' AS BLOB),
+    CAST('' AS BLOB), 3, 10, 0, 57500, 71875, 0, 0, 5.45, 1, NULL, '2015-07-01', 0, X'FFFF0000', 17, 31, 32, 33,
+    16, 21, 43, 42, 22, 65, 64, 62, 25, 1);
+INSERT INTO Misc (recordID, recordType, "customInfo[600]") VALUES (2, 1,
+    X'000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000053454352455400');
+INSERT INTO Misc (recordID, recordType, "userName[26]", userSince, userType, lastAccess, "passInfo[16]",
+    isInactive, userPreferences, moreUserPref, userPref3, userPref4, userPrtPreferences, startUpScreen,
+    billingUnit, roundingUnit, minuteIncrement, "prtFormsUsed(0)(0)", "prtFormsUsed(1)(2)") VALUES (1, 52,
+    CAST('Administrator' AS BLOB), '2015-07-01', 1, '2016-06-15', X'C0D2B2146A947A403ECF36808FFFDCB9', 0,
+    X'23000000', X'00000000', X'02000000', X'20000000', X'01000400', 0, 0, 1, 6, 1, 3);
+INSERT INTO Misc (recordID, recordType, "userName[26]", userSince, userType, lastAccess, "passInfo[16]",
+    isInactive, userPreferences, moreUserPref, userPref3, userPref4, userPrtPreferences, startUpScreen,
+    billingUnit, roundingUnit, minuteIncrement) VALUES (2, 52, CAST('Alice' AS BLOB), '2016-03-15', 0, NULL,
+    X'FBA4E7A3FDCEE029C427EC7560E57977', 0, X'23000000', X'00000000', X'02000000', X'20000000', X'01000400', 62,
+    0, 1, 6);
+INSERT INTO Misc (recordID, recordType, numBatches, "batchInfo[598]") VALUES (3, 48, 2,
+    CAST(X'0700000002000400020004000F00010001000800000001000B0000000000' || zeroblob(568) AS BLOB));
+INSERT INTO Misc (recordID, recordType, numBatches, "batchInfo[598]") VALUES (4, 48, 2, zeroblob(598));
+INSERT INTO Misc (recordID, recordType, bf, gstFreeSales, gstFreePurchases, gstInstalmentAmount,
+    paygInstalmentAmount, paygInstalmentRate, fbtInstalmentAmount, gstOption, gstCalcMethod, gstAccountingBasis,
+    gstReportingFreq, withholdingFreq, installmentRepFreq, instalmentAcctBasis, instalmentOption, fyRadio,
+    period) VALUES (5, 126, X'09000000', 0, 0, 1500, 2500, 4.5, 0, 1, 0, 0, 1, 1, 1, 0, 1, 0, 4);
+INSERT INTO Misc (recordID, recordType, period, rff, repFreq, acctBasis, incomeAcct, expenseAcct) VALUES (6,
+    129, 3, X'01000000', 1, 0, 41, 61);

@@ -1,18 +1,36 @@
 -- Foreign-currency use: AUD is the local currency; USD links the trade debtors and creditors
--- accounts 14 and 15. Account 13 is a USD receivable; invoices 5 and 6 and cash sets 4 and 5 are
--- in foreign currencies (CurrencyTag set).
-INSERT INTO Currency VALUES (1, 1, CAST('AUD' AS BLOB), NULL, NULL);
-INSERT INTO Currency VALUES (2, 1, CAST('USD' AS BLOB), 14, 15);
-INSERT INTO Currency VALUES (3, 1, CAST('NZD' AS BLOB), NULL, NULL);
-INSERT INTO Chart VALUES (12, 1, 1, 2);
-INSERT INTO Chart VALUES (13, 1, 2, 2);
-INSERT INTO Chart VALUES (14, 1, 2, 2);
-INSERT INTO Chart VALUES (15, 1, 7, 2);
+-- accounts 14 and 15. Account 12 is a USD bank account, 13 a USD receivable; invoices 5 and 6 and cash sets 4 and 5
+-- are in foreign currencies (CurrencyTag 1-4).
+INSERT INTO Currency VALUES (1, 1, CAST('AUD' AS BLOB), 1, NULL, NULL);
+INSERT INTO Currency VALUES (2, 1, CAST('USD' AS BLOB), 0.75, 14, 15);
+INSERT INTO Currency VALUES (3, 1, CAST('NZD' AS BLOB), 1.08, NULL, NULL);
+UPDATE Misc SET LocalCurrencyRecordID = 1 WHERE recordType = 2;
+INSERT INTO Chart (recordID, recordType, acctType, subAcctType, acctNum, "acctName[32]", level, upPtr,
+    isHeader, isChecking, isInactive, caAlphaInfo, caf, currentBalance, preActivity, beginBalance, openBalance,
+    lastCheck, TaxCodeID, statementDate, CurrencyRecordID, CurrExchAcctRecordID) VALUES (12, 1, 0, 1, 1150,
+    CAST('USD Cheque Account' AS BLOB), 2, 1, 0, 0, 0, NULL, X'00000000', 750, 0, 750, 0, 0, NULL, NULL, 2, NULL);
+INSERT INTO Chart (recordID, recordType, acctType, subAcctType, acctNum, "acctName[32]", level, upPtr,
+    isHeader, isChecking, isInactive, caAlphaInfo, caf, currentBalance, preActivity, beginBalance, openBalance,
+    lastCheck, TaxCodeID, statementDate, CurrencyRecordID, CurrExchAcctRecordID) VALUES (13, 1, 0, 2, 1210,
+    CAST('USD Receivables' AS BLOB), 2, 1, 0, 0, 0, NULL, X'00000000', 0, 0, 0, 0, 0, NULL, NULL, 2, NULL);
+INSERT INTO Chart (recordID, recordType, acctType, subAcctType, acctNum, "acctName[32]", level, upPtr,
+    isHeader, isChecking, isInactive, caAlphaInfo, caf, currentBalance, preActivity, beginBalance, openBalance,
+    lastCheck, TaxCodeID, statementDate, CurrencyRecordID, CurrExchAcctRecordID) VALUES (14, 1, 0, 2, 1220,
+    CAST('USD Trade Debtors' AS BLOB), 2, 1, 0, 0, 0, NULL, X'00000000', 300, 0, 300, 0, 0, NULL, NULL, 2, NULL);
+INSERT INTO Chart (recordID, recordType, acctType, subAcctType, acctNum, "acctName[32]", level, upPtr,
+    isHeader, isChecking, isInactive, caAlphaInfo, caf, currentBalance, preActivity, beginBalance, openBalance,
+    lastCheck, TaxCodeID, statementDate, CurrencyRecordID, CurrExchAcctRecordID) VALUES (15, 1, 1, 7, 2210,
+    CAST('USD Trade Creditors' AS BLOB), 2, 2, 0, 0, 0, NULL, X'01000000', 180, 0, 180, 0, 0, NULL, NULL, 2,
+    NULL);
+INSERT INTO CurrencyTag VALUES (1, 1, 0.75, 2, 5, 15);
+INSERT INTO CurrencyTag VALUES (2, 1, 0.75, 2, 6, 15);
+INSERT INTO CurrencyTag VALUES (3, 1, 1.08, 3, 7, 7);
+INSERT INTO CurrencyTag VALUES (4, 1, 0.75, 2, 9, 7);
 INSERT INTO Invoice VALUES (5, 22, 3, 1, 26, 1);
 INSERT INTO Invoice VALUES (6, 23, 2, 2, 27, 2);
 INSERT INTO JET VALUES (7, 1, 4, 0, 19, 12, NULL, 0, 3);
 INSERT INTO JET VALUES (8, 1, 4, 1, 19, 13, NULL, 0, 3);
 INSERT INTO JET VALUES (9, 1, 5, 0, 22, 12, NULL, 0, 4);
 INSERT INTO JET VALUES (10, 1, 5, 1, 22, 61, NULL, 0, 4);
-INSERT INTO TaxInfo VALUES (4, 15, 5, 1, 12.00);
-INSERT INTO TaxInfo VALUES (5, 7, 9, 1, 3.00);
+INSERT INTO TaxInfo VALUES (4, 15, 5, 1, NULL, X'00000000', 120, 120, 12.0, 10, 0);
+INSERT INTO TaxInfo VALUES (5, 7, 9, 1, NULL, X'00000000', 30, 30, 3.0, 10, 0);

@@ -1,0 +1,36 @@
+-- Alpha: text records of 27 NUL-separated slots (alphaInfo[V]), owned by parentPtr in file parentFile.
+-- 1-6 company (info, payroll, default emails, custom field and list names, card codes), 7-8 report batch names,
+-- 9 super fund notes, 10-11 bank details of accounts 11 and 26, 12-13 calendar notes, 14-16 location address/notes.
+CREATE TABLE Alpha (recordID INT, recordType SHORT, parentPtr INT, parentFile SHORT, "alphaInfo[V]" TEXT);
+INSERT INTO Alpha VALUES (1, 1, 1, 1,
+    CAST(replace('1 Main Street|Level 2|Sydney|NSW 2000||Sample Company Pty Ltd||Retail|Wholesale|Trade|Level D|Level E|Level F|Australia|02 9999 0000|||02 9999 0001|info@sample.example|12 345 678 901|ACN 123 456 789|www.sample.example|||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (2, 1, 1, 1,
+    CAST(replace('|||||||||||||PT-1234|PT-5678||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (3, 1, 1, 1,
+    CAST(replace('Invoice|Please find your invoice attached.|Quote|Please find your quote attached.|Order|Please find your order attached.|Statement|Please find your statement attached.|Receipt|Thank you for your payment.|Remittance|Please find our remittance attached.|Purchase order|Please find our order attached.|Payslip|Please find your payslip attached.|Reminder|Your account is overdue.|||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (4, 1, 1, 1,
+    CAST(replace('Field 1|Field 2|Field 3|Field 4|Field 5|Field 6|Field 7|Field 8|Field 9|Field 10|Field 11|Field 12|Field 13|Field 14|Field 15|Field 16|Field 17|Field 18|||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (5, 1, 1, 1,
+    CAST(replace('List 1|List 2|List 3|List 4|List 5|List 6|List 7|List 8|List 9|List 10|List 11|List 12|List 13|List 14|List 15||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (6, 1, 1, 1,
+    CAST(replace('Code A|Code B|Code C|Code D|Code E|Code F|Code G|Code H|Code I|Code J|Code K|Code L|Code M|Code N|Code O|Code P|Code Q|Code R|Code S|Code T|Code U|Code V|Code W|Code X|Code Y|Code Z|', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (7, 1, 1, 1,
+    CAST(replace('Month end reports||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (8, 1, 1, 1,
+    CAST(replace('Year end reports||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (9, 1, 10, 6,
+    CAST(replace('Fund ABN 11 111 111 111|||Member 1234|Phone 1300 000 000||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (10, 1, 11, 3,
+    CAST(replace('|Sample Bank|123456789|Sample Company Pty Ltd|sbk|SAMPLE CO|123456|||||062-000|Sydney|SBK|||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (11, 1, 26, 3,
+    CAST(replace('|Card Bank|4111111111111111|Sample Company Pty Ltd|cbk||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (12, 1, 1, 31,
+    CAST(replace('New Year|||||||||||Christmas|||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (13, 1, 2, 31,
+    CAST(replace('New Year|||Easter||||||||Christmas|||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (14, 1, 1, 10,
+    CAST(replace('1 Main Street|||Sydney|NSW|2000|Head office||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (15, 1, 1, 10,
+    CAST(replace('Main warehouse||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (16, 1, 2, 10,
+    CAST(replace('5 Dock Road|||Botany|NSW|2019|Store||||||||||||||||||||', '|', char(0)) AS BLOB));
