@@ -1,6 +1,7 @@
 -- Alpha: text records of 27 NUL-separated slots (alphaInfo[V]), owned by parentPtr in file parentFile.
 -- 1-6 company (info, payroll, default emails, custom field and list names, card codes), 7-8 report batch names,
 -- 9 super fund notes, 10-11 bank details of accounts 11 and 26, 12-13 calendar notes, 14-16 location address/notes.
+-- 17-18 payment summary company details and field descriptions, 19-21 employee notes and bank details.
 CREATE TABLE Alpha (recordID INT, recordType SHORT, parentPtr INT, parentFile SHORT, "alphaInfo[V]" TEXT);
 INSERT INTO Alpha VALUES (1, 1, 1, 1,
     CAST(replace('1 Main Street|Level 2|Sydney|NSW 2000||Sample Company Pty Ltd||Retail|Wholesale|Trade|Level D|Level E|Level F|Australia|02 9999 0000|||02 9999 0001|info@sample.example|12 345 678 901|ACN 123 456 789|www.sample.example|||||', '|', char(0)) AS BLOB));
@@ -34,3 +35,13 @@ INSERT INTO Alpha VALUES (15, 1, 1, 10,
     CAST(replace('Main warehouse||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
 INSERT INTO Alpha VALUES (16, 1, 2, 10,
     CAST(replace('5 Dock Road|||Botany|NSW|2019|Store||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (17, 1, 5, 34,
+    CAST(replace('||Sample Company Pty Ltd|1 Main Street|Level 2|Sydney|NSW|2000|Australia|Pam Payroll|02 9999 0000|02 9999 0001|payroll@sample.example|12345678901|001|Pam Payroll|Sample Company||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (18, 1, 5, 34,
+    CAST(replace('Description 1|Description 2|Description 3|Description 4|Description 5|Description 6|Description 7|Description 8|Description 9|Description 10|Description 11|Description 12|Description 13|Description 14|Description 15|Description 16|Description 17|Description 18|||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (19, 1, 301, 2,
+    CAST(replace('Started July 2015|||Salary account||||062-000|12345678|SAM|||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (20, 1, 301, 2,
+    CAST(replace('|||||||||063-000|87654321|SAV|||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (21, 1, 302, 2,
+    CAST(replace('Casual staff|||||||082-001|11223344|PAT|||||||||||||||||', '|', char(0)) AS BLOB));
