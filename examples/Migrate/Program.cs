@@ -40,6 +40,9 @@ namespace Migrate
                 };
                 try
                 {
+                    // The host runs the migration as the file's current user, in a session of its own.
+                    upgrader.GetCurrentUserDetails(source, out var userName, out var userId);
+                    UserSessionMigrationContext.Initialise(userId ?? 0, userName, Guid.NewGuid());
                     var steps = upgrader.Initiliase(source, target, ComplianceRegion.Australia, true, true, 19, 5);
                     Console.WriteLine($"{steps} steps");
                     upgrader.Upgrade();
