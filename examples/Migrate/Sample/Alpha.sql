@@ -2,6 +2,8 @@
 -- 1-6 company (info, payroll, default emails, custom field and list names, card codes), 7-8 report batch names,
 -- 9 super fund notes, 10-11 bank details of accounts 11 and 26, 12-13 calendar notes, 14-16 location address/notes.
 -- 17-18 payment summary company details and field descriptions, 19-21 employee notes and bank details.
+-- 22-29 card notes (customers 101-102, suppliers 201-202, employee 301 memo and termination, personal 401),
+-- 30-31 contact log notes.
 CREATE TABLE Alpha (recordID INT, recordType SHORT, parentPtr INT, parentFile SHORT, "alphaInfo[V]" TEXT);
 INSERT INTO Alpha VALUES (1, 1, 1, 1,
     CAST(replace('1 Main Street|Level 2|Sydney|NSW 2000||Sample Company Pty Ltd||Retail|Wholesale|Trade|Level D|Level E|Level F|Australia|02 9999 0000|||02 9999 0001|info@sample.example|12 345 678 901|ACN 123 456 789|www.sample.example|||||', '|', char(0)) AS BLOB));
@@ -45,3 +47,23 @@ INSERT INTO Alpha VALUES (20, 1, 301, 2,
     CAST(replace('|||||||||063-000|87654321|SAV|||||||||||||||', '|', char(0)) AS BLOB));
 INSERT INTO Alpha VALUES (21, 1, 302, 2,
     CAST(replace('Casual staff|||||||082-001|11223344|PAT|||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (22, 1, 101, 2,
+    X'4B6579206163636F756E740052657461696C004A616E652042726F776E000042524E2D30310031322F3138005245462D42524F574E00566973610000000000476F6C64004E6F727468005765656B6C79007AA9A97477A9A97477A9A97477A9A974004A616E652042726F776E00000055736572203300557365722034000000000000');
+INSERT INTO Alpha VALUES (23, 1, 101, 2,
+    CAST(replace('Deliver to the loading dock.||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (24, 1, 102, 2,
+    CAST(replace('Pays by cheque||||||||||||Silver||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (25, 1, 201, 2,
+    CAST(replace('|Main supplier||99887766|||V1|Supplier Bank|City branch|032-000|SUPREF|||||||||Restock|JOB1||Bob Supplies||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (26, 1, 202, 2,
+    CAST(replace('|Parts||55443322||||Parts Bank||112-879|||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (27, 1, 301, 2,
+    CAST(replace('Payslip memo|Employee memo|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (28, 1, 301, 2,
+    CAST(replace('MEMBER-1|Other reason|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (29, 1, 401, 2,
+    CAST(replace('Personal contact||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (30, 1, 1, 33,
+    CAST(replace('Called about order|Will call back|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (31, 1, 2, 33,
+    CAST(replace('Sent catalogue||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
