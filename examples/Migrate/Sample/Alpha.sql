@@ -4,6 +4,7 @@
 -- 17-18 payment summary company details and field descriptions, 19-21 employee notes and bank details.
 -- 22-29 card notes (customers 101-102, suppliers 201-202, employee 301 memo and termination, personal 401),
 -- 30-31 contact log notes.
+-- 32-36 items and activities (supplier item number, custom fields 1-3, description).
 CREATE TABLE Alpha (recordID INT, recordType SHORT, parentPtr INT, parentFile SHORT, "alphaInfo[V]" TEXT);
 INSERT INTO Alpha VALUES (1, 1, 1, 1,
     CAST(replace('1 Main Street|Level 2|Sydney|NSW 2000||Sample Company Pty Ltd||Retail|Wholesale|Trade|Level D|Level E|Level F|Australia|02 9999 0000|||02 9999 0001|info@sample.example|12 345 678 901|ACN 123 456 789|www.sample.example|||||', '|', char(0)) AS BLOB));
@@ -67,3 +68,13 @@ INSERT INTO Alpha VALUES (30, 1, 1, 33,
     CAST(replace('Called about order|Will call back|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
 INSERT INTO Alpha VALUES (31, 1, 2, 33,
     CAST(replace('Sent catalogue||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (32, 1, 1, 18,
+    CAST(replace('BS-W1|Blue|Small||A small blue widget||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (33, 1, 2, 18,
+    CAST(replace('BS-G7|Red|||A red gadget||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (34, 1, 3, 18,
+    CAST(replace('||||Consulting by the hour||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (35, 1, 4, 18,
+    CAST(replace('|Kit|||Two widgets and a gadget, built to order||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (36, 1, 5, 18,
+    CAST(replace('CP-FRT||||Inbound freight||||||||||||||||||||||', '|', char(0)) AS BLOB));
