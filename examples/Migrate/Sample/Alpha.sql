@@ -5,6 +5,7 @@
 -- 22-29 card notes (customers 101-102, suppliers 201-202, employee 301 memo and termination, personal 401),
 -- 30-31 contact log notes.
 -- 32-36 items and activities (supplier item number, custom fields 1-3, description).
+-- 37-39 job and category descriptions, 40 activity slip notes.
 CREATE TABLE Alpha (recordID INT, recordType SHORT, parentPtr INT, parentFile SHORT, "alphaInfo[V]" TEXT);
 INSERT INTO Alpha VALUES (1, 1, 1, 1,
     CAST(replace('1 Main Street|Level 2|Sydney|NSW 2000||Sample Company Pty Ltd||Retail|Wholesale|Trade|Level D|Level E|Level F|Australia|02 9999 0000|||02 9999 0001|info@sample.example|12 345 678 901|ACN 123 456 789|www.sample.example|||||', '|', char(0)) AS BLOB));
@@ -78,3 +79,11 @@ INSERT INTO Alpha VALUES (35, 1, 4, 18,
     CAST(replace('|Kit|||Two widgets and a gadget, built to order||||||||||||||||||||||', '|', char(0)) AS BLOB));
 INSERT INTO Alpha VALUES (36, 1, 5, 18,
     CAST(replace('CP-FRT||||Inbound freight||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (37, 1, 2, 22,
+    CAST(replace('Shop fit-out|Brown Retail new store|Stage 1||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (38, 1, 3, 22,
+    CAST(replace('Consulting|White Consulting review|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (39, 1, 10, 22,
+    CAST(replace('Northern region|NSW and QLD|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (40, 1, 1, 29,
+    CAST(replace('EXT-1001|Discussed scope|||||||||||||||||||||||||', '|', char(0)) AS BLOB));
