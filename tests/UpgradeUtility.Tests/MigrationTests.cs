@@ -1,0 +1,104 @@
+using System;
+using System.Data.SqlServerCe;
+using System.IO;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.UpgradeUtility;
+using Xunit;
+
+namespace UpgradeUtility.Tests
+{
+    /// <summary>Migrates the sample company once, as the host does, into a fresh database.</summary>
+    public sealed class MigratedSample : IDisposable
+    {
+        public MigratedSample()
+        {
+            var premierFile = SampleCompany.Create();
+            Folder = Path.GetDirectoryName(premierFile);
+            var source = new RepositoryDetails { IsLegacyRepository = true, Location = Folder, Name = Path.GetFileName(premierFile) };
+            var target = new RepositoryDetails { Location = Folder, Name = "Migrated" };
+            Log = new UpgradeLogging(Folder, Folder);
+            using (var upgrader = new VALNEVIK.Huxley.UpgradeUtility.UpgradeUtility(new Version(1, 0)))
+            {
+                upgrader.OnStatusChanged += (sender, e) => StepCount += e.UpgraderEventDetails.IsNewStep ? 1 : 0;
+                upgrader.GetCurrentUserDetails(source, out var userName, out var userId);
+                UserSessionMigrationContext.Initialise(userId.Value, userName, Guid.NewGuid());
+                StepListLength = upgrader.Initiliase(source, target, ComplianceRegion.Australia, true, false, 19, 5);
+                upgrader.RunToStep = RunToStep;
+                upgrader.Upgrade();
+            }
+
+            Connection = new SqlCeConnection("Data Source=" + Path.Combine(Folder, target.Name + ".myox"));
+            Connection.Open();
+        }
+
+        /// <summary>The first step that is not run yet.</summary>
+        public const string RunToStep = "CashTransactionTableMigratorStep";
+
+        public string Folder { get; }
+
+        public UpgradeLogging Log { get; }
+
+        public int StepListLength { get; }
+
+        public int StepCount { get; private set; }
+
+        public SqlCeConnection Connection { get; }
+
+        public object Scalar(string query)
+        {
+            using (var command = new SqlCeCommand(query, Connection))
+            {
+                return command.ExecuteScalar();
+            }
+        }
+
+        public void Dispose()
+        {
+            Connection.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    [CollectionDefinition("Migration")]
+    public class MigrationCollection : ICollectionFixture<MigratedSample>
+    {
+    }
+
+    [Collection("Migration")]
+    public class MigrationTests
+    {
+        private readonly MigratedSample _migrated;
+
+        public MigrationTests(MigratedSample migrated)
+        {
+            _migrated = migrated;
+        }
+
+        [Fact]
+        public void CompanyListsAndTax_AreMigrated()
+        {
+            Assert.Equal("Sample Company Pty Ltd", _migrated.Scalar("SELECT CompanyName FROM CompanyInfo"));
+            Assert.Equal("1-1110", _migrated.Scalar("SELECT AccountNumber FROM Account WHERE RecordID = 11"));
+            Assert.Equal(10.0, _migrated.Scalar("SELECT Rate FROM TaxCode WHERE Code = 'GST'"));
+            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM [User]"));
+            Assert.Equal(26, _migrated.Scalar("SELECT COUNT(*) FROM Tag"));
+        }
+
+        [Fact]
+        public void Payroll_IsMigrated()
+        {
+            Assert.Equal(7, _migrated.Scalar("SELECT Type FROM PayrollCategory WHERE Name = 'PAYG Withholding'"));
+            Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM TaxTable"));
+            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM EmployeePayrollDetails"));
+        }
+
+        [Fact]
+        public void Cards_AreMigrated()
+        {
+            Assert.Equal("Brown Retail Pty Ltd", _migrated.Scalar("SELECT Name FROM Card WHERE RecordID = 101"));
+            Assert.Equal(true, _migrated.Scalar("SELECT IsIndividual FROM Card WHERE RecordID = 102"));
+            Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM SupplierBuyingDetails"));
+            Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM CustomerSellingDetails"));
+        }
+    }
+}
