@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Mono.Data.Sqlite;
+using VALNEVIK.Huxley.UpgradeUtility;
 
 namespace UpgradeUtility.Tests
 {
@@ -42,6 +43,23 @@ namespace UpgradeUtility.Tests
                 }
             }
             return path;
+        }
+
+        /// <summary>The Premier file as the host names it for the library.</summary>
+        public static RepositoryDetails Source(string path)
+        {
+            return new RepositoryDetails { IsLegacyRepository = true, Location = Path.GetDirectoryName(path), Name = Path.GetFileName(path) };
+        }
+
+        /// <summary>Runs SQL on a built .myo (to vary the sample); returns the first value it selects.</summary>
+        public static object Execute(string path, string sql)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + path))
+            using (var command = new SqliteCommand(sql, connection))
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
         }
 
         static string FindSampleFolder()
