@@ -59,7 +59,7 @@ namespace UpgradeUtility.Tests
         }
     }
 
-    [CollectionDefinition("Migration")]
+    [CollectionDefinition("Migration", DisableParallelization = true)]
     public class MigrationCollection : ICollectionFixture<MigratedSample>
     {
     }

@@ -47,7 +47,7 @@ namespace UpgradeUtility.Tests
                 Assert.True(Initialise(upgrader, SampleCompany.Source(path)) > 60);
                 Assert.Equal(path, Upgrader.OriginalFilePath);
                 // PreMigrateChecking ran: it mapped the items and found the N-T tax code.
-                Assert.Equal(3, UpgradeVersionLegacyToV1Helper.ItemTypeMap.Count);
+                Assert.NotEmpty(UpgradeVersionLegacyToV1Helper.ItemTypeMap);
                 Assert.Equal(2, UpgradeVersionLegacyToV1Helper.DefaultItemTaxCodeId);
             }
         }

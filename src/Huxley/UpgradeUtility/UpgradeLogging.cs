@@ -605,10 +605,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility
         {
             try
             {
-                // Only a backslash is treated as a separator; a path with none gives -1, Substring
-                // throws, and the method returns false.
-                int i = strPath.Trim().LastIndexOf("\\");
-                string sDir = strPath.Trim().Substring(0, i);
+                // A path with no folder part makes GetDirectoryName return an empty name, and
+                // CreateDirectory then throws, so the method returns false.
+                string sDir = Path.GetDirectoryName(strPath.Trim());
                 if (!Directory.Exists(sDir))
                 {
                     // CreateDirectory also creates any missing parent directories.
