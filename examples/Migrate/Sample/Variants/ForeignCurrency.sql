@@ -28,9 +28,21 @@ INSERT INTO CurrencyTag VALUES (3, 1, 1.08, 3, 7, 7);
 INSERT INTO CurrencyTag VALUES (4, 1, 0.75, 2, 9, 7);
 INSERT INTO Invoice VALUES (5, 22, 3, 1, 26, 1);
 INSERT INTO Invoice VALUES (6, 23, 2, 2, 27, 2);
-INSERT INTO JET VALUES (7, 1, 4, 0, 19, 12, NULL, 0, 3);
-INSERT INTO JET VALUES (8, 1, 4, 1, 19, 13, NULL, 0, 3);
-INSERT INTO JET VALUES (9, 1, 5, 0, 22, 12, NULL, 0, 4);
-INSERT INTO JET VALUES (10, 1, 5, 1, 22, 61, NULL, 0, 4);
+INSERT INTO JET (recordID, recordType, setID, lineNumber, sourceWindow, entryWindow, sourceJournal, transDate,
+    entryDate, entryTime, "idNumber[10]", thePeriod, theYear, acctPtr, amount, inclusiveAmount, cf, cardPtr,
+    cardRef, invoicePtr, userID, CurrencyTag) VALUES (7, 1, 4, 0, 19, 19, 0, '2016-02-01', '2016-02-01', 36000,
+    CAST('GJ0003' AS BLOB), 8, 2016, 12, 300, 300, X'00000000', NULL, NULL, NULL, 1, 3);
+INSERT INTO JET (recordID, recordType, setID, lineNumber, sourceWindow, entryWindow, sourceJournal, transDate,
+    entryDate, entryTime, "idNumber[10]", thePeriod, theYear, acctPtr, amount, inclusiveAmount, cf, cardPtr,
+    cardRef, invoicePtr, userID, CurrencyTag) VALUES (8, 1, 4, 1, 19, 19, 0, '2016-02-01', '2016-02-01', 36001,
+    CAST('GJ0003' AS BLOB), 8, 2016, 13, 300, 300, X'00010000', NULL, NULL, NULL, 1, 3);
+INSERT INTO JET (recordID, recordType, setID, lineNumber, sourceWindow, entryWindow, sourceJournal, transDate,
+    entryDate, entryTime, "idNumber[10]", thePeriod, theYear, acctPtr, amount, inclusiveAmount, cf, cardPtr,
+    cardRef, invoicePtr, userID, CurrencyTag) VALUES (9, 1, 5, 0, 22, 22, 3, '2016-02-02', '2016-02-02', 36000,
+    CAST('1004' AS BLOB), 8, 2016, 12, 33, 33, X'00010000', 202, 202, NULL, 1, 4);
+INSERT INTO JET (recordID, recordType, setID, lineNumber, sourceWindow, entryWindow, sourceJournal, transDate,
+    entryDate, entryTime, "idNumber[10]", thePeriod, theYear, acctPtr, amount, inclusiveAmount, cf, cardPtr,
+    cardRef, invoicePtr, taxCodeID, userID, CurrencyTag) VALUES (10, 1, 5, 1, 22, 22, 3, '2016-02-02',
+    '2016-02-02', 36001, CAST('1004' AS BLOB), 8, 2016, 61, 30, 33, X'00000000', 202, 202, NULL, 1, 1, 4);
 INSERT INTO TaxInfo VALUES (4, 15, 5, 1, NULL, X'00000000', 120, 120, 12.0, 10, 0);
 INSERT INTO TaxInfo VALUES (5, 7, 9, 1, NULL, X'00000000', 30, 30, 3.0, 10, 0);
