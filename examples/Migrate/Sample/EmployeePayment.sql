@@ -6,8 +6,5 @@ CREATE TABLE EmployeePayment (recordID INT, recordType SHORT, parentPtr INT, ban
     "netPayAllocAmount(1)" DECIMAL DEFAULT 0, "calcAmount(1)" DECIMAL DEFAULT 0,
     "netPayAllocType(2)" SHORT DEFAULT 0, "netPayAllocAmount(2)" DECIMAL DEFAULT 0,
     "calcAmount(2)" DECIMAL DEFAULT 0);
-INSERT INTO EmployeePayment (recordID, recordType, parentPtr, bankAlphaInfo, numBankAccts,
-    "netPayAllocType(0)", "calcAmount(0)", "netPayAllocType(1)", "netPayAllocAmount(1)",
-    "calcAmount(1)") VALUES (1, 210, 36, 20, 2, 1, 1410, 2, 200, 200);
-INSERT INTO EmployeePayment (recordID, recordType, parentPtr, bankAlphaInfo, numBankAccts,
-    "netPayAllocType(0)", "calcAmount(0)") VALUES (2, 210, 43, 21, 1, 1, 912);
+INSERT INTO EmployeePayment VALUES (1, 210, 36, 20, 2, 1, 0, 1410, 2, 200, 200, 0, 0, 0);
+INSERT INTO EmployeePayment VALUES (2, 210, 43, 21, 1, 1, 0, 912, 0, 0, 0, 0, 0, 0);

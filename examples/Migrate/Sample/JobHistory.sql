@@ -15,15 +15,13 @@ CREATE TABLE JobHistory (recordID INT, recordType SHORT, jobPtr INT, accountPtr 
     "totalBalance(1)(7)" DECIMAL DEFAULT 0, "totalBalance(1)(8)" DECIMAL DEFAULT 0,
     "totalBalance(1)(9)" DECIMAL DEFAULT 0, "totalBalance(1)(10)" DECIMAL DEFAULT 0,
     "totalBalance(1)(11)" DECIMAL DEFAULT 0, "totalBalance(1)(12)" DECIMAL DEFAULT 0);
-INSERT INTO JobHistory (recordID, recordType, jobPtr, accountPtr, openBalance, preBalance, currentBalance,
-    postBalance, budget, "totalBalance(1)(2)") VALUES (1, 51, 2, 41, 0, 0, 100, 100, 5000, 100);
-INSERT INTO JobHistory (recordID, recordType, jobPtr, accountPtr, openBalance, preBalance, currentBalance,
-    postBalance, budget, "totalBalance(0)(11)", "totalBalance(1)(0)") VALUES (2, 51, 2, 61, 0, 20, 50, 50, 0, 20,
-    50);
-INSERT INTO JobHistory (recordID, recordType, jobPtr, accountPtr, openBalance, preBalance, currentBalance,
-    postBalance, budget, "totalBalance(1)(7)") VALUES (3, 51, 3, 41, 0, 0, 240, 240, 1000, 240);
-INSERT INTO JobHistory (recordID, recordType, jobPtr, accountPtr, openBalance, preBalance, currentBalance,
-    postBalance, budget, "totalBalance(0)(3)", "totalBalance(0)(12)", "totalBalance(1)(0)") VALUES (4, 131, 10,
-    61, 0, 15, 100, 100, 0, 15, 5, 100);
-INSERT INTO JobHistory (recordID, recordType, jobPtr, accountPtr, openBalance, preBalance, currentBalance,
-    postBalance, budget, "totalBalance(0)(5)") VALUES (5, 131, 11, 41, 0, 0, 200, 200, 0, 200);
+INSERT INTO JobHistory VALUES (1, 51, 2, 41, 0, 0, 100, 100, 5000, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
+    0, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO JobHistory VALUES (2, 51, 2, 61, 0, 20, 50, 50, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 20, 0, 50, 0,
+    0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO JobHistory VALUES (3, 51, 3, 41, 0, 0, 240, 240, 1000, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
+    0, 0, 0, 0, 0, 0, 240, 0, 0, 0, 0, 0);
+INSERT INTO JobHistory VALUES (4, 131, 10, 61, 0, 15, 100, 100, 0, 0, 0, 0, 15, 0, 0, 0, 0, 0, 0, 0, 0, 5,
+    100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO JobHistory VALUES (5, 131, 11, 41, 0, 0, 200, 200, 0, 0, 0, 0, 0, 0, 200, 0, 0, 0, 0, 0, 0, 0, 0,
+    0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);

@@ -11,20 +11,15 @@ CREATE TABLE PRHistory (recordID INT, recordType SHORT, catRec INT, empRec INT, 
     "dollars(1,3)" DECIMAL DEFAULT 0, "dollars(1,4)" DECIMAL DEFAULT 0, "dollars(1,5)" DECIMAL DEFAULT 0,
     "dollars(1,6)" DECIMAL DEFAULT 0, "dollars(1,7)" DECIMAL DEFAULT 0, "dollars(1,8)" DECIMAL DEFAULT 0,
     "dollars(1,9)" DECIMAL DEFAULT 0, "dollars(1,10)" DECIMAL DEFAULT 0, "dollars(1,11)" DECIMAL DEFAULT 0);
-INSERT INTO PRHistory (recordID, recordType, catRec, empRec, histType, "carryOver(0)", "carryOver(1)",
-    "w2Adjustment(0)", "w2Adjustment(1)", "dollars(1,0)", "dollars(1,1)") VALUES (1, 42, 1, 301, 0, 0, 0, 0, 0,
-    5000, 5000);
-INSERT INTO PRHistory (recordID, recordType, catRec, empRec, histType, "carryOver(0)", "carryOver(1)",
-    "w2Adjustment(0)", "w2Adjustment(1)", "dollars(1,0)", "dollars(1,1)") VALUES (2, 42, 6, 301, 0, 0, 0, 0, 0,
-    1000, 1000);
-INSERT INTO PRHistory (recordID, recordType, catRec, empRec, histType, "carryOver(0)", "carryOver(1)",
-    "w2Adjustment(0)", "w2Adjustment(1)", "dollars(1,0)", "dollars(1,1)") VALUES (3, 42, 8, 301, 0, 0, 0, 0, 0,
-    475, 475);
-INSERT INTO PRHistory (recordID, recordType, catRec, empRec, histType, "carryOver(0)", "carryOver(1)",
-    "w2Adjustment(0)", "w2Adjustment(1)", "dollars(1,0)", "dollars(1,1)") VALUES (4, 42, 10, 301, 1, 0, 38, 0, 0,
-    12.67, 12.67);
-INSERT INTO PRHistory (recordID, recordType, catRec, empRec, histType, "carryOver(0)", "carryOver(1)",
-    "w2Adjustment(0)", "w2Adjustment(1)", "dollars(0,11)", "dollars(1,0)") VALUES (5, 42, 2, 302, 0, 0, 0, 0, 0,
-    800, 850);
-INSERT INTO PRHistory (recordID, recordType, catRec, empRec, histType, "carryOver(0)", "carryOver(1)",
-    "w2Adjustment(0)", "w2Adjustment(1)") VALUES (6, 43, 2, 302, 0, 0, 0, 0, 0);
+INSERT INTO PRHistory VALUES (1, 42, 1, 301, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 5000, 5000, 0,
+    0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO PRHistory VALUES (2, 42, 6, 301, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1000, 1000, 0,
+    0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO PRHistory VALUES (3, 42, 8, 301, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 475, 475, 0,
+    0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO PRHistory VALUES (4, 42, 10, 301, 1, 0, 38, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 12.67,
+    12.67, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO PRHistory VALUES (5, 42, 2, 302, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 800, 850, 0, 0,
+    0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO PRHistory VALUES (6, 43, 2, 302, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
+    0, 0, 0, 0, 0, 0, 0);
