@@ -98,7 +98,7 @@ INSERT INTO Misc (recordID, recordType, coSetup, coPreferences, moreCoPref, CoPr
     "defAccount(4)", "defAccount(6)", "defAccount(7)", "defAccount(8)", "defAccount(12)", "defAccount(13)",
     "defAccount(15)", "defAccount(21)", "defAccount(23)", lastPaySuperNum) VALUES (1, 2, X'7F030000', X'30040002',
     X'80001000', X'00000100', X'10000000', X'00000000', 1, 5000, 10000, 3, 6, 5, 2, 2, 1, 8, 6, 1, 1, 1, 2, 6, 1,
-    2, NULL, NULL, NULL, '2015-06-30', '2015-07-01', '2015-07-01', '2016-06-15', 6, 2016, 12, 2016, 3800, 0, 0,
+    2, '2015-06-30', NULL, NULL, '2015-06-30', '2015-07-01', '2015-07-01', '2016-06-15', 6, 2016, 12, 2016, 3800, 0, 0,
     X'82', CAST('Sample Company Pty Ltd' AS BLOB), 2, 4, 5, NULL, 1, 30, 60, 90, 0, 0, '2016-06-15', 2, 3, 301,
     41, 51, 1, 1, 80, 60, 40, 1, 1, 1, 1, 0, NULL, 7, 8, 4, NULL, NULL, 11, 0, 11, 3, CAST('' AS BLOB),
     CAST('' AS BLOB), 3, 10, 0, 57500, 71875, 0, 0, 5.45, 1, NULL, '2015-07-01', 0, X'FFFF0000', 17, 31, 32, 33,

@@ -24,14 +24,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             {
                 case PremierWindowOwner.Sale:
                 case PremierWindowOwner.Invoice:
-                case PremierWindowOwner.CreditFC:
-                case PremierWindowOwner.SaleBatchInvoice:
                 case PremierWindowOwner.HistInvoice:
                     return HuxleyEventType.Invoice;
                 case PremierWindowOwner.Purchase:
                 case PremierWindowOwner.Bill:
-                case PremierWindowOwner.DebitFC:
-                case PremierWindowOwner.SalePurchaseBatchBill:
                 case PremierWindowOwner.HistBill:
                     return HuxleyEventType.PurchaseEvent;
                 case PremierWindowOwner.ReceivePayment:
@@ -66,10 +62,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 case PremierWindowOwner.ProcessSuperannuation:
                 case PremierWindowOwner.CreateSuperannuation:
                     return HuxleyEventType.InternalPayEmployeeSuperannuation;
-                case PremierWindowOwner.CashReceiptAllocation:
-                    return HuxleyEventType.CashReceiptAllocation;
-                case PremierWindowOwner.CashPaymentAllocation:
-                    return HuxleyEventType.CASH_PAYMENT_ALLOCATION;
                 case PremierWindowOwner.SaleAllocation:
                     return HuxleyEventType.SaleAllocationInvoice;
                 case PremierWindowOwner.PurchaseAllocation:
