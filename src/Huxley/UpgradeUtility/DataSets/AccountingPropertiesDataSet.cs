@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class AccountingPropertiesDataTable : TypedTable<AccountingPropertiesRow>
         {
             public AccountingPropertiesDataTable()
-                : base("AccountingProperties", "RecordID", "RecordID", typeof(int), "ConversionDate", typeof(DateTime), "LastFiscalMonth", typeof(short),
+                : base("AccountingProperties", "RecordID", "RecordID", typeof(int), "ConvertDate", typeof(DateTime), "LastFiscalMonth", typeof(short),
                     "CurrentFiscalYear", typeof(short), "NumberOfPeriods", typeof(short), "PayrollConversionDate", typeof(DateTime))
             {
             }
@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountingPropertiesDataSetTab
     public class AccountingPropertiesTableAdapter : TableAdapterBase<AccountingPropertiesDataSet.AccountingPropertiesDataTable>
     {
         public AccountingPropertiesTableAdapter()
-            : base("ConversionDate,LastFiscalMonth,CurrentFiscalYear,NumberOfPeriods,PayrollConversionDate")
+            : base("ConvertDate,LastFiscalMonth,CurrentFiscalYear,NumberOfPeriods,PayrollConversionDate")
         {
         }
 

@@ -10,6 +10,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             public SaleQuoteDataTable()
                 : base("SaleQuote", "RecordID", SaleAndPurchaseColumns.Event.Concat(new object[] { "PreviousStatus", typeof(int) }).ToArray())
             {
+                // A new quote starts as a quote (status 0).
+                Columns["Status"].DefaultValue = 0;
             }
 
             public SaleQuoteRow NewSaleQuoteRow() => NewTypedRow();

@@ -1139,7 +1139,7 @@ CREATE TABLE [SequenceNumber] (
 GO
 CREATE TABLE [AccountingProperties] (
     [RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [ConversionDate] datetime NOT NULL,
+    [ConvertDate] datetime NOT NULL,
     [LastFiscalMonth] smallint NOT NULL,
     [CurrentFiscalYear] smallint NOT NULL,
     [NumberOfPeriods] smallint NOT NULL,
@@ -2041,5 +2041,51 @@ CREATE TABLE [JobRegister] (
     [Income13Period] numeric(19,4) NOT NULL,
     [Cost13Period] numeric(19,4) NOT NULL,
     [Expense13Period] numeric(19,4) NOT NULL
+)
+GO
+CREATE TABLE [CategoryRegister] (
+    [RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [UID] uniqueidentifier NOT NULL,
+    [CategoryId] int NOT NULL,
+    [AccountId] int NOT NULL,
+    [Year] int NOT NULL,
+    [Month] int NOT NULL,
+    [Asset] numeric(19,4) NOT NULL,
+    [Asset13Period] numeric(19,4) NOT NULL,
+    [Liability] numeric(19,4) NOT NULL,
+    [Liability13Period] numeric(19,4) NOT NULL,
+    [Equity] numeric(19,4) NOT NULL,
+    [Equity13Period] numeric(19,4) NOT NULL,
+    [Income] numeric(19,4) NOT NULL,
+    [Income13Period] numeric(19,4) NOT NULL,
+    [Cost] numeric(19,4) NOT NULL,
+    [Cost13Period] numeric(19,4) NOT NULL,
+    [Expense] numeric(19,4) NOT NULL,
+    [Expense13Period] numeric(19,4) NOT NULL,
+    [LastModified] datetime NOT NULL
+)
+GO
+CREATE TABLE [CategoryCache] (
+    [CategoryId] int NOT NULL PRIMARY KEY,
+    [Asset] numeric(19,4) NOT NULL,
+    [Asset13Period] numeric(19,4) NOT NULL,
+    [Liability] numeric(19,4) NOT NULL,
+    [Liability13Period] numeric(19,4) NOT NULL,
+    [Equity] numeric(19,4) NOT NULL,
+    [Equity13Period] numeric(19,4) NOT NULL,
+    [Income] numeric(19,4) NOT NULL,
+    [Income13Period] numeric(19,4) NOT NULL,
+    [Cost] numeric(19,4) NOT NULL,
+    [Cost13Period] numeric(19,4) NOT NULL,
+    [Expense] numeric(19,4) NOT NULL,
+    [Expense13Period] numeric(19,4) NOT NULL
+)
+GO
+CREATE TABLE [CategoryBalance] (
+    [RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [CategoryId] int NOT NULL,
+    [AccountId] int NOT NULL,
+    [CurrentBalance] numeric(19,4) NOT NULL,
+    [OpeningBalance] numeric(19,4) NOT NULL
 )
 GO
