@@ -10,7 +10,12 @@ namespace UpgradeUtility.Tests
     /// <summary>Migrates the sample company once, as the host does, into a fresh database.</summary>
     public sealed class MigratedSample : IDisposable
     {
-        public MigratedSample()
+        public MigratedSample() : this(null)
+        {
+        }
+
+        /// <param name="runToStep">The name of the first step not to run; null runs every step.</param>
+        internal MigratedSample(string runToStep)
         {
             var premierFile = SampleCompany.Create();
             Folder = Path.GetDirectoryName(premierFile);
@@ -23,16 +28,13 @@ namespace UpgradeUtility.Tests
                 upgrader.GetCurrentUserDetails(source, out var userName, out var userId);
                 UserSessionMigrationContext.Initialise(userId.Value, userName, Guid.NewGuid());
                 StepListLength = upgrader.Initiliase(source, target, ComplianceRegion.Australia, true, false, 19, 5);
-                upgrader.RunToStep = RunToStep;
+                upgrader.RunToStep = runToStep;
                 upgrader.Upgrade();
             }
 
             Connection = new SqlCeConnection("Data Source=" + Path.Combine(Folder, target.Name + ".myox"));
             Connection.Open();
         }
-
-        /// <summary>The first step that is not run yet.</summary>
-        public const string RunToStep = "CashTransactionTableMigratorStep";
 
         public string Folder { get; }
 
@@ -99,6 +101,61 @@ namespace UpgradeUtility.Tests
             Assert.Equal(true, _migrated.Scalar("SELECT IsIndividual FROM Card WHERE RecordID = 102"));
             Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM SupplierBuyingDetails"));
             Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM CustomerSellingDetails"));
+        }
+
+        [Fact]
+        public void CashTransactions_BecomeJournalsAndEvents()
+        {
+            Assert.Equal(9, _migrated.Scalar("SELECT COUNT(*) FROM JournalTransaction"));
+            Assert.Equal(5, _migrated.Scalar("SELECT COUNT(*) FROM EmployeePaymentEventLine"));
+            Assert.Equal(17, _migrated.Scalar("SELECT COUNT(*) FROM TaxTransaction"));
+            Assert.Equal(4, _migrated.Scalar("SELECT COUNT(*) FROM Schedule"));
+        }
+
+        [Fact]
+        public void Inventory_IsMigrated()
+        {
+            Assert.Equal("Widget", _migrated.Scalar("SELECT Name FROM Item WHERE ItemNumber = 'W-100'"));
+            Assert.Equal(6, _migrated.Scalar("SELECT COUNT(*) FROM InventoryTransaction"));
+            Assert.Equal(5, _migrated.Scalar("SELECT COUNT(*) FROM InventoryPool"));
+            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM ItemAutoBuildLine"));
+        }
+
+        [Fact]
+        public void JobsCategoriesAndActivities_AreMigrated()
+        {
+            Assert.Equal("Shop fit-out", _migrated.Scalar("SELECT Description1 FROM Job WHERE Code = 'J101'"));
+            Assert.Equal(4, _migrated.Scalar("SELECT COUNT(*) FROM CategoryRegister"));
+            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM CategoryBalance"));
+            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM ActivitySlip"));
+        }
+
+        [Fact]
+        public void SalesAndPurchases_BecomeEventsOrdersAndQuotes()
+        {
+            Assert.Equal(110m, _migrated.Scalar("SELECT CachedAmount FROM BusinessEvent WHERE RecordID = 1"));
+            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM SaleOrder"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleQuote"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseOrder"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseQuote"));
+        }
+
+        [Fact]
+        public void Finishing_DropsTheMigratorTables()
+        {
+            Assert.Equal(_migrated.StepListLength, _migrated.StepCount);
+            Assert.Equal(0, _migrated.Scalar("SELECT COUNT(*) FROM information_schema.tables WHERE table_name = 'SaleAndPurchase'"));
+            Assert.Equal(28, _migrated.Scalar("SELECT COUNT(*) FROM CompanyDefaultForm"));
+        }
+
+        [Fact]
+        public void RunToStep_StopsBeforeThatStep()
+        {
+            using (var partial = new MigratedSample("CardsTableMigrateStep"))
+            {
+                Assert.Equal(29, partial.Scalar("SELECT COUNT(*) FROM Account"));
+                Assert.Equal(0, partial.Scalar("SELECT COUNT(*) FROM Card"));
+            }
         }
     }
 }

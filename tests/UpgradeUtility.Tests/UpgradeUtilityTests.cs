@@ -76,8 +76,8 @@ namespace UpgradeUtility.Tests
         [InlineData("read-only", ExceptionCodes.ReadOnlyFileNoMigrate)]
         [InlineData("CREATE TABLE Bogus (recordID INT, recordType SHORT)", ExceptionCodes.FailedVerify)]
         [InlineData("UPDATE Items SET onHand = -1 WHERE recordID = 2", ExceptionCodes.CheckNegativeInventoryExist)]
-        [InlineData("INSERT INTO JET VALUES (7, 1, 4, 0, 31, 11, 4, 0, NULL)", ExceptionCodes.CheckReceiveItemOrPartialDepositExist)]
-        [InlineData("INSERT INTO JET VALUES (7, 1, 4, 0, 22, 16, NULL, 2, NULL), (8, 1, 4, 1, 22, 16, NULL, 0, NULL)",
+        [InlineData("INSERT INTO JET (recordID, recordType, setID, lineNumber, entryWindow, acctPtr, invoicePtr, depositStatus, CurrencyTag) VALUES (900, 1, 900, 0, 31, 11, 4, 0, NULL)", ExceptionCodes.CheckReceiveItemOrPartialDepositExist)]
+        [InlineData("INSERT INTO JET (recordID, recordType, setID, lineNumber, entryWindow, acctPtr, invoicePtr, depositStatus, CurrencyTag) VALUES (900, 1, 900, 0, 22, 16, NULL, 2, NULL), (901, 1, 900, 1, 22, 16, NULL, 0, NULL)",
             ExceptionCodes.CheckPartialDepositTransactionExist)]
         public void Initiliase_RefusesAFaultySource(string fault, ExceptionCodes code)
         {
