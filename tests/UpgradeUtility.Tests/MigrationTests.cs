@@ -146,6 +146,8 @@ namespace UpgradeUtility.Tests
             Assert.Equal(_migrated.StepListLength, _migrated.StepCount);
             Assert.Equal(0, _migrated.Scalar("SELECT COUNT(*) FROM information_schema.tables WHERE table_name = 'SaleAndPurchase'"));
             Assert.Equal(28, _migrated.Scalar("SELECT COUNT(*) FROM CompanyDefaultForm"));
+            // The foreign keys hold from then on.
+            Assert.Throws<SqlCeException>(() => _migrated.Scalar("INSERT INTO CardAddress (CardId, AddressIndex, AddressId) VALUES (999, 1, 1)"));
         }
 
         [Fact]
