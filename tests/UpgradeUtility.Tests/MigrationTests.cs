@@ -15,9 +15,9 @@ namespace UpgradeUtility.Tests
         }
 
         /// <param name="runToStep">The name of the first step not to run; null runs every step.</param>
-        internal MigratedSample(string runToStep)
+        internal MigratedSample(string runToStep, bool older = false, bool foreignCurrency = false)
         {
-            var premierFile = SampleCompany.Create();
+            var premierFile = SampleCompany.Create(older, foreignCurrency);
             Folder = Path.GetDirectoryName(premierFile);
             var source = new RepositoryDetails { IsLegacyRepository = true, Location = Folder, Name = Path.GetFileName(premierFile) };
             var target = new RepositoryDetails { Location = Folder, Name = "Migrated" };
@@ -148,6 +148,18 @@ namespace UpgradeUtility.Tests
             Assert.Equal(28, _migrated.Scalar("SELECT COUNT(*) FROM CompanyDefaultForm"));
             // The foreign keys hold from then on.
             Assert.Throws<SqlCeException>(() => _migrated.Scalar("INSERT INTO CardAddress (CardId, AddressIndex, AddressId) VALUES (999, 1, 1)"));
+        }
+
+        [Theory]
+        [InlineData(true, false)]
+        [InlineData(false, true)]
+        public void OlderAndForeignCurrencyFiles_Migrate(bool older, bool foreignCurrency)
+        {
+            using (var other = new MigratedSample(null, older, foreignCurrency))
+            {
+                Assert.Equal(9, other.Scalar("SELECT COUNT(*) FROM Card"));
+                Assert.Equal(foreignCurrency, (int)other.Scalar("SELECT COUNT(*) FROM BusinessEvent WHERE ForeignCurrencyCode IS NOT NULL") > 0);
+            }
         }
 
         [Fact]
