@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlServerCe;
 using System.IO;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.UpgradeUtility;
 using Xunit;
@@ -15,9 +16,14 @@ namespace UpgradeUtility.Tests
         }
 
         /// <param name="runToStep">The name of the first step not to run; null runs every step.</param>
-        internal MigratedSample(string runToStep, bool older = false, bool foreignCurrency = false)
+        internal MigratedSample(string runToStep, bool older = false, bool foreignCurrency = false, string fault = null)
         {
             var premierFile = SampleCompany.Create(older, foreignCurrency);
+            if (fault != null)
+            {
+                SampleCompany.Execute(premierFile, fault);
+            }
+
             Folder = Path.GetDirectoryName(premierFile);
             var source = new RepositoryDetails { IsLegacyRepository = true, Location = Folder, Name = Path.GetFileName(premierFile) };
             var target = new RepositoryDetails { Location = Folder, Name = "Migrated" };
@@ -160,6 +166,17 @@ namespace UpgradeUtility.Tests
                 Assert.Equal(9, other.Scalar("SELECT COUNT(*) FROM Card"));
                 Assert.Equal(foreignCurrency, (int)other.Scalar("SELECT COUNT(*) FROM BusinessEvent WHERE ForeignCurrencyCode IS NOT NULL") > 0);
             }
+        }
+
+        [Theory]
+        [InlineData("UPDATE Memos SET \"memoInfo[V]\" = 'two parts' WHERE recordID = 1", ExceptionCodes.E_InvalidPremierDataFile)]
+        [InlineData("UPDATE Misc SET isInactive = 1 WHERE recordType = 52 AND recordID = 1", ExceptionCodes.UserTableMigrateStep_AdminIsInactive)]
+        [InlineData("UPDATE Cards SET currentBalance = 10000000000000000 WHERE recordID = 101", ExceptionCodes.UpgraderToolCardBalanceOutOfRange)]
+        [InlineData("UPDATE Cards SET \"maritalStatus(0)\" = 99 WHERE recordID = 301", ExceptionCodes.UpgraderToolEmployeeInvalidTaxTable)]
+        public void FaultyData_StopsTheMigration(string fault, ExceptionCodes code)
+        {
+            var e = Assert.Throws<HuxleyUpgraderException>(() => new MigratedSample(null, fault: fault));
+            Assert.Equal(code, e.ExceptionCode);
         }
 
         [Fact]
