@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.UpgradeUtility;
@@ -154,6 +155,17 @@ namespace UpgradeUtility.Tests
             Assert.Equal(28, _migrated.Scalar("SELECT COUNT(*) FROM CompanyDefaultForm"));
             // The foreign keys hold from then on.
             Assert.Throws<SqlCeException>(() => _migrated.Scalar("INSERT INTO CardAddress (CardId, AddressIndex, AddressId) VALUES (999, 1, 1)"));
+        }
+
+        [Fact]
+        public void HuxleySQLAccess_RunsTheProjectsQueries()
+        {
+            // The fiscal year start, as the job and item register steps compute it.
+            var start = HuxleySQLAccess.GetData(_migrated.Connection,
+                "SELECT TOP(1) DATEADD(mm,1,CONVERT(datetime, CAST(CurrentFiscalYear as nvarchar(4))+'/'+CAST(LastFiscalMonth as nvarchar(2))+'/01', 111))[StartDate] FROM AccountingProperties");
+            Assert.Equal(new DateTime(2016, 7, 1), start.Tables[0].Rows[0]["StartDate"]);
+            var years = HuxleySQLAccess.GetData(_migrated.Connection, "SELECT DISTINCT DATEPART(YYYY,DateOccurred)[Year] FROM JournalTransaction ORDER BY 1");
+            Assert.Equal(new object[] { 2015, 2016 }, years.Tables[0].Select().Select(row => row["Year"]).ToArray());
         }
 
         [Theory]
