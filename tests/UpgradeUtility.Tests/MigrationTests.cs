@@ -185,9 +185,10 @@ namespace UpgradeUtility.Tests
         [InlineData("UPDATE Misc SET isInactive = 1 WHERE recordType = 52 AND recordID = 1", ExceptionCodes.UserTableMigrateStep_AdminIsInactive)]
         [InlineData("UPDATE Cards SET currentBalance = 10000000000000000 WHERE recordID = 101", ExceptionCodes.UpgraderToolCardBalanceOutOfRange)]
         [InlineData("UPDATE Cards SET \"maritalStatus(0)\" = 99 WHERE recordID = 301", ExceptionCodes.UpgraderToolEmployeeInvalidTaxTable)]
-        public void FaultyData_StopsTheMigration(string fault, ExceptionCodes code)
+        [InlineData("UPDATE CurrencyTag SET ExchangeRate = 0", ExceptionCodes.BusinessRuleError, true)]
+        public void FaultyData_StopsTheMigration(string fault, ExceptionCodes code, bool foreignCurrency = false)
         {
-            var e = Assert.Throws<HuxleyUpgraderException>(() => new MigratedSample(null, fault: fault));
+            var e = Assert.Throws<HuxleyUpgraderException>(() => new MigratedSample(null, foreignCurrency: foreignCurrency, fault: fault));
             Assert.Equal(code, e.ExceptionCode);
         }
 
