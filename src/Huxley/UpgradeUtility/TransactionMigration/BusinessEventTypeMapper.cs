@@ -37,11 +37,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     return HuxleyEventType.PaymentMade;
                 case PremierWindowOwner.BankRegister:
                 case PremierWindowOwner.SpendMoney:
+                case PremierWindowOwner.GeneralPaymentsWindow:
                 case PremierWindowOwner.BankEntry:
                 case PremierWindowOwner.BankEDIT:
                 case PremierWindowOwner.Visa:
                     return HuxleyEventType.NonTradePayment;
                 case PremierWindowOwner.ReceiveMoney:
+                case PremierWindowOwner.GeneralReceiptsWindow:
                     return HuxleyEventType.ReceiveMoney;
                 case PremierWindowOwner.Refund:
                     return HuxleyEventType.Refund;
