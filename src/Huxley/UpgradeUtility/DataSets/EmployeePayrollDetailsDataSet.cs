@@ -19,8 +19,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
                     "IsSystem", typeof(bool), "SuperannuationFundId", typeof(int))
             {
             }
-
-            public int Count => Rows.Count;
         }
     }
 }

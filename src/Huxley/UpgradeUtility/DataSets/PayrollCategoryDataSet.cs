@@ -18,8 +18,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
                     "AmountPropertyName", typeof(string), "WageType", typeof(int))
             {
             }
-
-            public int Count => Rows.Count;
         }
     }
 }
