@@ -102,6 +102,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         }
 
         public bool IsForeignCurrencyIdNull() => IsNull(nameof(ForeignCurrencyId));
+        public bool IsCurrencyExchangeRateNull() => IsNull(nameof(CurrencyExchangeRate));
+        public bool IsAllocatedAmountNull() => IsNull(nameof(AllocatedAmount));
+        public bool IsAllocatedAmountForeignNull() => IsNull(nameof(AllocatedAmountForeign));
     }
 
     /// <summary>A line of an order or quote.</summary>
