@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -34,10 +33,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountBankDetailDataSetTableA
         }
 
         public int InsertNewRow(int accountRecordID, string bankCode, string directEntryUserName, string directEntryUserId, bool isValidBsb,
-                bool isDirectEntry, int bankingDetailsRecordID)
-        {
-            InsertRow(accountRecordID, bankCode, directEntryUserName, directEntryUserId, isValidBsb, isDirectEntry, bankingDetailsRecordID);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+                bool isDirectEntry, int bankingDetailsRecordID) =>
+            InsertIdentity(accountRecordID, bankCode, directEntryUserName, directEntryUserId, isValidBsb, isDirectEntry, bankingDetailsRecordID);
     }
 }

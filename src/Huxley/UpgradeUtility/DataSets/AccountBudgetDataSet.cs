@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -32,10 +31,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AccountBudgetDataSetTableAdapt
         {
         }
 
-        public int InsertNewRow(int accountId, int year, int month, decimal amount, int? currencyRecordID)
-        {
-            InsertRow(accountId, year, month, amount, currencyRecordID);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+        public int InsertNewRow(int accountId, int year, int month, decimal amount, int? currencyRecordID) =>
+            InsertIdentity(accountId, year, month, amount, currencyRecordID);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -35,10 +34,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.AddressAutoInsertDataSetTableA
         }
 
         public int InsertNewRow(string addressLine1, string addressLine2, string addressLine3, string city, string state, string department,
-                string proxyName, string addressLine4, string phone, string fax, string abn, string postCode, string country)
-        {
-            InsertRow(addressLine1, addressLine2, addressLine3, city, state, department, proxyName, addressLine4, phone, fax, abn, postCode, country);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+                string proxyName, string addressLine4, string phone, string fax, string abn, string postCode, string country) =>
+            InsertIdentity(addressLine1, addressLine2, addressLine3, city, state, department, proxyName, addressLine4, phone, fax, abn, postCode, country);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -32,10 +31,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.BankingDetailsDataSetTableAdap
         {
         }
 
-        public int InsertNewRow(string detail1, string detail2, string detail3, string detail4, string detail5, string detail6, string detail7)
-        {
-            InsertRow(detail1, detail2, detail3, detail4, detail5, detail6, detail7);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+        public int InsertNewRow(string detail1, string detail2, string detail3, string detail4, string detail5, string detail6, string detail7) =>
+            InsertIdentity(detail1, detail2, detail3, detail4, detail5, detail6, detail7);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -25,10 +24,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.EmployeePayrollDetailsLineData
         }
 
         /// <summary>Inserts a line and returns its new RecordID.</summary>
-        public int InsertNewRow(int type, int employeePayrollDetailsId, int payrollCategoryId, int? jobId, decimal? amount, decimal? hourlyRate)
-        {
-            InsertRow(type, employeePayrollDetailsId, payrollCategoryId, jobId, amount, hourlyRate);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+        public int InsertNewRow(int type, int employeePayrollDetailsId, int payrollCategoryId, int? jobId, decimal? amount, decimal? hourlyRate) =>
+            InsertIdentity(type, employeePayrollDetailsId, payrollCategoryId, jobId, amount, hourlyRate);
     }
 }

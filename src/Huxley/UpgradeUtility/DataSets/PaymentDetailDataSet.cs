@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -27,10 +26,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PaymentDetailDataSetTableAdapt
 
         /// <summary>Inserts a payment detail and returns its new RecordID.</summary>
         public int InsertNewRow(int paymentMethodId, string notes1, string notes2, string notes3, string notes4, string notes5, string notes6, string notes7,
-            string lastFourDigits)
-        {
-            InsertRow(paymentMethodId, notes1, notes2, notes3, notes4, notes5, notes6, notes7, lastFourDigits);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+            string lastFourDigits) =>
+            InsertIdentity(paymentMethodId, notes1, notes2, notes3, notes4, notes5, notes6, notes7, lastFourDigits);
     }
 }

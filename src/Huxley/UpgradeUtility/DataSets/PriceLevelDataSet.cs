@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -35,10 +34,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.PriceLevelDataSetTableAdapters
         }
 
         /// <summary>Inserts a price level and returns its new RecordID.</summary>
-        public int Insert(int levelIndex, string name, bool isActive)
-        {
-            InsertRow(levelIndex, name, isActive);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+        public int Insert(int levelIndex, string name, bool isActive) =>
+            InsertIdentity(levelIndex, name, isActive);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
@@ -32,10 +31,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets.SequenceNumberDataSetTableAdap
         }
 
         /// <summary>Inserts a sequence number and returns its new RecordID.</summary>
-        public int Insert(int lastNumber)
-        {
-            InsertRow(lastNumber);
-            return Convert.ToInt32(Scalar("SELECT @@IDENTITY"));
-        }
+        public int Insert(int lastNumber) =>
+            InsertIdentity(lastNumber);
     }
 }
