@@ -108,15 +108,21 @@ namespace UpgradeUtility.Tests
             Assert.Equal(true, _migrated.Scalar("SELECT IsIndividual FROM Card WHERE RecordID = 102"));
             Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM SupplierBuyingDetails"));
             Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM CustomerSellingDetails"));
+            // An employee with no address gets an empty one.
+            Assert.Equal("", _migrated.Scalar("SELECT A.Street FROM CardAddress C JOIN Address A ON A.RecordID = C.AddressId WHERE C.CardId = 302"));
         }
 
         [Fact]
         public void CashTransactions_BecomeJournalsAndEvents()
         {
-            Assert.Equal(9, _migrated.Scalar("SELECT COUNT(*) FROM JournalTransaction"));
+            Assert.Equal(10, _migrated.Scalar("SELECT COUNT(*) FROM JournalTransaction"));
             Assert.Equal(5, _migrated.Scalar("SELECT COUNT(*) FROM EmployeePaymentEventLine"));
-            Assert.Equal(17, _migrated.Scalar("SELECT COUNT(*) FROM TaxTransaction"));
+            Assert.Equal(18, _migrated.Scalar("SELECT COUNT(*) FROM TaxTransaction"));
             Assert.Equal(4, _migrated.Scalar("SELECT COUNT(*) FROM Schedule"));
+            // The supplier payment reaches the bill it pays.
+            Assert.Equal(55m, _migrated.Scalar("SELECT AppliedAmount FROM BusinessEvent WHERE RecordID = 3"));
+            // The journal of the next fiscal year moves the current year earnings account.
+            Assert.Equal(-50m, _migrated.Scalar("SELECT Activity FROM AccountRegister WHERE AccountId = 32 AND Year = 2016 AND Month = 7"));
         }
 
         [Fact]
@@ -141,10 +147,14 @@ namespace UpgradeUtility.Tests
         public void SalesAndPurchases_BecomeEventsOrdersAndQuotes()
         {
             Assert.Equal(110m, _migrated.Scalar("SELECT CachedAmount FROM BusinessEvent WHERE RecordID = 1"));
-            Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM SaleOrder"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleOrder"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleQuote"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseOrder"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseQuote"));
+            // The zero-amount sale collects its tax; the recurring sale and the memorised purchase have their templates.
+            Assert.Equal(true, _migrated.Scalar("SELECT T.IsTaxCollected FROM TaxTransaction T JOIN BusinessEventLine L ON L.TaxTransactionId = T.RecordID WHERE L.ParentBusinessEventId = 12"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleOrderTemplate"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseQuoteTemplate"));
         }
 
         [Fact]

@@ -58,6 +58,7 @@ namespace UpgradeUtility.Tests
             var path = SampleCompany.Create(older: true);
             var folder = Path.GetDirectoryName(path);
             var source = SampleCompany.Source(path);
+            File.WriteAllText(Path.Combine(folder, "Sample.box"), "");
             using (var upgrader = new Upgrader(new Version(1, 0)))
             {
                 Assert.True(Initialise(upgrader, source, parallel: true) > 60);
@@ -66,6 +67,7 @@ namespace UpgradeUtility.Tests
             var raised = Directory.GetFiles(folder, "*.myo").Single(f => f != path);
             Assert.Equal(Path.GetFileName(raised), source.Name);
             Assert.Equal(13, MajorVersion(raised));
+            Assert.True(File.Exists(Path.ChangeExtension(raised, ".box")));
             Assert.Equal(6, MajorVersion(path));
             Assert.Contains("UPGRADE_SUCCESSED", File.ReadAllText(Path.Combine(folder, "UpgraderData.log")));
             Assert.Contains("VERIFY_SUCCESSED", File.ReadAllText(Path.Combine(folder, "VerifyData.log")));

@@ -1,6 +1,7 @@
 -- AddressDetails: card addresses of 17 NUL-separated parts (contact, department, lines 1-3, ABN, line 4, city,
 -- state, postcode, country, phone, fax, email, website, phone 2, phone 3). 1-2 customer 101, 3 customer 102, 4 customer
--- 103, 5 supplier 201, 6 supplier 202, 7 supplier 203, 8 employee 301, 9 employee 302, 10 personal card 401.
+-- 103, 5 supplier 201, 6 supplier 202, 7 supplier 203, 8 employee 301, 10 personal card 401;
+-- employee 302 has no address.
 CREATE TABLE AddressDetails (recordID INT, recordType SHORT, "addressInfo[V]" TEXT);
 INSERT INTO AddressDetails VALUES (1, 1,
     CAST(replace('Jane Brown|Accounts|10 High Street|||51 824 753 556||Parramatta|NSW|2150|Australia|02 9000 1000|02 9000 1001|jane@brown.example|www.brown.example||', '|', char(0)) AS BLOB));
@@ -18,7 +19,5 @@ INSERT INTO AddressDetails VALUES (7, 1,
     CAST(replace('Australian Taxation Office||Locked Bag 1936|||||Albury|NSW|2640|Australia|13 28 66|||||', '|', char(0)) AS BLOB));
 INSERT INTO AddressDetails VALUES (8, 1,
     CAST(replace('Sam Staff||4 Worker Street|||||Sydney|NSW|2000|Australia|0400 000 001|||||', '|', char(0)) AS BLOB));
-INSERT INTO AddressDetails VALUES (9, 1,
-    CAST(replace('Pat Casual||5 Worker Street|||||Sydney|NSW|2000|Australia|0400 000 002|||||', '|', char(0)) AS BLOB));
 INSERT INTO AddressDetails VALUES (10, 1,
     CAST(replace('Lee Personal||6 Home Road|||||Sydney|NSW|2000|Australia||||||', '|', char(0)) AS BLOB));

@@ -56,7 +56,7 @@ INSERT INTO Cards VALUES (301, 17, CAST(X'454D50303031' || zeroblob(10) AS BLOB)
     NULL, NULL, NULL, 62, NULL, NULL, NULL, NULL, NULL, 45, NULL, '1980-04-12', '2015-07-01', 1, 1, 0, 12, 1,
     52000, 2, 76, 0, 1, 0, 0, NULL, 0, 28, 1, 20, 2, 1, 0, 2, 200, 0, 0);
 INSERT INTO Cards VALUES (302, 17, CAST(X'454D50303032' || zeroblob(10) AS BLOB),
-    'Casual                         Pat                  ', X'03021000', 0, 21, NULL, NULL, NULL, 9, NULL, NULL,
+    'Casual                         Pat                  ', X'03021000', 0, 21, NULL, NULL, NULL, NULL, NULL, NULL,
     NULL, NULL, NULL, NULL, NULL, X'00000000', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0,
     NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, '1995-11-30', '2016-01-04', 2, 1, 1, 13,
     0, 25, 1, 38, 0, 2, 0, 0, '2016-06-30', 1, NULL, 4, NULL, 1, 1, 0, 0, 0, 0, 0);

@@ -6,7 +6,8 @@
 -- Sets: 1 spend money (tax TaxInfo 3), 2 receives payment for invoice 1 (deposited), 3 pays part of bill 3, 6 receive
 -- money to undeposited funds 17, deposited by set 8, 7 general journal, 9-14 the journals of invoices 1, 2, 3, 9, 11
 -- and 13, 15 inventory adjustment, 16 build of item 4, 17-18 pays of employees 301 and 302 (bankDetail:
--- EmployeePayment, leavePtr: Leave), 19 transfer money. Sets 4-5 (records 7-10) are in Variants/ForeignCurrency.sql.
+-- EmployeePayment, leavePtr: Leave), 19 transfer money, 20 general journal of the next fiscal year. Sets 4-5
+-- (records 7-10) are in Variants/ForeignCurrency.sql.
 CREATE TABLE JET (recordID INT, recordType SHORT, setID INT, lineNumber INT, sourceWindow SHORT,
     entryWindow SHORT, sourceJournal SHORT, transDate DATE, entryDate DATE, entryTime INT DEFAULT 0,
     "idNumber[10]" BYTES, thePeriod SHORT, theYear SHORT, acctPtr INT, amount DECIMAL, inclusiveAmount DECIMAL,
@@ -24,13 +25,13 @@ INSERT INTO JET VALUES (2, 1, 1, 1, 22, 22, 3, '2015-08-05', '2015-08-05', 36001
     2016, 61, 50, 55, X'00000000', 202, 202, NULL, 2, 1, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL, NULL,
     NULL, NULL, 0, 1, 0, 0, NULL, 0, NULL, NULL, 0, NULL, NULL, 0, NULL);
 INSERT INTO JET VALUES (3, 1, 2, 0, 30, 30, 4, '2015-09-10', '2015-09-10', 36000, CAST('CR0001' AS BLOB), 3,
-    2016, 11, 110, 110, X'00000000', 101, 101, 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
+    2016, 11, 110, 110, X'00000000', 101, 101, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
     NULL, NULL, NULL, 0, 1, 0, 0, '2015-09-30', 0, 9, NULL, 2, NULL, NULL, 0, NULL);
 INSERT INTO JET VALUES (4, 1, 2, 1, 30, 30, 4, '2015-09-10', '2015-09-10', 36001, CAST('CR0001' AS BLOB), 3,
     2016, 21, 110, 110, X'00010000', 101, 101, 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
     NULL, NULL, NULL, 0, 1, 0, 0, '2015-09-30', 0, NULL, NULL, 2, NULL, NULL, 0, NULL);
 INSERT INTO JET VALUES (5, 1, 3, 0, 31, 31, 3, '2015-10-01', '2015-10-01', 36000, CAST('1002' AS BLOB), 4,
-    2016, 11, 55, 55, X'00010000', 201, 201, 3, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
+    2016, 11, 55, 55, X'00010000', 201, 201, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
     NULL, NULL, NULL, 0, 1, 0, 0, NULL, 0, 8, NULL, 0, NULL, NULL, 0, NULL);
 INSERT INTO JET VALUES (6, 1, 3, 1, 31, 31, 3, '2015-10-01', '2015-10-01', 36001, CAST('1002' AS BLOB), 4,
     2016, 22, 55, 55, X'00000000', 201, 201, 3, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
@@ -146,3 +147,9 @@ INSERT INTO JET VALUES (46, 1, 19, 0, 21, 21, 0, '2016-05-01', '2016-05-01', 360
 INSERT INTO JET VALUES (47, 1, 19, 1, 21, 21, 0, '2016-05-01', '2016-05-01', 36001, CAST('TR0001' AS BLOB),
     11, 2016, 26, 100, 100, X'02000000', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0,
     0, NULL, NULL, NULL, NULL, 0, 1, 0, 0, NULL, 0, NULL, NULL, 0, NULL, NULL, 0, NULL);
+INSERT INTO JET VALUES (48, 1, 20, 0, 19, 19, 0, '2016-07-15', '2016-07-15', 36000, CAST('GJ0002' AS BLOB), 1,
+    2017, 61, 50, 50, X'00000000', NULL, NULL, NULL, NULL, 2, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0, NULL,
+    NULL, NULL, NULL, 0, 1, 0, 0, NULL, 0, NULL, NULL, 0, NULL, NULL, 0, NULL);
+INSERT INTO JET VALUES (49, 1, 20, 1, 19, 19, 0, '2016-07-15', '2016-07-15', 36001, CAST('GJ0002' AS BLOB), 1,
+    2017, 11, 50, 50, X'00010000', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 0, NULL, 0, 0,
+    NULL, NULL, NULL, NULL, 0, 1, 0, 0, NULL, 0, NULL, NULL, 0, NULL, NULL, 0, NULL);

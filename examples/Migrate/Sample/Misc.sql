@@ -1,8 +1,8 @@
 -- Misc: the system record (type 1), the company record (type 2), report batch headers (type 48), the users
 -- (type 52), the BASLink options (type 126) and the NZ GST return options (type 129); one company record only.
 -- Company: empty serial number and registration; CoPref5 bit 2 (enterprise) and bit 8 (CDEP missing) clear; coSetup
--- bit 8 (payroll) and 9 (tax tables) set; defAccount(i) is default account slot i+1 (1 undeposited funds 17,
--- 2 retained earnings 31, 3 current year earnings 32, 4 historical balancing 33, 5 electronic payments 16, 7 trade
+-- bit 8 (payroll) and 9 (tax tables) set; defAccount(i) is default account slot i+1 (1 current year earnings 32,
+-- 2 retained earnings 31, 3 undeposited funds 17, 4 historical balancing 33, 5 electronic payments 16, 7 trade
 -- debtors 21, 8/14 late charges 43/65, 9/16 freight 42/64, 13 trade creditors 22, 22 wages 62, 24 payroll liabilities 25).
 -- System: customInfo[600] holds the password of files before 7.05 at offset 56 (offset 4 before 2.00).
 -- Users: passInfo[16] is MD5 over the ASCII text PASSWORD + recordID + Julian day number of userSince
@@ -101,7 +101,7 @@ INSERT INTO Misc (recordID, recordType, coSetup, coPreferences, moreCoPref, CoPr
     2, '2015-06-30', NULL, NULL, '2015-06-30', '2015-07-01', '2015-07-01', '2016-06-15', 6, 2016, 12, 2016, 3800, 0, 0,
     X'82', CAST('Sample Company Pty Ltd' AS BLOB), 2, 4, 5, NULL, 1, 30, 60, 90, 0, 0, '2016-06-15', 2, 3, 301,
     41, 51, 1, 1, 80, 60, 40, 1, 1, 1, 1, 0, NULL, 7, 8, 4, NULL, NULL, 11, 0, 11, 3, CAST('' AS BLOB),
-    CAST('' AS BLOB), 3, 10, 0, 57500, 71875, 0, 0, 5.45, 1, NULL, '2015-07-01', 0, X'FFFF0000', 17, 31, 32, 33,
+    CAST('' AS BLOB), 3, 10, 0, 57500, 71875, 0, 0, 5.45, 1, NULL, '2015-07-01', 0, X'FFFF0000', 32, 31, 17, 33,
     16, 21, 43, 42, 22, 65, 64, 62, 25, 1);
 INSERT INTO Misc (recordID, recordType, "customInfo[600]") VALUES (2, 1,
     X'000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000053454352455400');

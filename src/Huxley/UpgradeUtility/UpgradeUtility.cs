@@ -492,7 +492,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 
 							if (File.Exists(sourceBoxFile))
 							{
-								var destFolder = Path.GetDirectoryName(sourceData);
+								var destFolder = Path.GetDirectoryName(parallelExecutionModeEnabled ? fullPath : sourceData);
 								var destBoxFile = !string.IsNullOrEmpty(destFolder)
 									? destFolder.EndsWith("\\")
 									  ? destFolder + Path.GetFileNameWithoutExtension(sourceData) + ".box"

@@ -21,11 +21,14 @@ namespace VALNEVIK.Huxley.API.Entities
         Recurring,
     }
 
-    /// <summary>Types of business event templates.</summary>
+    /// <summary>
+    /// Types of business event templates: the type of the event that the template creates (a sale
+    /// 1, a purchase 7), as BusinessEventTypeMapper gives it.
+    /// </summary>
     public enum BusinessEventTemplateType
     {
-        SaleQuoteTemplate,
-        PurchaseQuoteTemplate,
+        SaleQuoteTemplate = 1,
+        PurchaseQuoteTemplate = 7,
     }
 
 }

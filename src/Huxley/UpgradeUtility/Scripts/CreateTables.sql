@@ -1099,9 +1099,9 @@ CREATE TABLE [AccountRegister] (
     [Year] int NOT NULL,
     [Month] int NOT NULL,
     [Activity] numeric(19,4) NOT NULL,
-    [Adjustment] numeric(19,4) NOT NULL,
-    [Activity13Period] numeric(19,4) NOT NULL,
-    [Adjustment13Period] numeric(19,4) NOT NULL
+    [Adjustment] numeric(19,4) NOT NULL DEFAULT 0,
+    [Activity13Period] numeric(19,4) NOT NULL DEFAULT 0,
+    [Adjustment13Period] numeric(19,4) NOT NULL DEFAULT 0
 )
 GO
 CREATE TABLE [BankingDetails] (
@@ -1573,6 +1573,7 @@ CREATE TABLE [Address] (
     [RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [ProxyName] nvarchar(255),
     [Department] nvarchar(255),
+    [Street] nvarchar(255),
     [AddressLine1] nvarchar(255),
     [AddressLine2] nvarchar(255),
     [AddressLine3] nvarchar(255),

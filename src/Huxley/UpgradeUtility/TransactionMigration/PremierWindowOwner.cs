@@ -6,6 +6,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
     /// sale and purchase history, 19 general journal, 22 spend money, 23 receive money, 26 sale
     /// and 27 purchase invoices, 30 to 33 the payment and allocation windows, 35 inventory
     /// adjustment, 113 pay employee. Recurring transactions name their window 4, 5, 6 or 21.
+    /// PurchaseV2Invoice and StockAdj name the sale invoice window and SalesV2Invoice the purchase
+    /// window, as the two tax-collected checks and the invoice window lists read them.
     /// </summary>
     public enum PremierWindowOwner
     {
@@ -41,10 +43,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         PayLiabilities = 24,
         ProcessSuperannuation = 25,
         Invoice = 26,
-        SalesV2Invoice = 26,
+        PurchaseV2Invoice = 26,
+        StockAdj = 26,
         SaleBatchInvoice = 26,
         Bill = 27,
-        PurchaseV2Invoice = 27,
+        SalesV2Invoice = 27,
         SalePurchaseBatchBill = 27,
         CreateSuperannuation = 28,
         NotDefined = 29,
@@ -62,7 +65,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         SettleDebit = 33,
         DebitFC = 33,
         PurchaseAllocation = 33,
-        StockAdj = 35,
         Visa = 37,
         BankExpense = 37,
         BankEDIT = 38,

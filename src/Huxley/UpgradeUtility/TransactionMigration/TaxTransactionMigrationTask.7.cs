@@ -281,7 +281,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             }
             else
             {
-              // The null check on invRow applies only to sales lines, yet invRow.Ivf is read
+              // The null check on invRow applies only to invoice lines (InvStructType), yet invRow.Ivf is read
               // further down for every non-cash path. That means invRow must not be null for those
               // calls.
               if (lineStructType == LineStructType.InvStructType && invRow == null)

@@ -1,16 +1,17 @@
 namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 {
     /// <summary>
-    /// Company default account slot (1 to 32); 7 trade debtors, 9 sales freight, 13 trade creditors,
+    /// Company default account slot (1 to 32); 1 current year earnings and 2 retained earnings, as the
+    /// account and cash steps read them; 7 trade debtors, 9 sales freight, 13 trade creditors,
     /// 16 purchases freight.
     /// </summary>
     public enum DefaultAccountSettingType
     {
-        UndepositedFunds = 1,
+        CurrentYearEarnings = 1,
+        CurrentYearEarningAccount = 1,
         RetainedEarnings = 2,
         RetainedEarningAccount = 2,
-        CurrentYearEarnings = 3,
-        CurrentYearEarningAccount = 3,
+        UndepositedFunds = 3,
         HistoricalBalancingAccount = 4,
         ElectronicPayments = 5,
         ForeignExchangeGainsandLosses = 6,

@@ -4,7 +4,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
     /// BusinessEvent.Type of a migrated event; some names are kept for the line types of allocations.
     /// A purchase (7) whose sale/purchase status is 5 is stored as 8. BankDepositPostMigrateStep
     /// reads 2, 4 to 6, 9 to 12, 14, 15 and 20 as interbranch and purchase order events, so no
-    /// event that can be deposited takes those codes.
+    /// event that can be deposited takes those codes. PAYMENT is the purchase that a supplier payment
+    /// pays.
     /// </summary>
     public enum HuxleyEventType
     {
@@ -15,12 +16,12 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         SaleReceipt = 3,
         PurchaseEvent = 7,
         AppliedPurchaseCreditMemo = 7,
+        PAYMENT = 7,
         ReceiveMoney = 13,
         CreditMemo = 13,
         NonTradePayment = 16,
         DebitMemo = 16,
         PaymentMade = 17,
-        PAYMENT = 17,
         InvoicePayment = 17,
         Refund = 18,
         RefundPayment = 19,

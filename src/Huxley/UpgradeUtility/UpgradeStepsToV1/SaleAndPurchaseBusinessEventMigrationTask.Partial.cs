@@ -462,8 +462,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 
         private static bool GetIsTaxCollectedEvent(PremierWindowOwner type)
         {
-            // Tax counts as collected for the sales invoice and sales history windows.
-            return type == PremierWindowOwner.SalesV2Invoice || type == PremierWindowOwner.SalesV2History;
+            // Tax counts as collected only for purchase invoices and sales history windows.
+            return type == PremierWindowOwner.PurchaseV2Invoice || type == PremierWindowOwner.SalesV2History;
         }
 
         private int? InsertActivityTransaction(SaleAndPurchaseDataSet.SaleAndPurchaseRow spRow)
