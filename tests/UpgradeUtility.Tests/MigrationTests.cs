@@ -116,11 +116,23 @@ namespace UpgradeUtility.Tests
         public void CashTransactions_BecomeJournalsAndEvents()
         {
             Assert.Equal(10, _migrated.Scalar("SELECT COUNT(*) FROM JournalTransaction"));
-            Assert.Equal(5, _migrated.Scalar("SELECT COUNT(*) FROM EmployeePaymentEventLine"));
+            Assert.Equal(7, _migrated.Scalar("SELECT COUNT(*) FROM EmployeePaymentEventLine"));
             Assert.Equal(18, _migrated.Scalar("SELECT COUNT(*) FROM TaxTransaction"));
             Assert.Equal(4, _migrated.Scalar("SELECT COUNT(*) FROM Schedule"));
-            // The supplier payment reaches the bill it pays.
+            // The customer receipt and the supplier payment reach the invoice and the bill they settle.
+            Assert.Equal(110m, _migrated.Scalar("SELECT AppliedAmount FROM BusinessEvent WHERE RecordID = 1"));
             Assert.Equal(55m, _migrated.Scalar("SELECT AppliedAmount FROM BusinessEvent WHERE RecordID = 3"));
+            // Spend money takes its tax off the amount paid.
+            Assert.Equal(-50m, _migrated.Scalar("SELECT CachedAmount FROM BusinessEvent WHERE RecordID = 16"));
+            // A sale's journal balances with its GST.
+            Assert.Equal(0m, _migrated.Scalar("SELECT SUM(CASE WHEN L.IsCredit = 1 THEN -L.Amount ELSE L.Amount END) FROM JournalLine L JOIN JournalTransaction J ON J.RecordID = L.JournalTransactionRecordId WHERE J.BusinessEventId = 1"));
+            // Pays: the hourly wages line keeps its hours, PAYG stands on its own line.
+            Assert.Equal(38m, _migrated.Scalar("SELECT Hours FROM EmployeePaymentEventLine WHERE EmployeePaymentEventId = 23 AND PayrollCategoryId = 2"));
+            Assert.Equal(380m, _migrated.Scalar("SELECT Amount FROM EmployeePaymentEventLine WHERE EmployeePaymentEventId = 22 AND PayrollCategoryId = 6"));
+            // The bank deposit names the receipt it deposits, which stays deposited; the transfer has its line.
+            Assert.Equal(19, _migrated.Scalar("SELECT OriginalEventId FROM BusinessEventLine WHERE ParentBusinessEventId = 21"));
+            Assert.Equal(true, _migrated.Scalar("SELECT IsDeposited FROM BusinessEvent WHERE RecordID = 19"));
+            Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM BusinessEventLine WHERE ParentBusinessEventId = 24"));
             // The journal of the next fiscal year moves the current year earnings account.
             Assert.Equal(-50m, _migrated.Scalar("SELECT Activity FROM AccountRegister WHERE AccountId = 32 AND Year = 2016 AND Month = 7"));
         }
@@ -130,7 +142,9 @@ namespace UpgradeUtility.Tests
         {
             Assert.Equal("Widget", _migrated.Scalar("SELECT Name FROM Item WHERE ItemNumber = 'W-100'"));
             Assert.Equal(6, _migrated.Scalar("SELECT COUNT(*) FROM InventoryTransaction"));
-            Assert.Equal(5, _migrated.Scalar("SELECT COUNT(*) FROM InventoryPool"));
+            // The bill takes its items into stock.
+            Assert.Equal(2.0, _migrated.Scalar("SELECT Quantity FROM InventoryTransaction WHERE BusinessEventId = 3"));
+            Assert.Equal(6, _migrated.Scalar("SELECT COUNT(*) FROM InventoryPool"));
             Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM ItemAutoBuildLine"));
         }
 
@@ -147,6 +161,9 @@ namespace UpgradeUtility.Tests
         public void SalesAndPurchases_BecomeEventsOrdersAndQuotes()
         {
             Assert.Equal(110m, _migrated.Scalar("SELECT CachedAmount FROM BusinessEvent WHERE RecordID = 1"));
+            Assert.Equal(110m, _migrated.Scalar("SELECT CachedAmount FROM BusinessEvent WHERE RecordID = 3"));
+            Assert.Equal("Widgets for the new store", _migrated.Scalar("SELECT Memo FROM BusinessEvent WHERE RecordID = 1"));
+            Assert.Equal("Widget, blue", _migrated.Scalar("SELECT Description FROM BusinessEventLine WHERE ParentBusinessEventId = 1"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleOrder"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleQuote"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseOrder"));
@@ -187,6 +204,9 @@ namespace UpgradeUtility.Tests
             {
                 Assert.Equal(9, other.Scalar("SELECT COUNT(*) FROM Card"));
                 Assert.Equal(foreignCurrency, (int)other.Scalar("SELECT COUNT(*) FROM BusinessEvent WHERE ForeignCurrencyCode IS NOT NULL") > 0);
+                // The USD customer and the trade accounts linked to USD keep their foreign balances.
+                Assert.Equal(foreignCurrency ? 1 : 0, other.Scalar("SELECT COUNT(*) FROM CardBalanceForeign WHERE CardId = 103 AND CurrentBalanceForeign = 300"));
+                Assert.Equal(foreignCurrency ? 2 : 0, other.Scalar("SELECT COUNT(*) FROM AccountBalanceForeign"));
             }
         }
 

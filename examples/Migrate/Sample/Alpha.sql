@@ -6,7 +6,8 @@
 -- 30-31 contact log notes.
 -- 32-36 items and activities (supplier item number, custom fields 1-3, description).
 -- 37-39 job and category descriptions, 40 activity slip notes.
--- 41 payment summary adjustment descriptions, 42 recurring sale line memo.
+-- 41 payment summary adjustment descriptions, 42 recurring sale line memo, 43-45 descriptions of invoice lines 1, 2
+-- and 7 (parentFile 16).
 CREATE TABLE Alpha (recordID INT, recordType SHORT, parentPtr INT, parentFile SHORT, "alphaInfo[V]" TEXT);
 INSERT INTO Alpha VALUES (1, 1, 1, 1,
     CAST(replace('1 Main Street|Level 2|Sydney|NSW 2000||Sample Company Pty Ltd||Retail|Wholesale|Trade|Level D|Level E|Level F|Australia|02 9999 0000|||02 9999 0001|info@sample.example|12 345 678 901|ACN 123 456 789|www.sample.example|||||', '|', char(0)) AS BLOB));
@@ -92,3 +93,8 @@ INSERT INTO Alpha VALUES (41, 1, 3, 25,
     CAST(replace('Union fees|Professional association|Allowance A|||||||Other|||||||||||||||||', '|', char(0)) AS BLOB));
 INSERT INTO Alpha VALUES (42, 1, 2, 28,
     CAST(replace('Monthly service call||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (43, 1, 1, 16, CAST(replace('Widget, blue||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (44, 1, 2, 16,
+    CAST(replace('Installation services, September||||||||||||||||||||||||||', '|', char(0)) AS BLOB));
+INSERT INTO Alpha VALUES (45, 1, 7, 16,
+    CAST(replace('Consulting, February||||||||||||||||||||||||||', '|', char(0)) AS BLOB));

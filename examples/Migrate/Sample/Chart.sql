@@ -2,7 +2,7 @@
 -- sales, 5 expense); subAcctType 1 bank, 2 receivable, 3 other current asset, 6 credit card, 7 payable, 8 other current
 -- liability, 11 equity; level 1 headers, level 2 details under upPtr; caf bit 0 credit account, bits 7/8 direct entry
 -- and valid BSB of a checking account (caAlphaInfo: bank details); no account has a foreign currency.
--- netActivity(y)(m) and budgets(y)(m): last and this fiscal year by month (12: 13th period).
+-- netActivity(y)(m): last and this fiscal year by month, budgets(y)(m): this and next fiscal year (12: 13th period).
 CREATE TABLE Chart (recordID INT, recordType SHORT, acctType SHORT, subAcctType SHORT, acctNum INT,
     "acctName[32]" BYTES, level SHORT, upPtr INT, isHeader SHORT, isChecking SHORT, isInactive SHORT,
     caAlphaInfo INT, caf BITS, currentBalance DECIMAL, preActivity DECIMAL, beginBalance DECIMAL,

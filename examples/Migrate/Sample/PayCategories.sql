@@ -1,5 +1,5 @@
 -- PayCategories: payroll categories by record type: 38 wages (isDetail 0: built-in totals by sortOrder, 0 gross
--- wages, 32 gross hours; prcf bit 1 salaried), 39 deductions, 40 tax, 41 employer expenses, 50 entitlements,
+-- wages, 32 gross hours; prcf bit 1 hourly), 39 deductions, 40 tax, 41 employer expenses, 50 entitlements,
 -- 205 superannuation (prcf bits 10-12 the super type, 6 guarantee, 4 salary sacrifice); prcf bits 6-7 the calculation
 -- and 8-9 the limit kind; deductPctBase/limitPctBase name the basis category. 1 base salary, 2 base hourly (company
 -- baseWageRec).
@@ -7,11 +7,11 @@ CREATE TABLE PayCategories (recordID INT, recordType SHORT, "name[32]" BYTES, pr
     sortOrder SHORT, expenseAcct INT, payableAcct INT, reduceBaseHours SHORT, payMult DECIMAL, fixedRate DECIMAL,
     deductPct DECIMAL, deductAmt DECIMAL, deductAmtBase SHORT, deductPctBase INT, limitPct DECIMAL,
     limitAmt DECIMAL, limitAmtBase SHORT, limitPctBase INT, threshold DECIMAL, exclusionLimit DECIMAL);
-INSERT INTO PayCategories VALUES (1, 38, CAST('Base Salary' AS BLOB), X'02000000', 1, 0, 62, NULL, 0, 1, NULL,
+INSERT INTO PayCategories VALUES (1, 38, CAST('Base Salary' AS BLOB), X'00000000', 1, 0, 62, NULL, 0, 1, NULL,
     NULL, NULL, 0, NULL, NULL, NULL, 0, NULL, NULL, NULL);
-INSERT INTO PayCategories VALUES (2, 38, CAST('Base Hourly' AS BLOB), X'00000000', 1, 0, 62, NULL, 0, 1, NULL,
+INSERT INTO PayCategories VALUES (2, 38, CAST('Base Hourly' AS BLOB), X'02000000', 1, 0, 62, NULL, 0, 1, NULL,
     NULL, NULL, 0, NULL, NULL, NULL, 0, NULL, NULL, NULL);
-INSERT INTO PayCategories VALUES (3, 38, CAST('Overtime (1.5x)' AS BLOB), X'20000000', 1, 0, 62, NULL, 1, 1.5,
+INSERT INTO PayCategories VALUES (3, 38, CAST('Overtime (1.5x)' AS BLOB), X'22000000', 1, 0, 62, NULL, 1, 1.5,
     NULL, NULL, NULL, 0, NULL, NULL, NULL, 0, NULL, NULL, NULL);
 INSERT INTO PayCategories VALUES (4, 38, CAST('Gross Wages' AS BLOB), X'00000000', 0, 0, NULL, NULL, 0, NULL,
     NULL, NULL, NULL, 0, NULL, NULL, NULL, 0, NULL, NULL, NULL);
