@@ -110,7 +110,27 @@ CREATE TABLE [BusinessEvent] (
     [IsSystem] bit,
     [CardFirstName] nvarchar(255),
     [CardLastName] nvarchar(255),
-    [CardCompanyName] nvarchar(255)
+    [CardCompanyName] nvarchar(255),
+    [PaymentDetailsId] int,
+    [SaleEventId] int,
+    [PurchaseEventId] int,
+    [SourceSaleOrderId] int,
+    [SaleOrigin] int,
+    [PurchaseOrigin] int,
+    [IsDeposited] bit,
+    [IsElectronicallyProcessed] bit,
+    [IsTransfer] bit,
+    [ChequeAlreadyPrinted] bit,
+    [EmployeePaymentMethod] int,
+    [PayPeriodStart] datetime,
+    [PayPeriodEnd] datetime,
+    [PayPeriodCount] int,
+    [NumberOfPayPeriods] float,
+    [TimeSheetEntryTransactionId] int,
+    [InsertDateTime] datetime,
+    [Text01] nvarchar(255),
+    [Text02] nvarchar(255),
+    [Text03] nvarchar(255)
 )
 GO
 CREATE TABLE [SaleOrder] (
@@ -1656,46 +1676,6 @@ CREATE TABLE [BaslinkOptions] (
     [FinancialYear] smallint NOT NULL,
     [Period] smallint NOT NULL
 )
-GO
-ALTER TABLE [BusinessEvent] ADD [PaymentDetailsId] int
-GO
-ALTER TABLE [BusinessEvent] ADD [SaleEventId] int
-GO
-ALTER TABLE [BusinessEvent] ADD [PurchaseEventId] int
-GO
-ALTER TABLE [BusinessEvent] ADD [SourceSaleOrderId] int
-GO
-ALTER TABLE [BusinessEvent] ADD [SaleOrigin] int
-GO
-ALTER TABLE [BusinessEvent] ADD [PurchaseOrigin] int
-GO
-ALTER TABLE [BusinessEvent] ADD [IsDeposited] bit
-GO
-ALTER TABLE [BusinessEvent] ADD [IsElectronicallyProcessed] bit
-GO
-ALTER TABLE [BusinessEvent] ADD [IsTransfer] bit
-GO
-ALTER TABLE [BusinessEvent] ADD [ChequeAlreadyPrinted] bit
-GO
-ALTER TABLE [BusinessEvent] ADD [EmployeePaymentMethod] int
-GO
-ALTER TABLE [BusinessEvent] ADD [PayPeriodStart] datetime
-GO
-ALTER TABLE [BusinessEvent] ADD [PayPeriodEnd] datetime
-GO
-ALTER TABLE [BusinessEvent] ADD [PayPeriodCount] int
-GO
-ALTER TABLE [BusinessEvent] ADD [NumberOfPayPeriods] float
-GO
-ALTER TABLE [BusinessEvent] ADD [TimeSheetEntryTransactionId] int
-GO
-ALTER TABLE [BusinessEvent] ADD [InsertDateTime] datetime
-GO
-ALTER TABLE [BusinessEvent] ADD [Text01] nvarchar(255)
-GO
-ALTER TABLE [BusinessEvent] ADD [Text02] nvarchar(255)
-GO
-ALTER TABLE [BusinessEvent] ADD [Text03] nvarchar(255)
 GO
 CREATE TABLE [BusinessEventLine] (
     [RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,

@@ -154,7 +154,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 case HuxleyEventType.ReceiveMoney:
                 case HuxleyEventType.RefundPayment:
                 case HuxleyEventType.BankDeposit:
-                case HuxleyEventType.CashReceiptAllocation:
                 case HuxleyEventType.SaleAllocationInvoice:
                     return HuxleyEventLineType.NonTradeCreditLine;
                 case HuxleyEventType.TransferMoney:
