@@ -37,8 +37,6 @@ namespace VALNEVIK.Huxley.MigrationTool.PrmReader
             return new CSuperFile(path);
         }
 
-        public string Path => _path;
-
         public FileVersion FileVersion { get; private set; }
 
         /// <summary>Opens the file read-only; a file that is missing or not a Premier file throws ApplicationException.</summary>

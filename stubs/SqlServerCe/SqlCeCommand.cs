@@ -1,13 +1,11 @@
-// Stand-in for the SQL Server Compact engine over SQLite: the command. The text is translated
-// by Dialect; results are read in full when the command runs.
+// Stand-in for the SQL Server Compact engine over SQLite: the command. The text, one statement, is
+// translated by Dialect; results are read in full when the command runs.
 using System.Data.Common;
 
 namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeCommand : DbCommand
     {
-        private readonly SqlCeParameterCollection _parameters = new SqlCeParameterCollection();
-
         public SqlCeCommand()
         {
         }
@@ -18,15 +16,9 @@ namespace System.Data.SqlServerCe
         }
 
         public SqlCeCommand(string commandText, SqlCeConnection connection)
-            : this(commandText)
         {
+            CommandText = commandText;
             Connection = connection;
-        }
-
-        public SqlCeCommand(string commandText, SqlCeConnection connection, SqlCeTransaction transaction)
-            : this(commandText, connection)
-        {
-            Transaction = transaction;
         }
 
         public override string CommandText { get; set; }
@@ -41,23 +33,17 @@ namespace System.Data.SqlServerCe
 
         public new SqlCeConnection Connection { get; set; }
 
-        public new SqlCeParameterCollection Parameters => _parameters;
-
-        public new SqlCeTransaction Transaction { get; set; }
+        public new SqlCeParameterCollection Parameters { get; } = new SqlCeParameterCollection();
 
         protected override DbConnection DbConnection
         {
-            get { return Connection; }
-            set { Connection = (SqlCeConnection)value; }
+            get => Connection;
+            set => Connection = (SqlCeConnection)value;
         }
 
-        protected override DbParameterCollection DbParameterCollection => _parameters;
+        protected override DbParameterCollection DbParameterCollection => Parameters;
 
-        protected override DbTransaction DbTransaction
-        {
-            get { return Transaction; }
-            set { Transaction = (SqlCeTransaction)value; }
-        }
+        protected override DbTransaction DbTransaction { get; set; }
 
         public override void Cancel()
         {
@@ -69,37 +55,21 @@ namespace System.Data.SqlServerCe
 
         protected override DbParameter CreateDbParameter() => new SqlCeParameter();
 
-        public new SqlCeDataReader ExecuteReader() => Run(CommandBehavior.Default);
+        public new SqlCeDataReader ExecuteReader() => Run();
 
-        public new SqlCeDataReader ExecuteReader(CommandBehavior behavior) => Run(behavior);
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run();
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(behavior);
+        public override int ExecuteNonQuery() => Run().RecordsAffected;
 
-        public override int ExecuteNonQuery()
+        public override object ExecuteScalar() => Run().FirstValue;
+
+        private SqlCeDataReader Run()
         {
-            using (var reader = Run(CommandBehavior.Default))
-                return reader.RecordsAffected;
-        }
-
-        public override object ExecuteScalar()
-        {
-            using (var reader = Run(CommandBehavior.Default))
-                return reader.FieldCount > 0 && reader.Read() ? reader.GetValue(0) : null;
-        }
-
-        private SqlCeDataReader Run(CommandBehavior behavior)
-        {
-            if (Connection == null || Connection.State != ConnectionState.Open)
+            if (Connection?.State != ConnectionState.Open)
+            {
                 throw new InvalidOperationException("The command needs an open connection; its state is Closed.");
-            string text = CommandType == CommandType.TableDirect ? "SELECT * FROM " + Dialect.Q(CommandText) : CommandText;
-            SqlCeDataReader reader = null;
-            foreach (var statement in Dialect.Split(text))
-                reader = new Dialect(Connection, Transaction, statement).Execute(_parameters);
-            if (reader == null)
-                throw new InvalidOperationException("The command text was not set.");
-            if ((behavior & CommandBehavior.CloseConnection) != 0)
-                reader.CloseConnection = Connection;
-            return reader;
+            }
+            return new Dialect(Connection, Dialect.Tokenize(CommandText)).Execute(Parameters);
         }
     }
 }

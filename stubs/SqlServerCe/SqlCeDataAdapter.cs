@@ -1,55 +1,15 @@
 // Stand-in for the SQL Server Compact engine over SQLite: the data adapter. Fill and Update come
-// from DbDataAdapter; this class only types the four commands.
+// from DbDataAdapter; UpdateCommand is typed, as callers add parameters to it.
 using System.Data.Common;
 
 namespace System.Data.SqlServerCe
 {
-    public sealed class SqlCeDataAdapter : DbDataAdapter, IDbDataAdapter
+    public sealed class SqlCeDataAdapter : DbDataAdapter
     {
-        public SqlCeDataAdapter()
+        public new SqlCeCommand UpdateCommand
         {
-        }
-
-        public SqlCeDataAdapter(SqlCeCommand selectCommand)
-        {
-            SelectCommand = selectCommand;
-        }
-
-        public SqlCeDataAdapter(string selectCommandText, SqlCeConnection selectConnection)
-        {
-            SelectCommand = new SqlCeCommand(selectCommandText, selectConnection);
-        }
-
-        public new SqlCeCommand SelectCommand { get; set; }
-
-        public new SqlCeCommand InsertCommand { get; set; }
-
-        public new SqlCeCommand UpdateCommand { get; set; }
-
-        public new SqlCeCommand DeleteCommand { get; set; }
-
-        IDbCommand IDbDataAdapter.SelectCommand
-        {
-            get { return SelectCommand; }
-            set { SelectCommand = (SqlCeCommand)value; }
-        }
-
-        IDbCommand IDbDataAdapter.InsertCommand
-        {
-            get { return InsertCommand; }
-            set { InsertCommand = (SqlCeCommand)value; }
-        }
-
-        IDbCommand IDbDataAdapter.UpdateCommand
-        {
-            get { return UpdateCommand; }
-            set { UpdateCommand = (SqlCeCommand)value; }
-        }
-
-        IDbCommand IDbDataAdapter.DeleteCommand
-        {
-            get { return DeleteCommand; }
-            set { DeleteCommand = (SqlCeCommand)value; }
+            get => (SqlCeCommand)base.UpdateCommand;
+            set => base.UpdateCommand = value;
         }
     }
 }

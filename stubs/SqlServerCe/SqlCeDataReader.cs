@@ -11,20 +11,24 @@ namespace System.Data.SqlServerCe
         private readonly string[] _names;
         private readonly Type[] _types;
         private readonly List<object[]> _rows;
-        private readonly int _recordsAffected;
         private int _position = -1;
         private bool _closed;
-        internal SqlCeConnection CloseConnection;
 
         internal SqlCeDataReader(string[] names, Type[] types, List<object[]> rows, int recordsAffected)
         {
             _names = names;
             _types = types;
             _rows = rows;
-            _recordsAffected = recordsAffected;
+            RecordsAffected = recordsAffected;
         }
 
-        private object[] Row => _position >= 0 && _position < _rows.Count ? _rows[_position] : throw new InvalidOperationException("No data exists for the row/column.");
+        /// <summary>The result of a statement that returns no rows.</summary>
+        internal SqlCeDataReader(int recordsAffected)
+            : this(new string[0], new Type[0], new List<object[]>(), recordsAffected)
+        {
+        }
+
+        public override int RecordsAffected { get; }
 
         public override int FieldCount => _names.Length;
 
@@ -32,9 +36,10 @@ namespace System.Data.SqlServerCe
 
         public override bool IsClosed => _closed;
 
-        public override int RecordsAffected => _recordsAffected;
-
         public override int Depth => 0;
+
+        /// <summary>The first column of the first row, or null; what ExecuteScalar returns.</summary>
+        internal object FirstValue => FieldCount > 0 && HasRows ? _rows[0][0] : null;
 
         public override object this[int ordinal] => GetValue(ordinal);
 
@@ -44,54 +49,42 @@ namespace System.Data.SqlServerCe
 
         public override bool NextResult() => false;
 
-        public override void Close()
-        {
-            if (_closed)
-                return;
-            _closed = true;
-            CloseConnection?.Close();
-        }
+        public override void Close() => _closed = true;
 
-        public override object GetValue(int ordinal) => Row[ordinal];
+        public override object GetValue(int ordinal) => _rows[_position][ordinal];
 
         public override int GetValues(object[] values)
         {
             int count = Math.Min(values.Length, FieldCount);
-            Array.Copy(Row, values, count);
+            Array.Copy(_rows[_position], values, count);
             return count;
         }
 
-        public override bool IsDBNull(int ordinal) => Row[ordinal] is DBNull;
+        public override bool IsDBNull(int ordinal) => GetValue(ordinal) is DBNull;
 
         public override string GetName(int ordinal) => _names[ordinal];
 
-        public override int GetOrdinal(string name)
-        {
-            int i = Array.FindIndex(_names, x => string.Equals(x, name, StringComparison.OrdinalIgnoreCase));
-            if (i < 0)
-                throw new IndexOutOfRangeException(name);
-            return i;
-        }
+        public override int GetOrdinal(string name) => Array.FindIndex(_names, candidate => string.Equals(candidate, name, StringComparison.OrdinalIgnoreCase));
 
         public override Type GetFieldType(int ordinal) => _types[ordinal];
 
         public override string GetDataTypeName(int ordinal) => _types[ordinal].Name;
 
-        public override bool GetBoolean(int ordinal) => Convert.ToBoolean(GetValue(ordinal));
+        public override bool GetBoolean(int ordinal) => (bool)GetValue(ordinal);
 
-        public override byte GetByte(int ordinal) => Convert.ToByte(GetValue(ordinal));
+        public override byte GetByte(int ordinal) => (byte)GetValue(ordinal);
 
-        public override short GetInt16(int ordinal) => Convert.ToInt16(GetValue(ordinal));
+        public override short GetInt16(int ordinal) => (short)GetValue(ordinal);
 
         public override int GetInt32(int ordinal) => Convert.ToInt32(GetValue(ordinal));
 
-        public override long GetInt64(int ordinal) => Convert.ToInt64(GetValue(ordinal));
+        public override long GetInt64(int ordinal) => (long)GetValue(ordinal);
 
-        public override float GetFloat(int ordinal) => Convert.ToSingle(GetValue(ordinal));
+        public override float GetFloat(int ordinal) => (float)GetValue(ordinal);
 
-        public override double GetDouble(int ordinal) => Convert.ToDouble(GetValue(ordinal));
+        public override double GetDouble(int ordinal) => (double)GetValue(ordinal);
 
-        public override decimal GetDecimal(int ordinal) => Convert.ToDecimal(GetValue(ordinal));
+        public override decimal GetDecimal(int ordinal) => (decimal)GetValue(ordinal);
 
         public override DateTime GetDateTime(int ordinal) => (DateTime)GetValue(ordinal);
 
@@ -101,36 +94,12 @@ namespace System.Data.SqlServerCe
 
         public override char GetChar(int ordinal) => GetString(ordinal)[0];
 
-        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) =>
-            Copy((byte[])GetValue(ordinal), dataOffset, buffer, bufferOffset, length);
+        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => throw new NotSupportedException();
 
-        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) =>
-            Copy(GetString(ordinal).ToCharArray(), dataOffset, buffer, bufferOffset, length);
-
-        private static long Copy<T>(T[] source, long offset, T[] buffer, int bufferOffset, int length)
-        {
-            if (buffer == null)
-                return source.Length;
-            int count = (int)Math.Max(0, Math.Min(length, source.Length - offset));
-            Array.Copy(source, offset, buffer, bufferOffset, count);
-            return count;
-        }
+        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) => throw new NotSupportedException();
 
         public override IEnumerator GetEnumerator() => new DbEnumerator(this);
 
-        public override DataTable GetSchemaTable()
-        {
-            var schema = new DataTable("SchemaTable");
-            schema.Columns.Add(SchemaTableColumn.ColumnName, typeof(string));
-            schema.Columns.Add(SchemaTableColumn.ColumnOrdinal, typeof(int));
-            schema.Columns.Add(SchemaTableColumn.ColumnSize, typeof(int));
-            schema.Columns.Add(SchemaTableColumn.DataType, typeof(Type));
-            schema.Columns.Add(SchemaTableColumn.AllowDBNull, typeof(bool));
-            schema.Columns.Add(SchemaTableColumn.IsKey, typeof(bool));
-            schema.Columns.Add(SchemaTableColumn.IsUnique, typeof(bool));
-            for (int i = 0; i < FieldCount; i++)
-                schema.Rows.Add(_names[i], i, -1, _types[i], true, false, false);
-            return schema;
-        }
+        public override DataTable GetSchemaTable() => throw new NotSupportedException();
     }
 }

@@ -1,779 +1,913 @@
 // Stand-in for the SQL Server Compact engine over SQLite: the dialect translator for queries and
-// data changes. A command holds one statement, as SQL Server Compact requires; several statements
-// separated by ";" or by "GO" lines are also taken and run in order.
-// Translated: TOP (n) / TOP n (to LIMIT), ISNULL, GETDATE(), NEWID(), DATEPART, DATEADD,
-// CONVERT(type, x[, style]), CAST(x AS datetime), "+" joining strings (to "||", decided by the
-// operand types), N'..', DELETE without FROM, parenthesised UNION members, @@IDENTITY,
-// information_schema.tables/columns, year-first date literals (to the stored date text).
-// The types of result columns are worked out from the tables and expressions, so values come
-// back as the CLR types SQL Server Compact gives.
+// data changes. A command holds one statement, as SQL Server Compact requires; a ";" that ends it
+// is dropped.
+// Translated: TOP(n) (to LIMIT), ISNULL, GETDATE(), NEWID(), DATEPART, DATEADD,
+// CONVERT(datetime, x, style), CAST(x AS nvarchar(n)), "+" joining strings (to "||", decided by
+// the operand types), N'..', DELETE without FROM, parenthesised UNION members, @@IDENTITY (bound
+// as a parameter), information_schema.tables/columns, year-first date literals (to the stored
+// date text). The types of result columns are worked out from the tables and expressions, so
+// values come back as the CLR types SQL Server Compact gives.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
-using System.Text;
-using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
+using ColumnInfo = (string Name, string Type);
+using TableInfo = (System.Collections.Generic.List<(string Name, string Type)> Columns, string Identity);
 
 namespace System.Data.SqlServerCe
 {
-    internal sealed class Tok
+    internal enum TokenKind
     {
-        public char K;      // w word, q quoted name, s string, n number, p parameter, o operator
-        public string T, O, Suffix;
+        Word,
+        QuotedName,
+        String,
+        Number,
+        Parameter,
+        Operator
     }
 
-    internal sealed class Col
+    internal sealed class Token(TokenKind kind, string text)
     {
-        public readonly string Name, Type;
-        public Col(string name, string type) { Name = name; Type = type; }
+        public TokenKind Kind { get; } = kind;
+
+        public string Text { get; } = text;
+
+        /// <summary>The text sent to SQLite in place of Text; empty leaves the token out.</summary>
+        public string Output { get; set; } = text;
+
+        /// <summary>Text sent to SQLite after the token.</summary>
+        public string Suffix { get; set; }
     }
 
-    internal sealed class TableInfo
+    internal sealed class Scope(Scope parent)
     {
-        public List<Col> Columns;
-        public string Identity;
-    }
+        public Scope Parent { get; } = parent;
 
-    internal sealed class Scope
-    {
-        public Scope Parent;
-        public readonly List<(string Alias, string Table, List<Col> Cols)> Sources = new List<(string, string, List<Col>)>();
+        public List<(string Alias, string Table, List<ColumnInfo> Columns)> Sources { get; } = new();
 
-        public string Find(string q, string name)
+        /// <summary>The type of a column of this scope's sources or of an enclosing scope's, or null.</summary>
+        public string FindType(string qualifier, string columnName)
         {
-            for (var s = this; s != null; s = s.Parent)
-                foreach (var src in s.Sources)
-                    if (q == null || Dialect.Eq(q, src.Alias) || Dialect.Eq(q, src.Table))
-                        foreach (var c in src.Cols ?? new List<Col>())
-                            if (Dialect.Eq(c.Name, name))
-                                return c.Type;
+            for (var scope = this; scope != null; scope = scope.Parent)
+            {
+                var column = scope.Sources
+                    .Where(source => qualifier == null || Dialect.SameName(qualifier, source.Alias) || Dialect.SameName(qualifier, source.Table))
+                    .SelectMany(source => source.Columns ?? new List<ColumnInfo>())
+                    .FirstOrDefault(candidate => Dialect.SameName(candidate.Name, columnName));
+                if (column.Name != null)
+                {
+                    return column.Type;
+                }
+            }
             return null;
         }
     }
 
     internal sealed partial class Dialect
     {
-        private static readonly HashSet<string> Delims = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        private const string IdentityParameterName = "@__ce_identity";
+
+        private static readonly HashSet<string> WordsBeforeExpression = new(StringComparer.OrdinalIgnoreCase)
         {
             "SELECT", "DISTINCT", "WHERE", "ON", "AND", "OR", "NOT", "WHEN", "THEN", "ELSE", "CASE", "AS", "BY",
-            "HAVING", "SET", "VALUES", "IN", "LIKE", "IS", "BETWEEN", "FROM", "JOIN", "UNION", "ALL", "EXISTS", "TOP", "INTO"
+            "SET", "VALUES", "IN", "IS", "FROM", "JOIN", "UNION", "ALL", "TOP", "INTO"
         };
 
-        private static readonly HashSet<string> NotAlias = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        private static readonly HashSet<string> NotAlias = new(StringComparer.OrdinalIgnoreCase)
         {
-            "ON", "INNER", "LEFT", "RIGHT", "FULL", "OUTER", "CROSS", "JOIN", "WHERE", "GROUP", "ORDER", "HAVING",
-            "UNION", "EXCEPT", "INTERSECT", "WITH", "END", "NULL", "AND", "OR", "NOT", "THEN", "ELSE", "WHEN", "CASE",
-            "FROM", "SELECT", "IS", "IN", "LIKE", "BETWEEN", "AS", "DISTINCT"
+            "ON", "INNER", "LEFT", "CROSS", "JOIN", "WHERE", "GROUP", "ORDER", "UNION", "END", "NULL", "AND", "OR",
+            "NOT", "THEN", "ELSE", "WHEN", "CASE", "FROM", "SELECT", "IS", "IN", "AS", "DISTINCT"
         };
 
-        private static readonly Dictionary<string, Dictionary<string, TableInfo>> Cache =
-            new Dictionary<string, Dictionary<string, TableInfo>>(StringComparer.Ordinal);
+        private static readonly HashSet<string> Comparisons = new() { "=", "<", ">", "<>", "<=", ">=" };
 
-        private readonly SqlCeConnection _conn;
-        private readonly SqlCeTransaction _tx;
-        private readonly List<Tok> t;
-        private readonly int n;
-        private readonly int[] M;
-        private readonly Dictionary<int, List<Col>> _memo = new Dictionary<int, List<Col>>();
-        private readonly HashSet<int> _done = new HashSet<int>();
-        private SqlCeParameterCollection _ps;
+        private static readonly Dictionary<string, Dictionary<string, TableInfo>> TableCache = new();
 
-        internal Dialect(SqlCeConnection conn, SqlCeTransaction tx, List<Tok> tokens)
+        private readonly SqlCeConnection _connection;
+        private readonly List<Token> _tokens;
+        private readonly int _count;
+        private readonly int[] _matching;
+        private readonly Dictionary<int, List<ColumnInfo>> _selectColumns = new();
+        private readonly HashSet<int> _visitedOperators = new();
+        private SqlCeParameterCollection _parameters;
+        private bool _usesIdentity;
+
+        /// <summary>Takes the tokens of one statement and pairs each "(" with its ")" and each CASE with its END.</summary>
+        internal Dialect(SqlCeConnection connection, List<Token> tokens)
         {
-            _conn = conn;
-            _tx = tx;
-            t = tokens;
-            n = t.Count;
-            M = Enumerable.Range(0, n).ToArray();
+            _connection = connection;
+            _tokens = tokens;
+            _count = tokens.Count;
+            _matching = Enumerable.Range(0, _count).ToArray();
             var open = new Stack<int>();
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < _count; i++)
             {
-                if (t[i].T == "(" || Is(i, "CASE"))
+                if (_tokens[i].Text == "(" || IsWord(i, "CASE"))
+                {
                     open.Push(i);
-                else if ((t[i].T == ")" || Is(i, "END")) && open.Count > 0)
+                }
+                else if ((_tokens[i].Text == ")" || IsWord(i, "END")) && open.Count > 0)
                 {
-                    int o = open.Pop();
-                    M[o] = i;
-                    M[i] = o;
+                    int opening = open.Pop();
+                    _matching[opening] = i;
+                    _matching[i] = opening;
                 }
             }
         }
 
-        internal static bool Eq(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        internal static bool SameName(string first, string second) => string.Equals(first, second, StringComparison.OrdinalIgnoreCase);
 
-        internal static IEnumerable<List<Tok>> Split(string text)
+        /// <summary>The tokens of a command's text, without the ";" that may end it.</summary>
+        internal static List<Token> Tokenize(string text)
         {
-            foreach (string chunk in Regex.Split(text ?? "", @"^\s*GO\s*;?\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+            var tokens = new List<Token>();
+            int position = 0;
+            char CharAt(int index) => index < text.Length ? text[index] : '\0';
+            while (position < text.Length)
             {
-                var cur = new List<Tok>();
-                foreach (var tok in Lex(chunk))
+                char current = text[position];
+                if (char.IsWhiteSpace(current))
                 {
-                    if (tok.T != ";")
-                        cur.Add(tok);
-                    else if (cur.Count > 0)
+                    position++;
+                    continue;
+                }
+                if (current == '-' && CharAt(position + 1) == '-')
+                {
+                    while (position < text.Length && text[position] != '\n')
                     {
-                        yield return cur;
-                        cur = new List<Tok>();
+                        position++;
                     }
+                    continue;
                 }
-                if (cur.Count > 0)
-                    yield return cur;
-            }
-        }
-
-        private static List<Tok> Lex(string s)
-        {
-            var r = new List<Tok>();
-            int i = 0;
-            char At(int k) => k < s.Length ? s[k] : '\0';
-            while (i < s.Length)
-            {
-                char c = s[i];
-                if (char.IsWhiteSpace(c)) { i++; continue; }
-                if (c == '-' && At(i + 1) == '-') { while (i < s.Length && s[i] != '\n') i++; continue; }
-                if (c == '/' && At(i + 1) == '*') { int e = s.IndexOf("*/", i + 2, StringComparison.Ordinal); i = e < 0 ? s.Length : e + 2; continue; }
-                if ((c == 'N' || c == 'n') && At(i + 1) == '\'') c = s[++i];
-                int st = i;
-                char k;
-                if (c == '\'' || c == '[' || c == '"')
+                if (current == 'N' && CharAt(position + 1) == '\'')
                 {
-                    char close = c == '[' ? ']' : c;
-                    for (i++; i < s.Length; i++)
-                        if (s[i] == close && At(i + 1) == close) i++;
-                        else if (s[i] == close) break;
-                    i++;
-                    k = c == '\'' ? 's' : 'q';
+                    current = text[++position];
                 }
-                else if (char.IsDigit(c) || (c == '.' && char.IsDigit(At(i + 1))))
+                int start = position;
+                TokenKind kind;
+                if (current == '\'' || current == '[')
                 {
-                    while (char.IsDigit(At(i)) || At(i) == '.') i++;
-                    k = 'n';
+                    char close = current == '[' ? ']' : '\'';
+                    for (position++; position < text.Length; position++)
+                    {
+                        if (text[position] == close && CharAt(position + 1) == close)
+                        {
+                            position++;
+                        }
+                        else if (text[position] == close)
+                        {
+                            break;
+                        }
+                    }
+                    position++;
+                    kind = current == '[' ? TokenKind.QuotedName : TokenKind.String;
                 }
-                else if (char.IsLetter(c) || c == '_' || c == '@' || c == '#')
+                else if (char.IsDigit(current))
                 {
-                    while (char.IsLetterOrDigit(At(i)) || "_@#$".IndexOf(At(i)) >= 0) i++;
-                    k = c == '@' ? 'p' : 'w';
+                    while (char.IsDigit(CharAt(position)) || CharAt(position) == '.')
+                    {
+                        position++;
+                    }
+                    kind = TokenKind.Number;
+                }
+                else if (char.IsLetter(current) || current == '_' || current == '@')
+                {
+                    while (char.IsLetterOrDigit(CharAt(position)) || CharAt(position) == '_' || CharAt(position) == '@')
+                    {
+                        position++;
+                    }
+                    kind = current == '@' ? TokenKind.Parameter : TokenKind.Word;
                 }
                 else
                 {
-                    string two = s.Substring(i, Math.Min(2, s.Length - i));
-                    i += two == "<=" || two == ">=" || two == "<>" || two == "!=" || two == "||" ? 2 : 1;
-                    k = 'o';
+                    string pair = text.Substring(position, Math.Min(2, text.Length - position));
+                    position += pair == "<=" || pair == ">=" || pair == "<>" ? 2 : 1;
+                    kind = TokenKind.Operator;
                 }
-                string text = s.Substring(st, Math.Min(i, s.Length) - st);
-                r.Add(new Tok { K = k, T = text, O = text });
+                tokens.Add(new Token(kind, text.Substring(start, Math.Min(position, text.Length) - start)));
             }
-            return r;
+            while (tokens.Count > 0 && tokens[tokens.Count - 1].Text == ";")
+            {
+                tokens.RemoveAt(tokens.Count - 1);
+            }
+            return tokens;
         }
 
-        internal SqlCeDataReader Execute(SqlCeParameterCollection ps)
+        internal SqlCeDataReader Execute(SqlCeParameterCollection parameters)
         {
-            _ps = ps;
+            _parameters = parameters;
             try
             {
-                switch (Up(0))
+                switch (UpperText(0))
                 {
-                    case "SET": SetIdentityInsert(); return Done(-1);
-                    case "CREATE": if (Up(1) == "TABLE") CreateTable(); else CreateIndex(); return Done(-1);
-                    case "DROP": Drop(); return Done(-1);
-                    case "ALTER": AlterTable(); return Done(-1);
-                    default: return Dml(ps);
+                    case "SET":
+                        SetIdentityInsert();
+                        break;
+                    case "CREATE" when UpperText(1) == "TABLE":
+                        CreateTable();
+                        break;
+                    case "CREATE":
+                        CreateIndex();
+                        break;
+                    case "DROP":
+                        DropTable();
+                        break;
+                    case "ALTER":
+                        AlterTable();
+                        break;
+                    default:
+                        return ExecuteDataStatement();
                 }
+                return new SqlCeDataReader(-1);
             }
-            catch (SqliteException e)
+            catch (SqliteException exception)
             {
-                throw new SqlCeException(e.Message, e);
+                throw new SqlCeException(exception.Message, exception);
             }
         }
 
-        private static SqlCeDataReader Done(int affected) =>
-            new SqlCeDataReader(new string[0], new Type[0], new List<object[]>(), affected);
-
-        private SqlCeDataReader Dml(SqlCeParameterCollection ps)
+        private SqlCeDataReader ExecuteDataStatement()
         {
-            PassA();
-            List<Col> cols = null;
-            string idTable = null, idCol = null;
-            switch (Up(0))
+            RewriteTokens();
+            List<ColumnInfo> resultColumns = null;
+            string identityColumn = null;
+            switch (UpperText(0))
             {
-                case "INSERT": Insert(ref idTable, ref idCol); break;
-                case "UPDATE": Walk(2, n, Single(Name(1))); break;
+                case "INSERT":
+                    identityColumn = Insert();
+                    break;
+                case "UPDATE":
+                    Walk(2, _count, ScopeOf(Name(1)));
+                    break;
                 case "DELETE":
-                    int k = Is(1, "FROM") ? 2 : 1;
-                    if (k == 1)
-                        t[0].O = "DELETE FROM";
-                    Walk(k + 1, n, Single(Name(k)));
+                    int tableIndex = IsWord(1, "FROM") ? 2 : 1;
+                    if (tableIndex == 1)
+                    {
+                        _tokens[0].Output = "DELETE FROM";
+                    }
+                    Walk(tableIndex + 1, _count, ScopeOf(Name(tableIndex)));
                     break;
                 default:
-                    if (QueryStart(0)) cols = Select(0, n, null); else Walk(0, n, null);
+                    resultColumns = Select(0, _count, null);
                     break;
             }
-            using (var cmd = Command(Emit(0, n)))
+            using (var command = Command(Emit(0, _count)))
             {
-                foreach (SqlCeParameter p in ps)
-                    cmd.Parameters.Add(new SqliteParameter(p.ParameterName.StartsWith("@") ? p.ParameterName : "@" + p.ParameterName, p.StoreValue()));
-                if (cols != null)
-                    return Read(cmd, cols);
-                int count = cmd.ExecuteNonQuery();
-                if (idTable != null && count > 0)
-                    _conn.LastIdentity = Scalar($"SELECT {Q(idCol)} FROM {Q(idTable)} WHERE rowid = last_insert_rowid()");
-                return Done(count);
+                foreach (SqlCeParameter parameter in _parameters)
+                {
+                    command.Parameters.Add(new SqliteParameter("@" + parameter.ParameterName.TrimStart('@'), Values.ToStore(parameter.Value)));
+                }
+                if (_usesIdentity)
+                {
+                    command.Parameters.Add(new SqliteParameter(IdentityParameterName, _connection.LastIdentity ?? DBNull.Value));
+                }
+                if (resultColumns != null)
+                {
+                    return ReadAll(command, resultColumns);
+                }
+                int count = command.ExecuteNonQuery();
+                if (identityColumn != null && count > 0)
+                {
+                    _connection.LastIdentity = QueryScalar($"SELECT {Quote(identityColumn)} FROM {Quote(Name(2))} WHERE rowid = last_insert_rowid()");
+                }
+                return new SqlCeDataReader(count);
             }
         }
 
-        private static SqlCeDataReader Read(SqliteCommand cmd, List<Col> cols)
+        private static SqlCeDataReader ReadAll(SqliteCommand command, List<ColumnInfo> resultColumns)
         {
-            using (var r = cmd.ExecuteReader())
+            using (var reader = command.ExecuteReader())
             {
-                int f = r.FieldCount;
-                var names = new string[f];
-                var types = new Type[f];
-                var scales = new int[f];
-                for (int i = 0; i < f; i++)
+                int fieldCount = reader.FieldCount;
+                var names = new string[fieldCount];
+                var types = new Type[fieldCount];
+                var scales = new int[fieldCount];
+                for (int i = 0; i < fieldCount; i++)
                 {
-                    names[i] = r.GetName(i);
-                    string type = (cols.Count == f ? cols[i].Type : null) ?? r.GetDataTypeName(i);
+                    names[i] = reader.GetName(i);
+                    string type = (resultColumns.Count == fieldCount ? resultColumns[i].Type : null) ?? reader.GetDataTypeName(i);
                     types[i] = Values.Clr(type);
                     scales[i] = Values.Scale(type);
                 }
                 var rows = new List<object[]>();
-                while (r.Read())
+                while (reader.Read())
                 {
-                    var row = new object[f];
-                    for (int i = 0; i < f; i++)
+                    var row = new object[fieldCount];
+                    for (int i = 0; i < fieldCount; i++)
                     {
-                        object v;
-                        try { v = r.GetValue(i); }
-                        catch (FormatException) { v = r.GetString(i); }
-                        row[i] = Values.Coerce(v, types[i], scales[i]);
+                        object value;
+                        try
+                        {
+                            value = reader.GetValue(i);
+                        }
+                        catch (FormatException)
+                        {
+                            value = reader.GetString(i);
+                        }
+                        row[i] = Values.Coerce(value, types[i], scales[i]);
                     }
                     rows.Add(row);
                 }
-                for (int i = 0; i < f; i++)
-                    types[i] = types[i] ?? rows.Select(x => x[i]).FirstOrDefault(v => !(v is DBNull))?.GetType() ?? typeof(object);
+                for (int i = 0; i < fieldCount; i++)
+                {
+                    types[i] = types[i] ?? rows.Select(row => row[i]).FirstOrDefault(value => !(value is DBNull))?.GetType() ?? typeof(object);
+                }
                 return new SqlCeDataReader(names, types, rows, -1);
             }
         }
 
-        private void Insert(ref string idTable, ref string idCol)
+        /// <summary>
+        /// Refuses an identity value in the column list unless IDENTITY_INSERT is on for the table;
+        /// returns the table's identity column, or null.
+        /// </summary>
+        private string Insert()
         {
-            int k = Is(1, "INTO") ? 2 : 1;
-            string table = Name(k);
-            int next = k + 1;
-            List<string> list = null;
-            if (next < n && t[next].T == "(" && !QueryStart(next + 1))
-                list = Args(next + 1, M[next]).Select(r => Name(r.Item1)).ToList();
-            var info = Table(table);
-            if (info?.Identity != null)
+            string table = Name(2);
+            var columnList = NameList(3);
+            var info = TableInformation(table);
+            if (info.Identity != null && !_connection.IdentityInsert.Contains(table) && columnList.Contains(info.Identity, StringComparer.OrdinalIgnoreCase))
             {
-                bool on = _conn.IdentityInsert.Contains(table);
-                if (!on && list != null && list.Contains(info.Identity, StringComparer.OrdinalIgnoreCase))
-                    throw new SqlCeException($"The column cannot be modified. [ Column name = {info.Identity} ]");
-                if (!on && list == null)
-                    t[k].Suffix = "(" + string.Join(", ", info.Columns.Where(c => !Eq(c.Name, info.Identity)).Select(c => Q(c.Name))) + ")";
-                idTable = table;
-                idCol = info.Identity;
+                throw new SqlCeException($"The column cannot be modified. [ Column name = {info.Identity} ]");
             }
-            Walk(next, n, null);
+            Walk(3, _count, null);
+            return info.Identity;
         }
 
-        /// <summary>Rewrites that need no context.</summary>
-        private void PassA()
+        /// <summary>Rewrites that need no context: date literals, @@IDENTITY, functions, information_schema.</summary>
+        private void RewriteTokens()
         {
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < _count; i++)
             {
-                var x = t[i];
-                if (x.K == 's')
+                var token = _tokens[i];
+                if (token.Kind == TokenKind.String)
                 {
-                    var d = Values.YearFirstDate(x.T.Substring(1, x.T.Length - 2));
-                    if (d != null)
-                        x.O = "'" + Values.Canon(d.Value) + "'";
+                    var date = Values.YearFirstDate(token.Text.Substring(1, token.Text.Length - 2));
+                    if (date != null)
+                    {
+                        token.Output = "'" + Values.Canon(date.Value) + "'";
+                    }
                 }
-                else if (x.K == 'p' && Eq(x.T, "@@IDENTITY"))
-                    x.O = _conn.LastIdentity == null ? "NULL" : Convert.ToString(_conn.LastIdentity, CultureInfo.InvariantCulture);
-                else if (x.K == 'w' && i + 1 < n && t[i + 1].T == "(")
-                    Function(i);
-                else if (Is(i, "information_schema") && i + 2 < n && t[i + 1].T == ".")
+                else if (SameName(token.Text, "@@IDENTITY"))
                 {
-                    x.O = t[i + 1].O = "";
-                    t[i + 2].O = "__ce_" + t[i + 2].T.ToLowerInvariant();
+                    token.Output = IdentityParameterName;
+                    _usesIdentity = true;
+                }
+                else if (token.Kind == TokenKind.Word && i + 1 < _count && _tokens[i + 1].Text == "(")
+                {
+                    RewriteFunction(i);
+                }
+                else if (IsWord(i, "information_schema"))
+                {
+                    token.Output = "";
+                    _tokens[i + 1].Output = "";
+                    _tokens[i + 2].Output = "__ce_" + _tokens[i + 2].Text.ToLowerInvariant();
                 }
             }
         }
 
-        private void Function(int i)
+        private void RewriteFunction(int nameIndex)
         {
-            int p = i + 1, c = M[p];
-            switch (Up(i))
+            int open = nameIndex + 1;
+            int close = _matching[open];
+            var function = _tokens[nameIndex];
+            switch (UpperText(nameIndex))
             {
-                case "ISNULL": t[i].O = "IFNULL"; break;
-                case "GETDATE": t[i].O = "strftime('%Y-%m-%d %H:%M:%f','now','localtime')"; t[p].O = t[c].O = ""; break;
-                case "NEWID": t[i].O = "ce_newid"; break;
+                case "ISNULL":
+                    function.Output = "IFNULL";
+                    break;
+                case "GETDATE":
+                    function.Output = "strftime('%Y-%m-%d %H:%M:%f','now','localtime')";
+                    Blank(open, close + 1);
+                    break;
+                case "NEWID":
+                    function.Output = "ce_newid";
+                    break;
                 case "DATEPART":
                 case "DATEADD":
-                    t[i].O = "ce_" + t[i].T.ToLowerInvariant();
-                    t[p + 1].O = "'" + t[p + 1].T.ToLowerInvariant() + "'";
+                    function.Output = "ce_" + function.Text.ToLowerInvariant();
+                    _tokens[open + 1].Output = "'" + _tokens[open + 1].Text.ToLowerInvariant() + "'";
                     break;
                 case "CONVERT":
-                    var args = Args(p + 1, c);
-                    string type = Join(args[0].Item1, args[0].Item2);
-                    Blank(args[0].Item1, args[1].Item1);
-                    if (IsDate(type))
-                        t[i].O = "ce_date";
-                    else
-                    {
-                        t[i].O = "CAST";
-                        if (args.Count > 2)
-                            Blank(args[1].Item2, c);
-                        t[args[1].Item2 - 1].Suffix += " AS " + CastType(type);
-                    }
+                    // CONVERT(datetime, x, style) becomes ce_date(x, style).
+                    function.Output = "ce_date";
+                    Blank(open + 1, open + 3);
                     break;
                 case "CAST":
-                    int a = Find(p + 1, c, "AS");
-                    string to = Join(a + 1, c);
-                    if (IsDate(to))
-                    {
-                        t[i].O = "ce_date";
-                        Blank(a, c);
-                    }
-                    else
-                    {
-                        Blank(a + 1, c);
-                        t[a + 1].O = CastType(to);
-                    }
+                    int asIndex = FindWord(open + 1, close, "AS");
+                    Blank(asIndex + 1, close);
+                    _tokens[asIndex + 1].Output = LowerText(asIndex + 1, close);
                     break;
             }
         }
 
-        private static bool IsDate(string type) => Values.Clr(type) == typeof(DateTime);
+        private bool QueryStart(int index) =>
+            index < _count && (IsWord(index, "SELECT") || (_tokens[index].Text == "(" && QueryStart(index + 1)));
 
-        private static string CastType(string type) => Values.Base(type) == "uniqueidentifier" ? "TEXT" : type;
-
-        private bool QueryStart(int i) => i < n && (Is(i, "SELECT") || (t[i].T == "(" && QueryStart(i + 1)));
-
-        /// <summary>A SELECT, possibly a UNION of several, in [a, b); returns its result columns.</summary>
-        private List<Col> Select(int a, int b, Scope parent)
+        /// <summary>A SELECT, possibly a UNION of several, in [start, end); returns its result columns.</summary>
+        private List<ColumnInfo> Select(int start, int end, Scope parent)
         {
-            if (_memo.TryGetValue(a, out var known))
-                return known;
-            var bounds = Top(a, b).Where(i => Is(i, "UNION") || Is(i, "EXCEPT") || Is(i, "INTERSECT")).ToList();
-            bounds.Add(b);
-            List<Col> result = null;
-            int s = a;
-            foreach (int e in bounds)
+            if (_selectColumns.TryGetValue(start, out var known))
             {
-                var cols = Member(s, e, parent);
-                result = result == null ? cols
-                    : result.Count != cols.Count ? result : result.Select((c, i) => new Col(c.Name, Values.Merge(c.Type, cols[i].Type))).ToList();
-                s = Is(e + 1, "ALL") ? e + 2 : e + 1;
+                return known;
             }
-            _memo[a] = result;
+            var memberEnds = TopLevel(start, end).Where(i => IsWord(i, "UNION")).ToList();
+            memberEnds.Add(end);
+            List<ColumnInfo> result = null;
+            int memberStart = start;
+            foreach (int memberEnd in memberEnds)
+            {
+                var columns = SelectMember(memberStart, memberEnd, parent);
+                if (result == null)
+                {
+                    result = columns;
+                }
+                else if (result.Count == columns.Count)
+                {
+                    result = result.Select((column, i) => (column.Name, Values.Merge(column.Type, columns[i].Type))).ToList();
+                }
+                memberStart = IsWord(memberEnd + 1, "ALL") ? memberEnd + 2 : memberEnd + 1;
+            }
+            _selectColumns[start] = result;
             return result;
         }
 
-        private List<Col> Member(int a, int b, Scope parent)
+        private List<ColumnInfo> SelectMember(int start, int end, Scope parent)
         {
-            if (t[a].T == "(" && M[a] == b - 1)
+            if (_tokens[start].Text == "(" && _matching[start] == end - 1)
             {
-                t[a].O = t[b - 1].O = "";
-                return Select(a + 1, b - 1, parent);
+                _tokens[start].Output = "";
+                _tokens[end - 1].Output = "";
+                return Select(start + 1, end - 1, parent);
             }
-            int i = a + 1;
-            if (Is(i, "DISTINCT") || Is(i, "ALL"))
-                i++;
-            if (Is(i, "TOP"))
+            int itemsStart = IsWord(start + 1, "DISTINCT") ? start + 2 : start + 1;
+            if (IsWord(itemsStart, "TOP"))
             {
-                int e = t[i + 1].T == "(" ? M[i + 1] + 1 : i + 2;
-                t[b - 1].Suffix += " LIMIT " + (t[i + 1].T == "(" ? Join(i + 2, e - 1) : t[i + 1].T);
-                Blank(i, e);
-                i = e;
+                int topEnd = _matching[itemsStart + 1] + 1;
+                _tokens[end - 1].Suffix += " LIMIT " + LowerText(itemsStart + 2, topEnd - 1);
+                Blank(itemsStart, topEnd);
+                itemsStart = topEnd;
             }
-            int from = Find(i, b, "FROM");
-            var sc = new Scope { Parent = parent };
-            if (from >= 0)
-                Sources(from + 1, FindOr(from + 1, b, "WHERE", "GROUP", "ORDER", "HAVING"), sc, parent);
-            Walk(i, b, sc);
-            var cols = new List<Col>();
-            int end = from >= 0 ? from : FindOr(i, b, "WHERE", "GROUP", "ORDER", "HAVING");
-            foreach (var (s, e) in Args(i, end))
-                Item(s, e, sc, cols);
-            return cols;
+            int from = FindWord(itemsStart, end, "FROM");
+            int clauses = FindWord(itemsStart, end, "WHERE", "GROUP", "ORDER");
+            var scope = new Scope(parent);
+            if (from < end)
+            {
+                AddSources(from + 1, clauses, scope, parent);
+            }
+            Walk(itemsStart, end, scope);
+            var columns = new List<ColumnInfo>();
+            foreach (var (itemStart, itemEnd) in SplitOnCommas(itemsStart, Math.Min(from, clauses)))
+            {
+                AddSelectItem(itemStart, itemEnd, scope, columns);
+            }
+            return columns;
         }
 
-        private void Sources(int a, int b, Scope sc, Scope parent)
+        /// <summary>Adds the tables and derived tables of a FROM clause in [start, end) to the scope.</summary>
+        private void AddSources(int start, int end, Scope scope, Scope parent)
         {
-            for (int j = a; j < b; j++)
+            for (int i = start; i < end; i++)
             {
                 string table = null;
-                List<Col> cols;
-                if (t[j].T == "(")
+                List<ColumnInfo> columns;
+                if (_tokens[i].Text == "(")
                 {
-                    cols = QueryStart(j + 1) ? Select(j + 1, M[j], parent) : null;
-                    j = M[j] + 1;
+                    columns = Select(i + 1, _matching[i], parent);
+                    i = _matching[i] + 1;
                 }
                 else
                 {
-                    table = Name(j++);
-                    if (j + 1 < b && t[j].T == ".")
+                    table = Name(i);
+                    i++;
+                    if (i + 1 < end && _tokens[i].Text == ".")
                     {
-                        table = Eq(table, "information_schema") ? "__ce_" + Name(j + 1) : Name(j + 1);
-                        j += 2;
+                        // information_schema.tables or information_schema.columns
+                        table = "__ce_" + Name(i + 1);
+                        i += 2;
                     }
-                    cols = Table(table)?.Columns;
+                    columns = TableInformation(table).Columns;
                 }
-                if (Is(j, "AS"))
-                    j++;
+                if (IsWord(i, "AS"))
+                {
+                    i++;
+                }
                 string alias = null;
-                if (j < b && (t[j].K == 'q' || (t[j].K == 'w' && !NotAlias.Contains(t[j].T))))
-                    alias = Name(j++);
-                sc.Sources.Add((alias ?? table, table, cols));
-                while (j < b && t[j].T != "," && !Is(j, "JOIN"))
-                    j = t[j].T == "(" ? M[j] + 1 : j + 1;
+                if (i < end && IsName(i))
+                {
+                    alias = Name(i);
+                    i++;
+                }
+                scope.Sources.Add((alias ?? table, table, columns));
+                while (i < end && _tokens[i].Text != "," && !IsWord(i, "JOIN"))
+                {
+                    i = _tokens[i].Text == "(" ? _matching[i] + 1 : i + 1;
+                }
             }
         }
 
-        private void Item(int s, int e, Scope sc, List<Col> cols)
+        private void AddSelectItem(int start, int end, Scope scope, List<ColumnInfo> columns)
         {
-            if (e - s == 1 && t[s].T == "*")
+            if (_tokens[end - 1].Text == "*" && (end - start == 1 || end - start == 3))
             {
-                foreach (var src in sc.Sources)
-                    cols.AddRange(src.Cols ?? new List<Col>());
-                return;
-            }
-            if (e - s == 3 && t[e - 1].T == "*")
-            {
-                string q = Name(s);
-                foreach (var src in sc.Sources.Where(x => Eq(x.Alias, q) || Eq(x.Table, q)).Take(1))
-                    cols.AddRange(src.Cols ?? new List<Col>());
+                string qualifier = end - start == 3 ? Name(start) : null;
+                var sources = scope.Sources.Where(source => qualifier == null || SameName(source.Alias, qualifier) || SameName(source.Table, qualifier));
+                foreach (var source in qualifier == null ? sources : sources.Take(1))
+                {
+                    columns.AddRange(source.Columns ?? new List<ColumnInfo>());
+                }
                 return;
             }
             string alias = null;
-            if (e - s >= 3 && Is(e - 2, "AS"))
+            if (end - start >= 3 && IsWord(end - 2, "AS"))
             {
-                alias = Name(e - 1);
-                e -= 2;
+                alias = Name(end - 1);
+                end -= 2;
             }
-            else if (e - s >= 2 && IsName(e - 1) && (t[e - 2].T == ")" || "sqnp".IndexOf(t[e - 2].K) >= 0 || Is(e - 2, "END") || IsName(e - 2)))
+            else if (end - start >= 2 && IsName(end - 1) && EndsValue(end - 2))
             {
-                alias = Name(e - 1);
-                e--;
+                alias = Name(end - 1);
+                end--;
             }
-            string name = alias ?? (IsName(e - 1) && (e - s == 1 || t[e - 2].T == ".") ? Name(e - 1) : null);
-            cols.Add(new Col(name, Type(s, e, sc)));
+            string name = alias ?? (IsName(end - 1) && (end - start == 1 || _tokens[end - 2].Text == ".") ? Name(end - 1) : null);
+            columns.Add((name, Type(start, end, scope)));
         }
 
-        /// <summary>Goes through [a, b): nested queries, and "+" chains that join strings.</summary>
-        private void Walk(int a, int b, Scope sc)
+        /// <summary>Whether the token can end an expression that an alias follows without AS.</summary>
+        private bool EndsValue(int index)
         {
-            for (int i = a; i < b; i++)
+            var kind = _tokens[index].Kind;
+            return _tokens[index].Text == ")" || kind == TokenKind.String || kind == TokenKind.QuotedName || kind == TokenKind.Number
+                || kind == TokenKind.Parameter || IsWord(index, "END") || IsName(index);
+        }
+
+        /// <summary>Goes through [start, end): nested queries, and "+" chains that join strings.</summary>
+        private void Walk(int start, int end, Scope scope)
+        {
+            for (int i = start; i < end; i++)
             {
-                if (t[i].T == "(" && QueryStart(i + 1))
+                if (_tokens[i].Text == "(" && QueryStart(i + 1))
                 {
-                    Select(i + 1, M[i], sc);
-                    i = M[i];
+                    Select(i + 1, _matching[i], scope);
+                    i = _matching[i];
                 }
-                else if (Is(i, "SELECT"))
+                else if (IsWord(i, "SELECT"))
                 {
-                    Select(i, b, sc);
+                    Select(i, end, scope);
                     return;
                 }
-                else if (t[i].T == "+" && !_done.Contains(i))
-                    Concat(i, a, b, sc);
+                else if (_tokens[i].Text == "+" && !_visitedOperators.Contains(i))
+                {
+                    RewriteConcatenation(i, start, end, scope);
+                }
             }
         }
 
-        private void Concat(int p, int a, int b, Scope sc)
+        /// <summary>Turns the "+" of the chain holding the operator at index into "||" when a term is text.</summary>
+        private void RewriteConcatenation(int operatorIndex, int start, int end, Scope scope)
         {
-            int j = p - 1;
-            while (j >= a)
+            int i = operatorIndex - 1;
+            while (i >= start)
             {
-                if (t[j].T == ")" || Is(j, "END"))
-                    j = M[j] - 1;
-                else if (t[j].T == "(" || t[j].T == "," || (t[j].K == 'o' && "=<><=>=!=".Contains(t[j].T)) || (t[j].K == 'w' && Delims.Contains(t[j].T)))
+                var token = _tokens[i];
+                if (token.Text == ")" || IsWord(i, "END"))
+                {
+                    i = _matching[i] - 1;
+                }
+                else if (token.Text == "(" || token.Text == ","
+                    || (token.Kind == TokenKind.Operator && Comparisons.Contains(token.Text))
+                    || (token.Kind == TokenKind.Word && WordsBeforeExpression.Contains(token.Text)))
+                {
                     break;
-                else
-                    j--;
-            }
-            var ops = new List<int>();
-            var terms = Chain(j + 1, b, out _, ops);
-            bool text = terms.Any(r => Values.IsText(TermType(r.Item1, r.Item2, sc)));
-            foreach (int o in ops)
-            {
-                _done.Add(o);
-                if (text && t[o].T == "+")
-                    t[o].O = "||";
-            }
-        }
-
-        private List<(int, int)> Chain(int a, int b, out int end, List<int> ops)
-        {
-            var terms = new List<(int, int)>();
-            for (int k = a; ; )
-            {
-                int e = Term(k, b);
-                terms.Add((k, e));
-                if (e < b && (t[e].T == "+" || t[e].T == "-"))
-                {
-                    ops?.Add(e);
-                    k = e + 1;
                 }
                 else
                 {
-                    end = e;
-                    return terms;
+                    i--;
+                }
+            }
+            var terms = AdditiveTerms(i + 1, end);
+            bool joinsText = terms.Any(term => Values.IsText(TermType(term.Start, term.End, scope)));
+            foreach (int index in terms.Take(terms.Count - 1).Select(term => term.End))
+            {
+                _visitedOperators.Add(index);
+                if (joinsText && _tokens[index].Text == "+")
+                {
+                    _tokens[index].Output = "||";
                 }
             }
         }
 
-        private static bool MulOp(string s) => s == "*" || s == "/" || s == "%" || s == "&" || s == "|" || s == "^";
-
-        private int Term(int i, int b)
+        /// <summary>The terms of the "+" / "-" chain that starts at start; each term but the last ends at its operator.</summary>
+        private List<(int Start, int End)> AdditiveTerms(int start, int end)
         {
-            i = Factor(i, b);
-            while (i < b && MulOp(t[i].T))
-                i = Factor(i + 1, b);
-            return i;
+            var terms = new List<(int Start, int End)>();
+            int termEnd = start - 1;
+            do
+            {
+                int termStart = termEnd + 1;
+                termEnd = Term(termStart, end);
+                terms.Add((termStart, termEnd));
+            }
+            while (termEnd < end && (_tokens[termEnd].Text == "+" || _tokens[termEnd].Text == "-"));
+            return terms;
         }
 
-        private int Factor(int i, int b)
+        private int Term(int index, int end)
         {
-            while (i < b && (t[i].T == "-" || t[i].T == "+" || t[i].T == "~"))
-                i++;
-            if (i >= b)
-                return i;
-            if (t[i].T == "(" || Is(i, "CASE"))
-                return M[i] + 1;
-            if (t[i].K == 'w' && i + 1 < b && t[i + 1].T == "(")
-                return M[i + 1] + 1;
-            for (i++; i + 1 < b && t[i].T == "."; i += 2) { }
-            return i;
+            index = Factor(index, end);
+            while (index < end && IsMultiplicative(_tokens[index].Text))
+            {
+                index = Factor(index + 1, end);
+            }
+            return index;
         }
 
-        /// <summary>The SQL Server type of the expression in [a, b), or null when unknown.</summary>
-        private string Type(int a, int b, Scope sc)
+        /// <summary>The index after the factor (or, with Term, the term) that starts at index.</summary>
+        private int Factor(int index, int end)
         {
-            if (a >= b)
+            index = SkipUnary(index, end);
+            if (index >= end)
+            {
+                return index;
+            }
+            if (_tokens[index].Text == "(" || IsWord(index, "CASE"))
+            {
+                return _matching[index] + 1;
+            }
+            if (_tokens[index].Kind == TokenKind.Word && index + 1 < end && _tokens[index + 1].Text == "(")
+            {
+                return _matching[index + 1] + 1;
+            }
+            index++;
+            while (index + 1 < end && _tokens[index].Text == ".")
+            {
+                index += 2;
+            }
+            return index;
+        }
+
+        private static bool IsMultiplicative(string text) => text == "*" || text == "/" || text == "%" || text == "&";
+
+        private int SkipUnary(int index, int end)
+        {
+            while (index < end && (_tokens[index].Text == "-" || _tokens[index].Text == "+"))
+            {
+                index++;
+            }
+            return index;
+        }
+
+        /// <summary>The SQL Server type of the expression in [start, end), or null when unknown.</summary>
+        private string Type(int start, int end, Scope scope)
+        {
+            if (start >= end)
+            {
                 return null;
-            var terms = Chain(a, b, out int end, null);
-            if (end != b)
+            }
+            var terms = AdditiveTerms(start, end);
+            if (terms[terms.Count - 1].End != end)
+            {
                 return null;
-            var types = terms.Select(r => TermType(r.Item1, r.Item2, sc)).ToList();
+            }
+            var types = terms.Select(term => TermType(term.Start, term.End, scope)).ToList();
             return terms.Count > 1 && types.Any(Values.IsText) ? "nvarchar" : types.Aggregate((string)null, Values.Merge);
         }
 
-        private string TermType(int a, int b, Scope sc)
+        private string TermType(int start, int end, Scope scope)
         {
             string type = null;
-            for (int k = a; k < b; )
+            int factorStart = start;
+            while (factorStart < end)
             {
-                int e = Factor(k, b);
-                type = Values.Merge(type, FactorType(k, e, sc));
-                k = e + 1;
+                int factorEnd = Factor(factorStart, end);
+                type = Values.Merge(type, FactorType(factorStart, factorEnd, scope));
+                factorStart = factorEnd + 1;
             }
             return type;
         }
 
-        private string FactorType(int a, int b, Scope sc)
+        private string FactorType(int start, int end, Scope scope)
         {
-            while (a < b && (t[a].T == "-" || t[a].T == "+" || t[a].T == "~"))
-                a++;
-            if (a >= b)
-                return null;
-            var x = t[a];
-            if (x.T == "(")
-                return QueryStart(a + 1) ? Select(a + 1, M[a], sc)?.FirstOrDefault()?.Type : Type(a + 1, M[a], sc);
-            if (Is(a, "CASE"))
+            start = SkipUnary(start, end);
+            if (start >= end)
             {
-                string type = null;
-                int start = -1, end = M[a];
-                for (int j = a + 1; j <= end; j++)
-                {
-                    if ((j == end || Is(j, "WHEN") || Is(j, "ELSE")) && start >= 0)
-                    {
-                        type = Values.Merge(type, Type(start, j, sc));
-                        start = -1;
-                    }
-                    if (Is(j, "THEN") || Is(j, "ELSE"))
-                        start = j + 1;
-                    else if (j < end && (t[j].T == "(" || Is(j, "CASE")))
-                        j = M[j];
-                }
-                return type;
+                return null;
             }
-            if (x.K == 'w' && a + 1 < b && t[a + 1].T == "(")
-                return FunctionType(a, sc);
-            if (x.K == 's')
-                return "nvarchar";
-            if (x.K == 'n')
-                return x.T.Contains(".") ? "numeric" : x.T.Length > 9 ? "bigint" : "int";
-            if (x.K == 'p')
-                return Eq(x.T, "@@IDENTITY") ? "numeric" : _ps.IndexOf(x.T) is int i && i >= 0 ? ((SqlCeParameter)_ps[i]).TypeName : null;
-            if (Is(a, "NULL") || sc == null)
-                return null;
-            return a + 2 < b && t[a + 1].T == "." ? sc.Find(Name(a), Name(a + 2)) : sc.Find(null, Name(a));
-        }
-
-        private string FunctionType(int i, Scope sc)
-        {
-            int p = i + 1, c = M[p];
-            var args = Args(p + 1, c);
-            string Arg(int k) => k < args.Count ? Type(args[k].Item1, args[k].Item2, sc) : null;
-            switch (Up(i))
+            var token = _tokens[start];
+            if (token.Text == "(")
             {
-                case "COUNT": case "DATEPART": case "DATEDIFF": case "LEN": case "YEAR": case "MONTH": case "DAY": case "CHARINDEX":
-                    return "int";
-                case "SUM": case "AVG":
-                    string b = Values.Base(Arg(0));
-                    return b == "tinyint" || b == "smallint" || b == "bit" ? "int" : b == "real" ? "float" : Arg(0);
-                case "MIN": case "MAX": case "ABS": case "ROUND": case "FLOOR": case "CEILING": case "ISNULL":
-                    return Arg(0);
-                case "COALESCE":
-                    return Enumerable.Range(0, args.Count).Select(Arg).Aggregate((string)null, Values.Merge);
-                case "DATEADD": case "GETDATE":
-                    return "datetime";
-                case "NEWID":
-                    return "uniqueidentifier";
-                case "CAST":
-                    int a = Find(p + 1, c, "AS");
-                    return a < 0 ? null : Join(a + 1, c);
-                case "CONVERT":
-                    return Join(args[0].Item1, args[0].Item2);
-                case "UPPER": case "LOWER": case "LTRIM": case "RTRIM": case "SUBSTRING": case "REPLACE": case "LEFT": case "RIGHT":
+                return QueryStart(start + 1) ? Select(start + 1, _matching[start], scope).FirstOrDefault().Type : Type(start + 1, _matching[start], scope);
+            }
+            if (IsWord(start, "CASE"))
+            {
+                return CaseType(start, scope);
+            }
+            if (token.Kind == TokenKind.Word && start + 1 < end && _tokens[start + 1].Text == "(")
+            {
+                return FunctionType(start, scope);
+            }
+            switch (token.Kind)
+            {
+                case TokenKind.String:
                     return "nvarchar";
-                default:
-                    return null;
+                case TokenKind.Number:
+                    return token.Text.Contains(".") ? "numeric" : token.Text.Length > 9 ? "bigint" : "int";
+                case TokenKind.Parameter:
+                    int index = _parameters.IndexOf(token.Text);
+                    return SameName(token.Text, "@@IDENTITY") ? "numeric" : index >= 0 ? ((SqlCeParameter)_parameters[index]).TypeName : null;
+            }
+            if (IsWord(start, "NULL") || scope == null)
+            {
+                return null;
+            }
+            if (start + 2 < end && _tokens[start + 1].Text == ".")
+            {
+                return scope.FindType(Name(start), Name(start + 2));
+            }
+            return scope.FindType(null, Name(start));
+        }
+
+        /// <summary>The type of the THEN and ELSE values of the CASE at caseIndex.</summary>
+        private string CaseType(int caseIndex, Scope scope)
+        {
+            string type = null;
+            int valueStart = -1;
+            int end = _matching[caseIndex];
+            for (int i = caseIndex + 1; i <= end; i++)
+            {
+                if ((i == end || IsWord(i, "WHEN") || IsWord(i, "ELSE")) && valueStart >= 0)
+                {
+                    type = Values.Merge(type, Type(valueStart, i, scope));
+                    valueStart = -1;
+                }
+                if (IsWord(i, "THEN") || IsWord(i, "ELSE"))
+                {
+                    valueStart = i + 1;
+                }
+                else if (i < end && (_tokens[i].Text == "(" || IsWord(i, "CASE")))
+                {
+                    i = _matching[i];
+                }
+            }
+            return type;
+        }
+
+        private string FunctionType(int nameIndex, Scope scope)
+        {
+            int open = nameIndex + 1;
+            int close = _matching[open];
+            var arguments = SplitOnCommas(open + 1, close);
+            string ArgumentType(int position) =>
+                position < arguments.Count ? Type(arguments[position].Start, arguments[position].End, scope) : null;
+            return UpperText(nameIndex) switch
+            {
+                "COUNT" or "DATEPART" => "int",
+                "SUM" or "MAX" or "ISNULL" => ArgumentType(0),
+                "COALESCE" => Enumerable.Range(0, arguments.Count).Select(ArgumentType).Aggregate((string)null, Values.Merge),
+                "DATEADD" or "GETDATE" or "CONVERT" => "datetime",
+                "NEWID" => "uniqueidentifier",
+                "CAST" => LowerText(FindWord(open + 1, close, "AS") + 1, close),
+                _ => null
+            };
+        }
+
+        private Scope ScopeOf(string table)
+        {
+            var scope = new Scope(null);
+            scope.Sources.Add((table, table, TableInformation(table).Columns));
+            return scope;
+        }
+
+        private bool IsWord(int index, string word) =>
+            index >= 0 && index < _count && _tokens[index].Kind == TokenKind.Word && SameName(_tokens[index].Text, word);
+
+        private string UpperText(int index) => _tokens[index].Text.ToUpperInvariant();
+
+        private bool IsName(int index) =>
+            _tokens[index].Kind == TokenKind.QuotedName || (_tokens[index].Kind == TokenKind.Word && !NotAlias.Contains(_tokens[index].Text));
+
+        /// <summary>The name at index, without its brackets.</summary>
+        private string Name(int index)
+        {
+            string text = _tokens[index].Text;
+            return _tokens[index].Kind == TokenKind.QuotedName ? text.Substring(1, text.Length - 2).Replace("]]", "]") : text;
+        }
+
+        /// <summary>The names in the parentheses that open at the index.</summary>
+        private List<string> NameList(int open) => SplitOnCommas(open + 1, _matching[open]).Select(range => Name(range.Start)).ToList();
+
+        private static string Quote(string name) => "[" + name.Replace("]", "]]") + "]";
+
+        private void Blank(int start, int end)
+        {
+            for (int i = start; i < end; i++)
+            {
+                _tokens[i].Output = "";
             }
         }
 
-        private Scope Single(string table)
+        /// <summary>The text of [start, end) run together in lower case, as in "nvarchar(50)".</summary>
+        private string LowerText(int start, int end) =>
+            string.Concat(_tokens.Skip(start).Take(end - start).Select(token => token.Text)).ToLowerInvariant();
+
+        /// <summary>The SQLite text of [start, end).</summary>
+        private string Emit(int start, int end) =>
+            string.Concat(_tokens.Skip(start).Take(end - start).Select(token => token.Output + " " + token.Suffix));
+
+        /// <summary>Indexes in [start, end) outside any parentheses or CASE.</summary>
+        private IEnumerable<int> TopLevel(int start, int end)
         {
-            var sc = new Scope();
-            sc.Sources.Add((table, table, Table(table)?.Columns));
-            return sc;
-        }
-
-        // Token helpers.
-        private bool Is(int i, string w) => i >= 0 && i < n && t[i].K == 'w' && Eq(t[i].T, w);
-
-        private string Up(int i) => i < n ? t[i].T.ToUpperInvariant() : "";
-
-        private bool IsName(int i) => t[i].K == 'q' || (t[i].K == 'w' && !NotAlias.Contains(t[i].T));
-
-        private string Name(int i)
-        {
-            string s = t[i].T;
-            return t[i].K == 'q' ? s.Substring(1, s.Length - 2).Replace(s[0] == '[' ? "]]" : "\"\"", s[0] == '[' ? "]" : "\"") : s;
-        }
-
-        internal static string Q(string name) => "[" + name.Replace("]", "]]") + "]";
-
-        private void Blank(int a, int b)
-        {
-            for (int i = a; i < b; i++)
-                t[i].O = "";
-        }
-
-        private string Join(int a, int b) => string.Concat(t.Skip(a).Take(b - a).Select(x => x.T)).ToLowerInvariant();
-
-        private string Emit(int a, int b)
-        {
-            var sb = new StringBuilder();
-            for (int i = a; i < b; i++)
-                sb.Append(t[i].O).Append(' ').Append(t[i].Suffix);
-            return sb.ToString();
-        }
-
-        /// <summary>Indexes in [a, b) outside any parentheses or CASE.</summary>
-        private IEnumerable<int> Top(int a, int b)
-        {
-            for (int i = a; i < b; i++)
+            for (int i = start; i < end; i++)
             {
                 yield return i;
-                if (t[i].T == "(" || Is(i, "CASE"))
-                    i = M[i];
-            }
-        }
-
-        private int Find(int a, int b, params string[] words) =>
-            Top(a, b).Where(i => t[i].K == 'w' && words.Any(w => Eq(w, t[i].T))).DefaultIfEmpty(-1).First();
-
-        private int FindOr(int a, int b, params string[] words) => Find(a, b, words) is int i && i >= 0 ? i : b;
-
-        private List<(int, int)> Args(int a, int b)
-        {
-            var r = new List<(int, int)>();
-            int s = a;
-            foreach (int i in Top(a, b).Where(i => t[i].T == ",").Concat(new[] { b }))
-            {
-                r.Add((s, i));
-                s = i + 1;
-            }
-            return r;
-        }
-
-        // Running SQLite statements on the connection.
-        private SqliteCommand Command(string sql, params object[] args)
-        {
-            var c = new SqliteCommand(sql, _conn.Inner);
-            if (_tx != null)
-                c.Transaction = _tx.Inner;
-            for (int i = 0; i < args.Length; i++)
-                c.Parameters.Add(new SqliteParameter("@p" + i, args[i] ?? DBNull.Value));
-            return c;
-        }
-
-        private int Exec(string sql, params object[] args)
-        {
-            using (var c = Command(sql, args))
-                return c.ExecuteNonQuery();
-        }
-
-        private object Scalar(string sql, params object[] args)
-        {
-            using (var c = Command(sql, args))
-                return c.ExecuteScalar();
-        }
-
-        private List<object[]> Rows(string sql, params object[] args)
-        {
-            var list = new List<object[]>();
-            using (var c = Command(sql, args))
-            using (var r = c.ExecuteReader())
-                while (r.Read())
+                if (_tokens[i].Text == "(" || IsWord(i, "CASE"))
                 {
-                    var row = new object[r.FieldCount];
-                    r.GetValues(row);
-                    list.Add(row);
+                    i = _matching[i];
                 }
-            return list;
+            }
         }
 
-        /// <summary>A table's columns (declared SQL Server types) and identity column, cached per file.</summary>
-        private TableInfo Table(string name)
+        /// <summary>The first top-level index in [start, end) holding one of the words, or end.</summary>
+        private int FindWord(int start, int end, params string[] words) =>
+            TopLevel(start, end).Where(i => words.Any(word => IsWord(i, word))).DefaultIfEmpty(end).First();
+
+        /// <summary>The ranges of [start, end) between top-level commas.</summary>
+        private List<(int Start, int End)> SplitOnCommas(int start, int end)
         {
-            Dictionary<string, TableInfo> cache;
-            lock (Cache)
+            var ranges = new List<(int Start, int End)>();
+            int rangeStart = start;
+            foreach (int comma in TopLevel(start, end).Where(i => _tokens[i].Text == ",").Concat(new[] { end }))
             {
-                if (!Cache.TryGetValue(_conn.FullPath, out cache))
-                    Cache[_conn.FullPath] = cache = new Dictionary<string, TableInfo>(StringComparer.OrdinalIgnoreCase);
-                if (cache.TryGetValue(name, out var known))
-                    return known;
+                ranges.Add((rangeStart, comma));
+                rangeStart = comma + 1;
             }
-            var cols = Rows($"PRAGMA table_info({Q(name)})").Select(r => new Col((string)r[1], Convert.ToString(r[2]))).ToList();
-            var info = cols.Count == 0 ? null : new TableInfo
+            return ranges;
+        }
+
+        private SqliteCommand Command(string sql, params object[] arguments)
+        {
+            var command = new SqliteCommand(sql, _connection.Inner);
+            for (int i = 0; i < arguments.Length; i++)
             {
-                Columns = cols,
-                Identity = Scalar("SELECT COLUMN_NAME FROM __ce_columns WHERE TABLE_NAME = @p0 AND AUTOINC_INCREMENT IS NOT NULL", name) as string
-            };
-            lock (Cache)
-                cache[name] = info;
+                command.Parameters.Add(new SqliteParameter("@p" + i, arguments[i] ?? DBNull.Value));
+            }
+            return command;
+        }
+
+        private void ExecuteSql(string sql, params object[] arguments)
+        {
+            using (var command = Command(sql, arguments))
+            {
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private object QueryScalar(string sql, params object[] arguments)
+        {
+            using (var command = Command(sql, arguments))
+            {
+                return command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>A table's columns (declared SQL Server types) and identity column, cached per file; no columns when it is missing.</summary>
+        private TableInfo TableInformation(string name)
+        {
+            Dictionary<string, TableInfo> tables;
+            lock (TableCache)
+            {
+                if (!TableCache.TryGetValue(_connection.FullPath, out tables))
+                {
+                    tables = new Dictionary<string, TableInfo>(StringComparer.OrdinalIgnoreCase);
+                    TableCache[_connection.FullPath] = tables;
+                }
+                if (tables.TryGetValue(name, out var known))
+                {
+                    return known;
+                }
+            }
+            var columns = new List<ColumnInfo>();
+            using (var command = Command($"PRAGMA table_info({Quote(name)})"))
+            using (var reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    columns.Add((reader.GetString(1), Convert.ToString(reader.GetValue(2))));
+                }
+            }
+            TableInfo info = columns.Count == 0 ? default : (columns,
+                QueryScalar("SELECT COLUMN_NAME FROM __ce_columns WHERE TABLE_NAME = @p0 AND AUTOINC_INCREMENT IS NOT NULL", name) as string);
+            lock (TableCache)
+            {
+                tables[name] = info;
+            }
             return info;
         }
 
         internal static void Invalidate(string fullPath)
         {
-            lock (Cache)
-                Cache.Remove(fullPath);
+            lock (TableCache)
+            {
+                TableCache.Remove(fullPath);
+            }
         }
     }
 }

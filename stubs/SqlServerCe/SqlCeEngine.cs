@@ -6,30 +6,23 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
 {
-    public sealed class SqlCeEngine : IDisposable
+    public sealed class SqlCeEngine(string connectionString) : IDisposable
     {
-        private readonly string _connectionString;
-
-        public SqlCeEngine(string connectionString)
-        {
-            _connectionString = connectionString;
-        }
-
-        /// <summary>Creates the empty database file, with the stand-in's information_schema tables.</summary>
+        /// <summary>Creates the database file, with the stand-in's information_schema tables.</summary>
         public void CreateDatabase()
         {
-            string path = SqlCeConnection.PathOf(_connectionString);
-            if (File.Exists(path))
-                throw new SqlCeException($"The database file already exists. [ Data Source = {path} ]");
+            string path = SqlCeConnection.PathOf(connectionString);
             try
             {
-                using (var c = SqlCeConnection.OpenFile(path))
-                using (var cmd = new SqliteCommand(Dialect.MetadataScript, c))
-                    cmd.ExecuteNonQuery();
+                using (var connection = SqlCeConnection.OpenFile(path))
+                using (var command = new SqliteCommand(Dialect.MetadataScript, connection))
+                {
+                    command.ExecuteNonQuery();
+                }
             }
-            catch (SqliteException e)
+            catch (SqliteException exception)
             {
-                throw new SqlCeException(e.Message, e);
+                throw new SqlCeException(exception.Message, exception);
             }
             Dialect.Invalidate(Path.GetFullPath(path));
         }

@@ -1,5 +1,5 @@
 // Stand-in for the SQL Server Compact engine over SQLite: value conversions and the SQLite
-// functions that carry the SQL Server date functions and NEWID().
+// functions that carry CONVERT to datetime, DATEPART, DATEADD and NEWID().
 // Storage: DateTime as text "yyyy-MM-dd HH:mm:ss.fff" (sortable, compared as text), Guid as its
 // text, decimal as a SQLite number (read back rounded to the column's scale), bool as 1/0.
 using System.Globalization;
@@ -11,192 +11,192 @@ namespace System.Data.SqlServerCe
 {
     internal static class Values
     {
-        private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        private static readonly Regex YearFirst = new Regex(
-            @"^(\d{4})[-/](\d{1,2})[-/](\d{1,2})(?:[ T](\d{1,2}):(\d{1,2})(?::(\d{1,2})(?:\.(\d{1,7}))?)?)?$");
+        private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
+        private static readonly Regex YearFirst = new(@"^(\d{4})[-/](\d{1,2})[-/](\d{1,2})(?:[ T](\d{1,2}):(\d{1,2})(?::(\d{1,2})(?:\.(\d{1,7}))?)?)?$");
+
+        /// <summary>The type names the stand-in meets, from the lowest SQL Server precedence to the highest.</summary>
         private static readonly string[] Precedence =
         {
-            "rowversion", "timestamp", "varbinary", "binary", "image", "uniqueidentifier", "nchar", "char",
-            "nvarchar", "varchar", "ntext", "text", "bit", "tinyint", "smallint", "int", "bigint",
-            "smallmoney", "money", "decimal", "numeric", "real", "float", "datetime"
+            "varbinary", "image", "uniqueidentifier", "nvarchar", "ntext", "text", "bit", "tinyint", "smallint", "int", "bigint",
+            "money", "decimal", "numeric", "real", "float", "datetime"
         };
 
-        internal static string Canon(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss.fff", Inv);
+        internal static string Canon(DateTime date) => date.ToString("yyyy-MM-dd HH:mm:ss.fff", Invariant);
 
-        /// <summary>A year-first date (2024/07/01, 2024-07-01T10:00:00.000) or null.</summary>
-        internal static DateTime? YearFirstDate(string s)
+        /// <summary>A year-first date (2024/07/01, 2024-07-01 10:00:00.000) or null.</summary>
+        internal static DateTime? YearFirstDate(string text)
         {
-            var m = YearFirst.Match(s.Trim());
-            if (!m.Success)
+            var match = YearFirst.Match(text.Trim());
+            if (!match.Success)
+            {
                 return null;
-            int G(int i) => m.Groups[i].Success ? int.Parse(m.Groups[i].Value, Inv) : 0;
-            var d = new DateTime(G(1), G(2), G(3), G(4), G(5), G(6));
-            return m.Groups[7].Success ? d.AddTicks((long)(double.Parse("0." + m.Groups[7].Value, Inv) * TimeSpan.TicksPerSecond)) : d;
+            }
+            int Group(int index) => match.Groups[index].Success ? int.Parse(match.Groups[index].Value, Invariant) : 0;
+            var date = new DateTime(Group(1), Group(2), Group(3), Group(4), Group(5), Group(6));
+            return match.Groups[7].Success ? date.AddTicks((long)(double.Parse("0." + match.Groups[7].Value, Invariant) * TimeSpan.TicksPerSecond)) : date;
         }
 
-        internal static DateTime ParseDate(string s) => YearFirstDate(s) ?? DateTime.Parse(s, Inv);
+        internal static DateTime ParseDate(object value)
+        {
+            string text = Convert.ToString(value, Invariant);
+            return YearFirstDate(text) ?? DateTime.Parse(text, Invariant);
+        }
 
         /// <summary>A parameter value as SQLite stores it.</summary>
-        internal static object ToStore(object v)
+        internal static object ToStore(object value) => value switch
         {
-            switch (v)
-            {
-                case null: case DBNull _: return DBNull.Value;
-                case bool b: return b ? 1L : 0L;
-                case DateTime d: return Canon(d);
-                case Guid g: return g.ToString();
-                case decimal m: return (double)m;
-                case float f: return (double)f;
-                case double _: case string _: case byte[] _: return v;
-                case char c: return c.ToString();
-                case IConvertible _: return Convert.ToInt64(v, Inv);
-                default: return v.ToString();
-            }
-        }
+            null or DBNull => DBNull.Value,
+            bool flag => flag ? 1L : 0L,
+            DateTime date => Canon(date),
+            Guid guid => guid.ToString(),
+            decimal number => (double)number,
+            float number => (double)number,
+            double or string or byte[] => value,
+            char character => character.ToString(),
+            IConvertible => Convert.ToInt64(value, Invariant),
+            _ => value.ToString()
+        };
 
         /// <summary>Converts a value to the CLR type SQL Server Compact gives; decimals get the scale.</summary>
-        internal static object Coerce(object v, Type t, int scale = -1)
+        internal static object Coerce(object value, Type type, int scale)
         {
-            if (v == null || v is DBNull)
-                return DBNull.Value;
-            if (t == null || t == typeof(object))
-                return v;
-            if (t == typeof(decimal))
+            if (value is null or DBNull)
             {
-                decimal d = v is string s ? decimal.Parse(s, NumberStyles.Float, Inv) : Convert.ToDecimal(v, Inv);
-                return scale < 0 ? d : Math.Round(d, Math.Min(scale, 28)) + new decimal(0, 0, 0, false, (byte)Math.Min(scale, 28));
+                return DBNull.Value;
             }
-            if (t.IsInstanceOfType(v))
-                return v;
-            if (t == typeof(DateTime))
-                return v is string ds ? ParseDate(ds) : Convert.ToDateTime(v, Inv);
-            if (t == typeof(Guid))
-                return v is byte[] gb ? new Guid(gb) : Guid.Parse(Convert.ToString(v, Inv));
-            if (t == typeof(string))
-                return v is DateTime dt ? Canon(dt) : v is byte[] sb ? Encoding.Unicode.GetString(sb) : Convert.ToString(v, Inv);
-            if (t == typeof(byte[]))
-                return v is Guid g ? g.ToByteArray() : Encoding.Unicode.GetBytes(Convert.ToString(v, Inv));
-            if (t == typeof(bool) && v is string bs)
-                return bs == "1" || bs.Equals("true", StringComparison.OrdinalIgnoreCase);
-            return Convert.ChangeType(v, t, Inv);
+            if (type == null || type == typeof(object))
+            {
+                return value;
+            }
+            if (type == typeof(decimal))
+            {
+                decimal number = value is string text ? decimal.Parse(text, NumberStyles.Float, Invariant) : Convert.ToDecimal(value, Invariant);
+                return scale < 0 ? number : Math.Round(number, Math.Min(scale, 28)) + new decimal(0, 0, 0, false, (byte)Math.Min(scale, 28));
+            }
+            if (type.IsInstanceOfType(value))
+            {
+                return value;
+            }
+            if (type == typeof(DateTime))
+            {
+                return value is string ? ParseDate(value) : Convert.ToDateTime(value, Invariant);
+            }
+            if (type == typeof(Guid))
+            {
+                return value is byte[] bytes ? new Guid(bytes) : Guid.Parse(Convert.ToString(value, Invariant));
+            }
+            if (type == typeof(string))
+            {
+                return value is DateTime date ? Canon(date) : value is byte[] bytes ? Encoding.Unicode.GetString(bytes) : Convert.ToString(value, Invariant);
+            }
+            if (type == typeof(byte[]))
+            {
+                return value is Guid guid ? guid.ToByteArray() : Encoding.Unicode.GetBytes(Convert.ToString(value, Invariant));
+            }
+            if (type == typeof(bool) && value is string flag)
+            {
+                return flag == "1" || flag.Equals("true", StringComparison.OrdinalIgnoreCase);
+            }
+            return Convert.ChangeType(value, type, Invariant);
         }
 
         /// <summary>The type name without its size, lower case: "numeric(19,4)" gives "numeric".</summary>
         internal static string Base(string type)
         {
             if (string.IsNullOrEmpty(type))
+            {
                 return "";
-            int p = type.IndexOf('(');
-            return (p < 0 ? type : type.Substring(0, p)).Trim().ToLowerInvariant();
+            }
+            int sizeStart = type.IndexOf('(');
+            return (sizeStart < 0 ? type : type.Substring(0, sizeStart)).Trim().ToLowerInvariant();
         }
 
+        /// <summary>The scale of a money or sized numeric type; -1 for others and for a bare "numeric" of an expression.</summary>
         internal static int Scale(string type)
         {
-            string b = Base(type);
-            if (b == "money" || b == "smallmoney")
+            string baseType = Base(type);
+            if (baseType == "money")
+            {
                 return 4;
-            if (b != "numeric" && b != "decimal")
+            }
+            if (baseType != "numeric" && baseType != "decimal")
+            {
                 return -1;
-            // A bare "numeric" comes from a literal or an expression: its scale is not known.
-            var m = Regex.Match(type, @"\(\s*\d+\s*(?:,\s*(\d+)\s*)?\)");
-            return !m.Success ? -1 : m.Groups[1].Success ? int.Parse(m.Groups[1].Value, Inv) : 0;
+            }
+            var match = Regex.Match(type, @"\(\s*\d+\s*(?:,\s*(\d+)\s*)?\)");
+            return !match.Success ? -1 : match.Groups[1].Success ? int.Parse(match.Groups[1].Value, Invariant) : 0;
         }
 
-        internal static Type Clr(string type)
+        internal static Type Clr(string type) => Base(type) switch
         {
-            switch (Base(type))
-            {
-                case "int": case "integer": return typeof(int);
-                case "smallint": return typeof(short);
-                case "tinyint": return typeof(byte);
-                case "bigint": return typeof(long);
-                case "bit": return typeof(bool);
-                case "numeric": case "decimal": case "money": case "smallmoney": return typeof(decimal);
-                case "float": return typeof(double);
-                case "real": return typeof(float);
-                case "datetime": case "smalldatetime": case "date": return typeof(DateTime);
-                case "nvarchar": case "nchar": case "ntext": case "varchar": case "char": case "text": return typeof(string);
-                case "uniqueidentifier": return typeof(Guid);
-                case "image": case "varbinary": case "binary": case "rowversion": case "timestamp": return typeof(byte[]);
-                default: return null;
-            }
-        }
+            "int" => typeof(int),
+            "smallint" => typeof(short),
+            "tinyint" => typeof(byte),
+            "bigint" => typeof(long),
+            "bit" => typeof(bool),
+            "numeric" or "decimal" or "money" => typeof(decimal),
+            "float" => typeof(double),
+            "real" => typeof(float),
+            "datetime" => typeof(DateTime),
+            "nvarchar" or "ntext" or "text" => typeof(string),
+            "uniqueidentifier" => typeof(Guid),
+            "image" or "varbinary" => typeof(byte[]),
+            _ => null
+        };
 
         internal static bool IsText(string type) => Clr(type) == typeof(string);
 
         /// <summary>The type of higher SQL Server precedence; null stands for unknown.</summary>
-        internal static string Merge(string a, string b)
-        {
-            if (a == null)
-                return b;
-            if (b == null)
-                return a;
-            return Array.IndexOf(Precedence, Base(b)) > Array.IndexOf(Precedence, Base(a)) ? b : a;
-        }
+        internal static string Merge(string first, string second) =>
+            first == null || (second != null && Array.IndexOf(Precedence, Base(second)) > Array.IndexOf(Precedence, Base(first))) ? second : first;
     }
 
     [SqliteFunction(Name = "ce_date", Arguments = -1, FuncType = FunctionType.Scalar)]
     internal sealed class CeDate : SqliteFunction
     {
-        public override object Invoke(object[] a) =>
-            a[0] is DBNull ? (object)DBNull.Value : Values.Canon(Values.ParseDate(Convert.ToString(a[0], CultureInfo.InvariantCulture)));
+        public override object Invoke(object[] arguments) => arguments[0] is DBNull ? DBNull.Value : Values.Canon(Values.ParseDate(arguments[0]));
     }
 
     [SqliteFunction(Name = "ce_datepart", Arguments = 2, FuncType = FunctionType.Scalar)]
     internal sealed class CeDatePart : SqliteFunction
     {
-        public override object Invoke(object[] a)
+        public override object Invoke(object[] arguments)
         {
-            if (a[1] is DBNull)
-                return DBNull.Value;
-            var d = Values.ParseDate(Convert.ToString(a[1], CultureInfo.InvariantCulture));
-            switch (Convert.ToString(a[0]))
+            if (arguments[1] is DBNull)
             {
-                case "yyyy": case "yy": case "year": return (long)d.Year;
-                case "qq": case "q": case "quarter": return (long)(d.Month + 2) / 3;
-                case "mm": case "m": case "month": return (long)d.Month;
-                case "dy": case "y": case "dayofyear": return (long)d.DayOfYear;
-                case "dd": case "d": case "day": return (long)d.Day;
-                case "dw": case "weekday": return (long)d.DayOfWeek + 1;
-                case "hh": case "hour": return (long)d.Hour;
-                case "mi": case "n": case "minute": return (long)d.Minute;
-                case "ss": case "s": case "second": return (long)d.Second;
-                case "ms": case "millisecond": return (long)d.Millisecond;
-                default: throw new ArgumentException("DATEPART " + a[0] + " is not supported");
+                return DBNull.Value;
             }
+            var date = Values.ParseDate(arguments[1]);
+            return arguments[0] switch
+            {
+                "yyyy" => (long)date.Year,
+                "mm" => (long)date.Month,
+                _ => throw new ArgumentException("DATEPART " + arguments[0] + " is not supported")
+            };
         }
     }
 
     [SqliteFunction(Name = "ce_dateadd", Arguments = 3, FuncType = FunctionType.Scalar)]
     internal sealed class CeDateAdd : SqliteFunction
     {
-        public override object Invoke(object[] a)
+        public override object Invoke(object[] arguments)
         {
-            if (a[1] is DBNull || a[2] is DBNull)
-                return DBNull.Value;
-            var d = Values.ParseDate(Convert.ToString(a[2], CultureInfo.InvariantCulture));
-            int n = Convert.ToInt32(a[1], CultureInfo.InvariantCulture);
-            switch (Convert.ToString(a[0]))
+            if (arguments[1] is DBNull || arguments[2] is DBNull)
             {
-                case "yyyy": case "yy": case "year": d = d.AddYears(n); break;
-                case "qq": case "q": case "quarter": d = d.AddMonths(3 * n); break;
-                case "mm": case "m": case "month": d = d.AddMonths(n); break;
-                case "dy": case "y": case "dd": case "d": case "day": case "dw": case "weekday": d = d.AddDays(n); break;
-                case "wk": case "ww": case "week": d = d.AddDays(7 * n); break;
-                case "hh": case "hour": d = d.AddHours(n); break;
-                case "mi": case "n": case "minute": d = d.AddMinutes(n); break;
-                case "ss": case "s": case "second": d = d.AddSeconds(n); break;
-                case "ms": case "millisecond": d = d.AddMilliseconds(n); break;
-                default: throw new ArgumentException("DATEADD " + a[0] + " is not supported");
+                return DBNull.Value;
             }
-            return Values.Canon(d);
+            if (!"mm".Equals(arguments[0]))
+            {
+                throw new ArgumentException("DATEADD " + arguments[0] + " is not supported");
+            }
+            return Values.Canon(Values.ParseDate(arguments[2]).AddMonths(Convert.ToInt32(arguments[1], CultureInfo.InvariantCulture)));
         }
     }
 
     [SqliteFunction(Name = "ce_newid", Arguments = 0, FuncType = FunctionType.Scalar)]
     internal sealed class CeNewId : SqliteFunction
     {
-        public override object Invoke(object[] a) => Guid.NewGuid().ToString();
+        public override object Invoke(object[] arguments) => Guid.NewGuid().ToString();
     }
 }
