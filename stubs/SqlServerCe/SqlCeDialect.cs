@@ -1,7 +1,7 @@
 // Stand-in for the SQL Server Compact engine over SQLite: the dialect translator for queries and
 // data changes. A command holds one statement, as SQL Server Compact requires; a ";" that ends it
 // is dropped.
-// Translated: TOP(n) (to LIMIT), ISNULL, GETDATE(), NEWID(), DATEPART, DATEADD,
+// Translated: TOP(n) (to LIMIT), GETDATE(), NEWID(), DATEPART, DATEADD,
 // CONVERT(datetime, x, style), CAST(x AS nvarchar(n)), "+" joining strings (to "||", decided by
 // the operand types), N'..', DELETE without FROM, parenthesised UNION members, @@IDENTITY (bound
 // as a parameter), information_schema.tables/columns, year-first date literals (to the stored
@@ -371,9 +371,6 @@ namespace System.Data.SqlServerCe
             var function = _tokens[nameIndex];
             switch (UpperText(nameIndex))
             {
-                case "ISNULL":
-                    function.Output = "IFNULL";
-                    break;
                 case "GETDATE":
                     function.Output = "strftime('%Y-%m-%d %H:%M:%f','now','localtime')";
                     Blank(open, close + 1);
@@ -760,7 +757,7 @@ namespace System.Data.SqlServerCe
             return UpperText(nameIndex) switch
             {
                 "COUNT" or "DATEPART" => "int",
-                "SUM" or "MAX" or "ISNULL" => ArgumentType(0),
+                "SUM" or "MAX" => ArgumentType(0),
                 "COALESCE" => Enumerable.Range(0, arguments.Count).Select(ArgumentType).Aggregate((string)null, Values.Merge),
                 "DATEADD" or "GETDATE" or "CONVERT" => "datetime",
                 "NEWID" => "uniqueidentifier",
