@@ -11,10 +11,13 @@ namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeConnection : DbConnection
     {
-        internal readonly HashSet<string> IdentityInsert = new(StringComparer.OrdinalIgnoreCase);
-        internal SqliteConnection Inner;
-        internal string FullPath;
-        internal object LastIdentity;
+        internal HashSet<string> IdentityInsert { get; } = new(StringComparer.OrdinalIgnoreCase);
+
+        internal SqliteConnection Inner { get; private set; }
+
+        internal string FullPath { get; private set; }
+
+        internal object LastIdentity { get; set; }
 
         static SqlCeConnection()
         {
