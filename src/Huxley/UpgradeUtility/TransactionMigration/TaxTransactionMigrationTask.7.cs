@@ -281,9 +281,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             }
             else
             {
-              // The null check on invRow applies only to invoice lines (InvStructType), yet invRow.Ivf is read
-              // further down for every non-cash path. That means invRow must not be null for those
-              // calls.
+              // The null check on invRow applies only to invoice lines (InvStructType), yet
+              // invRow.Ivf is read further down for every non-cash path. That means invRow must not
+              // be null for those calls.
               if (lineStructType == LineStructType.InvStructType && invRow == null)
                     return;
 
