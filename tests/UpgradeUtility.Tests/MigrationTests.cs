@@ -122,8 +122,9 @@ namespace UpgradeUtility.Tests
             // The customer receipt and the supplier payment reach the invoice and the bill they settle.
             Assert.Equal(110m, _migrated.Scalar("SELECT AppliedAmount FROM BusinessEvent WHERE RecordID = 1"));
             Assert.Equal(55m, _migrated.Scalar("SELECT AppliedAmount FROM BusinessEvent WHERE RecordID = 3"));
-            // Spend money takes its tax off the amount paid.
+            // Spend money takes its tax off the amount paid; the tax itself is positive, as a purchase's is.
             Assert.Equal(-50m, _migrated.Scalar("SELECT CachedAmount FROM BusinessEvent WHERE RecordID = 16"));
+            Assert.Equal(5m, _migrated.Scalar("SELECT C.Amount FROM TaxTransactionComponent C JOIN BusinessEventLine L ON L.TaxTransactionId = C.TaxTransactionId WHERE L.ParentBusinessEventId = 16"));
             // A sale's journal balances with its GST.
             Assert.Equal(0m, _migrated.Scalar("SELECT SUM(CASE WHEN L.IsCredit = 1 THEN -L.Amount ELSE L.Amount END) FROM JournalLine L JOIN JournalTransaction J ON J.RecordID = L.JournalTransactionRecordId WHERE J.BusinessEventId = 1"));
             // Pays: the hourly wages line keeps its hours, PAYG stands on its own line.
@@ -172,6 +173,9 @@ namespace UpgradeUtility.Tests
             Assert.Equal(true, _migrated.Scalar("SELECT T.IsTaxCollected FROM TaxTransaction T JOIN BusinessEventLine L ON L.TaxTransactionId = T.RecordID WHERE L.ParentBusinessEventId = 12"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM SaleOrderTemplate"));
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM PurchaseQuoteTemplate"));
+            // Their lines hang off them: the recurring sale's three, the memorised purchase's two.
+            Assert.Equal(new object[] { 3, 2 }, new[] { _migrated.Scalar("SELECT COUNT(*) FROM SaleOrderLineTemplate WHERE ParentSaleOrderTemplateId = 1"),
+                _migrated.Scalar("SELECT COUNT(*) FROM PurchaseQuoteLineTemplate WHERE ParentPurchaseQuoteTemplateId = 2") });
         }
 
         [Fact]

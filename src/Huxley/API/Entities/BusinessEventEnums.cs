@@ -12,13 +12,16 @@ namespace VALNEVIK.Huxley.API.Entities
         PurchaseBill = 8,
     }
 
-    /// <summary>The status of a recurring sale or purchase.</summary>
+    /// <summary>
+    /// The status of a recurring sale or purchase: 0 memorised (quote templates), 1 recurring
+    /// (order templates), as the template lines' status switch reads it.
+    /// </summary>
     public enum BusinessEventRecordStatus
     {
-        Posted,
-        Saved,
         Memorised,
         Recurring,
+        Posted,
+        Saved,
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
     {
         public enum CashTransactionFlag
         {
-            CreditCashTransactionWriteOff = CashTransactionBitField.ChequeAlreadyPrinted,
+            CreditCashTransactionWriteOff = CashTransactionBitField.IsCredited,
             // First bit of the four-bit entry origin field.
             EntryOrigin = 4
         }

@@ -1,13 +1,14 @@
 namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 {
     /// <summary>
-    /// Entry windows of spend money, receive money and general journal sets (PremierWindowOwner).
+    /// Entry windows of spend money, receive money and general journal sets (PremierWindowOwner
+    /// codes: 19 general journal, 22 spend money, 23 receive money).
     /// </summary>
     public enum CashType
     {
-        GeneralJournal = 4,
-        CashPayment = 5,
-        CashReceipt = 6
+        GeneralJournal = 19,
+        CashPayment = 22,
+        CashReceipt = 23
     }
 
     public enum BasReportType

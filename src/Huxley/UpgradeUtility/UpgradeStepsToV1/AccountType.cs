@@ -18,9 +18,12 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         OtherExpense = 9
     }
 
+    /// <summary>
+    /// Premier sub type of an account (subAcctType): 1 bank, 7 accounts payable.
+    /// </summary>
     public enum SubAccountType
     {
         BankPayPal = 1,
-        LiabilityTradeCreditors = 2
+        LiabilityTradeCreditors = 7
     }
 }
