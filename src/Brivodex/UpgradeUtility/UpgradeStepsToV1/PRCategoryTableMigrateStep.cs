@@ -1139,6 +1139,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             {
                 fieldlst.Add(string.Format("{0}={1}", "DefaultFederalHoursPayrollCategoryId", fedHourId.Value));
             }
+            if (fieldlst.Count == 0)
+                return;
             for (int i = 0; i < fieldlst.Count; i++)
             {
                 if (i != 0)
