@@ -42,21 +42,21 @@ namespace VALNEVIK.Huxley.UpgradeUtility
             Version productVersion, 
             int featureSetMask)
         {
-            // The path is built before the name is made unique, so the wrapper always uses the
-            // original requested name while only repositoryDetails.Name is changed.
-            string fullFilePathAndName = Path.Combine(repositoryDetails.Location, repositoryDetails.Name + ".myox");
-
+            // The path is built after the name is made unique, so the wrapper uses the
+            // same name as repositoryDetails.Name.
             if (!overwriteExistingDb)
             {
-                repositoryDetails.Name = GetUniqueDbName(repositoryDetails.Name);
+                repositoryDetails.Name = GetUniqueDbName(repositoryDetails.Location, repositoryDetails.Name);
             }
+            string fullFilePathAndName = Path.Combine(repositoryDetails.Location, repositoryDetails.Name + ".myox");
+
             _sqlCeWrapper = new SqlCeFileWrapper(fullFilePathAndName);
             _productVersion = productVersion;
             _featureSetMask = featureSetMask;
         }
 
         public DbCeManager(IRepositoryDetails repositoryDetails)
-            : this(repositoryDetails, false, new Version(0, 0), 0)
+            : this(repositoryDetails, true, new Version(0, 0), 0)
         {
             // Empty .. Callers should ensure that Product version and Feature set mask have a valid value.
         }
@@ -143,14 +143,14 @@ namespace VALNEVIK.Huxley.UpgradeUtility
             return validDbName;
         }
 
-        private static string GetUniqueDbName(string requestedDbName)
+        private static string GetUniqueDbName(string location, string requestedDbName)
         {
             string validDbName = GetValidDbName(requestedDbName);
 
             int dbTryNumber = 0;
-            // DatabaseExists checks a bare name relative to the current directory, not the
-            // repository location.
-            if (DatabaseExists(validDbName))
+            // DatabaseExists checks each name in the repository location with the company file
+            // extension.
+            if (DatabaseExists(Path.Combine(location, validDbName + ".myox")))
             {
                 for (; dbTryNumber < MaxDBNameTries; ++dbTryNumber)
                 {
@@ -158,7 +158,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility
                     // "Company_99" the suffix becomes "Company_100".
                     var dbCandidateName = string.Format("{0}_{1}", validDbName, (dbTryNumber + 1).ToString("00"));
 
-                    if (!DatabaseExists(dbCandidateName))
+                    if (!DatabaseExists(Path.Combine(location, dbCandidateName + ".myox")))
                     {
                         validDbName = dbCandidateName;
                         break;
