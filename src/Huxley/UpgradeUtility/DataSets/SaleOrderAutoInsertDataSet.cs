@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 
 namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
 {
@@ -7,7 +8,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
         public class SaleOrderDataTable : TypedTable<SaleOrderRow>
         {
             public SaleOrderDataTable()
-                : base("SaleOrder", "RecordID", SaleAndPurchaseColumns.Event)
+                : base("SaleOrder", "RecordID", SaleAndPurchaseColumns.Event.Concat(new object[] { "AccountId", typeof(int) }).ToArray())
             {
                 Identity("RecordID");
             }
@@ -20,6 +21,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.DataSets
             internal SaleOrderRow(DataRowBuilder builder) : base(builder)
             {
             }
+
+            public int AccountId { get => Get<int>(nameof(AccountId)); set => Set(nameof(AccountId), value); }
         }
     }
 }

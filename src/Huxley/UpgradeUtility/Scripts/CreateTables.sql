@@ -163,7 +163,8 @@ CREATE TABLE [SaleOrder] (
     [CurrencyExchangeRate] numeric(19,8),
     [ActivitySlipTransactionId] int,
     [AllocatedAmount] numeric(19,4),
-    [AllocatedAmountForeign] numeric(19,4)
+    [AllocatedAmountForeign] numeric(19,4),
+    [AccountId] int
 )
 GO
 CREATE TABLE [SaleQuote] (

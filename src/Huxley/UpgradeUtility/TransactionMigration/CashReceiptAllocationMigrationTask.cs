@@ -351,9 +351,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     {
                         parentBusinessEventRecordIdKey = sourceSaleEventId;
                         updateCashReceipt = this.GetBusinessEventRowById(sourceSaleEventId.Value);
-                        updateCashReceipt = this.UpdateCashReceiptAllocation(updateCashReceipt);
                         if (updateCashReceipt != null)
                         {
+                            updateCashReceipt = this.UpdateCashReceiptAllocation(updateCashReceipt);
                             // Existing allocated amounts are the starting point, and each child
                             // line adds to them, so the final total is the prior allocation plus
                             // the amounts of this set.
@@ -602,7 +602,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 saleOrderRow.SalesPersonId = eventRow.SalesPersonId;
             }
 
-            eventRow.AccountId = eventRow.AccountId;
+            saleOrderRow.AccountId = eventRow.AccountId;
             if (!eventRow.IsCachedAmountNull())
             {
                 saleOrderRow.CachedAmount = eventRow.CachedAmount;
