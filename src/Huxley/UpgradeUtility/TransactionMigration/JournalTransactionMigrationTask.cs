@@ -427,8 +427,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     // job.
                     if (jobList != null && transactionLine.EntryWindow == 113)
                     {
-                        isDeductable = IsDeductableAmountPayrollCategory(transactionLine.PayrollCategoryRecordId);
-                        var isDeduction = IsDeductionPayrollCategory(transactionLine.PayrollCategoryRecordId);
+                        isDeductable = !transactionLine.IsPayrollCategoryRecordIdNull()
+                                       && IsDeductableAmountPayrollCategory(transactionLine.PayrollCategoryRecordId);
+                        var isDeduction = !transactionLine.IsPayrollCategoryRecordIdNull()
+                                          && IsDeductionPayrollCategory(transactionLine.PayrollCategoryRecordId);
                         // The running remainder starts as the signed line amount. Example: not
                         // deductible, debit 100, jobs 60 and 30 leave 10, which becomes an extra
                         // line with no job.
