@@ -333,10 +333,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                             if (cashEventId.HasValue)
                             {
                                 allocatedEventRow = GetBusinessEventRowById(cashEventId.Value);
-                                allocatedEventRow = UpdateSaleAllocation(allocatedEventRow, false);
-                                totalAmount = !allocatedEventRow.IsAllocatedAmountNull() ? allocatedEventRow.AllocatedAmount : totalAmount;
-                                totalForeignAmount = !allocatedEventRow.IsAllocatedAmountForeignNull() ?
-                                                      allocatedEventRow.AllocatedAmountForeign : totalForeignAmount;
+                                if (allocatedEventRow != null)
+                                {
+                                    allocatedEventRow = UpdateSaleAllocation(allocatedEventRow, false);
+                                    totalAmount = !allocatedEventRow.IsAllocatedAmountNull() ? allocatedEventRow.AllocatedAmount : totalAmount;
+                                    totalForeignAmount = !allocatedEventRow.IsAllocatedAmountForeignNull() ?
+                                                          allocatedEventRow.AllocatedAmountForeign : totalForeignAmount;
+                                }
                             }
                         }
                     }
@@ -437,7 +440,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                                                 orderAllocatedAmount = decimal.Round(amountForeign / (orderEventRow.IsCurrencyExchangeRateNull() ? 1m : (decimal)orderEventRow.CurrencyExchangeRate), 2, MidpointRounding.AwayFromZero);
                                             }
 
-                                            var saleOrderAllocatedAmount = !orderEventRow.IsAllocatedAmountForeignNull() ? 
+                                            var saleOrderAllocatedAmount = !orderEventRow.IsAllocatedAmountNull() ? 
                                                 orderEventRow.AllocatedAmount + orderAllocatedAmount : orderAllocatedAmount;
 
                                             // Closing rule for a sale order, the same as for
