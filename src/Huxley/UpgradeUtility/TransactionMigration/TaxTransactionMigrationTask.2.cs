@@ -569,9 +569,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                                     {
                                         if (taxRate != new decimal(0, 0, 0, true, 1))
                                         {
-                                            // Journal signs are keyed on the consolidated code's
-                                            // type, not the component's.
-                                            switch (taxCodeRow.TaxCodeType)
+                                            // Journal signs are keyed on the component code's
+                                            // type.
+                                            switch (taxCodeInfo.TaxCodeType)
                                             {
                                                 case 1:
                                                     taxAmount = lineInclusiveAmount < new decimal(0, 0, 0, true, 1)
@@ -751,7 +751,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                             else if (64 == UpgradeVersionLegacyToV1Helper.DataComplianceRegion)
                             {
                                 // Region 64 always derives the basis from the line amount.
-                                // Journals are switched on the consolidated code type, as at 481.
+                                // Journals are switched on the component code type.
                                 taxBasis = lineAmount;
 
                                 // Calculation Basis Premier Legacy Upgrade
@@ -791,7 +791,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                                     }
                                     else
                                     {
-                                        switch (taxCodeRow.TaxCodeType)
+                                        switch (taxCodeInfo.TaxCodeType)
                                         {
                                             case 1:
                                                 taxBasis = lineInclusiveAmount < new decimal(0, 0, 0, true, 1)
