@@ -759,10 +759,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     }
                 }
 
-                // _premierConversionDate.Value throws if no conversion date is set, so
-                // InsertAccount needs it even though InsertActivitiesAndBudgets returns early
-                // without it.
-                if (_premierConversionDate.Value <= currActivityConvDate)
+                // Without a conversion date this block is skipped, as InsertActivitiesAndBudgets
+                // also returns early without it.
+                if (_premierConversionDate.HasValue && _premierConversionDate.Value <= currActivityConvDate)
                 {
                     if (acctId == _currentYearEarningsAccount)
                     {
@@ -814,10 +813,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 bool isValidBsb = ((BitArray)dataRow[FLAGS])[8];
 
                 int? caAlphaInfo = (int?)dataRow[ALPA_FK];
-                if (caAlphaInfo != null)
+                if (caAlphaInfo != null && AlphaDataTable.FindByRecordID((int)caAlphaInfo) != null)
                 {
                     var alphaInfoRow = AlphaDataTable.FindByRecordID((int)caAlphaInfo);
-                    // FindByRecordID is not checked for null here, unlike in InsertAccount.
+                    // FindByRecordID is checked for null above, as in InsertAccount.
                     alphaInfo02 = alphaInfoRow.AlphaInfo02;
 
                     // An account number of at most 9 characters is taken as the EFT user number; a
@@ -934,6 +933,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             {
                 //current amount
                 int currMthYear = 0;
+
+                currDateCh13Per = new decimal(0, 0, 0, false, 1);
 
                 bool activityBeforeConversion = convActivity != 0;
 
