@@ -148,8 +148,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 		{
 			EventDetails.CurrentStepItemNumber = 0;
 			// The category-to-line-type map only exists when payroll info is migrated.
-			// GetPRListData indexes it without a null check, so any card with payroll list entries
-			// needs it.
+			// GetPRListData returns no category list entries when it is absent.
 			_prCatIdLineType = UpgradeVersionLegacyToV1Helper.PayrollInfo ? QueryPRCatTable() : null;
 			_memoDataTableHandle.Attach(_memoTableAdapter.GetData());
 			_cardAddressRecIDcount = 0;
@@ -914,11 +913,13 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 				// Images over 200,000 bytes are skipped with a warning instead of being stored.
 				if (fileSize <= IMAGE_LIMIT)
 				{
-					var image = Image.FromFile(name);
-					var reader = new BinaryReader(new FileStream(name, FileMode.Open, FileAccess.Read));
-					ImageFormat imgFormat = image.RawFormat;
-					var imageBytes = reader.ReadBytes((int)fileSize);
-					_cardImageTableAdapter.Insert(imageBytes, imgFormat.ToString(), cardRecordId);
+					using (var image = Image.FromFile(name))
+					using (var reader = new BinaryReader(new FileStream(name, FileMode.Open, FileAccess.Read)))
+					{
+						ImageFormat imgFormat = image.RawFormat;
+						var imageBytes = reader.ReadBytes((int)fileSize);
+						_cardImageTableAdapter.Insert(imageBytes, imgFormat.ToString(), cardRecordId);
+					}
 				}
 				else
 				{
@@ -1072,7 +1073,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 			List<int> dataTemp = new List<int>();
 			List<int[]> prList = UpgradeVersionLegacyToV1Helper.PremPRLstMap;
 
-			if (prList != null && prList.Count > 0)
+			if (prList != null && prList.Count > 0 && _prCatIdLineType != null)
 			{
 				foreach (int[] pListData in prList)
 				{
