@@ -491,7 +491,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                                         var nextAmountForeign = (decimal)nextRow[AMOUNT];
                                         var nextIsCredit = (((BitArray)nextRow[CF])[8]);
                                         // Same side adds, opposite side subtracts
-                                        amountVal = amountForeign + (isCredit == nextIsCredit ? nextAmountForeign : -nextAmountForeign);
+                                        amountForeign = amountForeign + (isCredit == nextIsCredit ? nextAmountForeign : -nextAmountForeign);
+                                        amountVal = Math.Round((decimal)(amountForeign*(decimal) exchangeRate), 2, MidpointRounding.AwayFromZero);
 
                                         // Takes the following status to the current row, if any of the grouped rows are not completed
                                         status = nextStatus > status ? nextStatus : status;
@@ -737,7 +738,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                             else
                             {
                                 //Earning account transactions between purge date and the register start are kept out of the register
-                                var isPurgedRangeTransaction = transDate.Value.CompareTo(purgeDate.Value) >= 0
+                                var isPurgedRangeTransaction = purgeDate.HasValue
+                                                               && transDate.Value.CompareTo(purgeDate.Value) >= 0
                                                                && transDate.Value.CompareTo(fromDate36) < 0
                                                                && acctPtr.Value != _currentYearEarningsAccount
                                                                && acctPtr.Value != _retainedEarningsAccount;
@@ -746,7 +748,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                                 // purge date up to (not including) fromDate36, which must not be
                                 // on the current year earnings or retained earnings account. All
                                 // other lines leave the register and opening balances untouched
-                                // here. purgeDate is read with .Value on this path.
+                                // here.
                                 if (isPurgedRangeTransaction || transDate.Value.CompareTo(startDate) >= 0)
                                 {
                                     var isNewRow = true;
@@ -1357,7 +1359,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 
         /// <summary>
         /// Add or update activity amount for account register for past/future dated account,
-        /// and carry the same amount up to the parent accounts.
+        /// and carry the change in amount up to the parent accounts.
         /// Remarks: Opening balance transaction must be excluded
         /// </summary>
         /// <param name="connection">sql connection</param>
@@ -1369,6 +1371,12 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         /// <param name="is13Period">flag to determine if 13th period</param>
         private void UpdateAccountRegisterForPastFutureTransaction(SqlCeConnection connection, int acctId, int year, int month, decimal amount, bool isNewRow, bool is13Period)
         {
+            decimal delta = amount;
+            if (!isNewRow)
+            {
+                var oldAmt = is13Period ? Get13AmountAccountRegister(connection, acctId, year, month) : GetAmountFromAccountRegister(connection, acctId, year, month);
+                delta = amount - oldAmt.GetValueOrDefault();
+            }
             // A new row with a zero amount is not inserted, but parents are still visited.
             if (amount != (decimal)0.0 || !isNewRow)
             {
@@ -1390,8 +1398,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             {
                 // Each parent decides whether to insert or update on its own, using its own row
                 // for that month.
+                var parentAmt = is13Period ? Get13AmountAccountRegister(connection, parentAccountPtr, year, month) : GetAmountFromAccountRegister(connection, parentAccountPtr, year, month);
                 isNewRow = (!GetAmountFromAccountRegister(connection, parentAccountPtr, year, month).HasValue);
-                UpdateAccountRegisterForPastFutureTransaction(connection, parentAccountPtr, year, month, amount, isNewRow, is13Period);
+                UpdateAccountRegisterForPastFutureTransaction(connection, parentAccountPtr, year, month, parentAmt.GetValueOrDefault() + delta, isNewRow, is13Period);
             }
         }
 		#endregion
