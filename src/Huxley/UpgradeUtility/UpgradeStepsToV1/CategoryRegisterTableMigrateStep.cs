@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Upgrader;
@@ -436,10 +437,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 equity != 0 || equity13 != 0 || income != 0 || income13 != 0 ||
                 cost != 0 || cost13 != 0 || expense != 0 || expense13 != 0)
             {
-                // Decimals are formatted with the current culture; the SQL only parses if that
-                // culture uses '.' as the decimal separator.
+                // Decimals are formatted with the invariant culture so the SQL always uses '.'
+                // as the decimal separator.
                 string insertCategoryRegisterRecord =
-                    string.Format(
+                    string.Format(CultureInfo.InvariantCulture,
                         "INSERT INTO [CategoryRegister] ([UID], [CategoryId], [AccountId], [Year], [Month], [Asset], [Asset13Period], [Liability], [Liability13Period], [Equity], [Equity13Period], [Income], [Income13Period], [Cost], [Cost13Period], [Expense], [Expense13Period], [LastModified]) \r\n" +
                         "                                VALUES (NEWID(), {0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}, {14}, {15}, GETDATE());",
                         categoryId, accountId, year, month, asset, asset13, liability, liability13, equity, equity13,
