@@ -389,10 +389,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             {
                 double? reorderQty = (double?)(decimal)dataRow[REORDER_LEVEL];
                 double? unitQuantity = (double?)(decimal)dataRow[BUY_QUANTITY];
-                // The sell location field fills the buy location parameter and the receive
+                // The receive location field fills the buy location parameter and the sell
                 // location fills the sell parameter, in that order.
-                int? defaultBuyLocationRecordId = (int?)dataRow[DEF_SELL_LOCATION];
-                int? defaultSellLocationRecordId = (int?)dataRow[DEF_RECV_LOCATION];
+                int? defaultBuyLocationRecordId = (int?)dataRow[DEF_RECV_LOCATION];
+                int? defaultSellLocationRecordId = (int?)dataRow[DEF_SELL_LOCATION];
                 decimal currentQuantityOnHand = (decimal)dataRow["currentBalance"];
                 decimal quantityOnHand = (decimal)dataRow["onHand"];
                 decimal averageUnitCost = (decimal)dataRow["costPrice"];
