@@ -1270,7 +1270,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 bel.AmountForeign = DataConversionUtility.GetBooleanFromBitFields(cashtransactionline.Cf, 8/*sCASH_IS_CREDIT*/) ? -cashtransactionline.AmountForeign : cashtransactionline.AmountForeign;
                 bel.UnitAmount = (bel.UnitCount == 0) ? 0 : (bel.Amount / bel.UnitCount);
                 bel.UnitAmountForeign = (bel.UnitCount == 0) ? 0 : (bel.AmountForeign / bel.UnitCount);
-                bel.LocationId = cashtransactionline.LocationRecordId;
+                bel.LocationId = cashtransactionline.IsLocationRecordIdNull() ? _defLocationId : cashtransactionline.LocationRecordId;
                 bel.ItemId = cashtransactionline.ItemRecordId;
                 bel.Description = cashtransactionline.IsLineMemoRecordIdNull()
                     ? string.Empty
@@ -1326,7 +1326,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 bel.AmountForeign = DataConversionUtility.GetBooleanFromBitFields(cashtransactionline.Cf, 8/*sCASH_IS_CREDIT*/) ? -cashtransactionline.AmountForeign : cashtransactionline.AmountForeign;
                 bel.UnitAmount = (bel.UnitCount == 0) ? 0 : (bel.Amount / bel.UnitCount);
                 bel.UnitAmountForeign = (bel.UnitCount == 0) ? 0 : (bel.AmountForeign / bel.UnitCount); ;
-                bel.LocationId = cashtransactionline.LocationRecordId;
+                bel.LocationId = cashtransactionline.IsLocationRecordIdNull() ? _defLocationId : cashtransactionline.LocationRecordId;
                 bel.ItemId = cashtransactionline.ItemRecordId;
                 bel.AccountId = cashtransactionline.AccountRecordId;
                 bel.Description = cashtransactionline.IsLineMemoRecordIdNull()
