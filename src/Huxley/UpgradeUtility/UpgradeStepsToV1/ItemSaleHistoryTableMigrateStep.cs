@@ -208,10 +208,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 {
                     if (!isActivity)
                     {
-                        // Thirteen slots are read here, 0 to 12 inclusive. With the period
-                        // formula, slot 12 maps to the same period and year as slot 0. For
+                        // Twelve slots are read here, 0 to 11 inclusive. With the period
+                        // formula, a slot 12 would map to the same period and year as slot 0. For
                         // example, with fiscalMonth 6, both give period 7.
-                        for (var i = 0; i <= 12; ++i)
+                        for (var i = 0; i < 12; ++i)
                         {
                             var units = (double)(decimal)prmDataRow[UNITS_SOLD + "(" + i + ")"];
                             var dollars = (decimal)prmDataRow[DOLLARS_SOLD + "(" + i + ")"];
