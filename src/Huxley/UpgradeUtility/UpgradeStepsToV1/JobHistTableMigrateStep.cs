@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using VALNEVIK.Huxley.API.Upgrader;
 using VALNEVIK.Huxley.MigrationTool.PrmReader;
 using VALNEVIK.Huxley.UpgradeUtility.DataSets;
@@ -129,11 +130,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     }
 
                     //handle job summarization - update parent balances
-                    if (jobIdParentList.Count > 0)
+                    if (jobIdParentList.Count > 0 && CanMigrateJob(accountType))
                     {
                         // Zero balances are not rolled up, which avoids creating empty parent
-                        // rows. Parent rows are written for every account type, even types the
-                        // child itself skips.
+                        // rows. Parent rows are written only for account types the child itself
+                        // receives.
                         if (openBalance != 0.0m || currentBalance != 0.0m)
                         {
                             var tmpJobId = jobId;
@@ -408,10 +409,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 openBalance += (decimal)dataSet.Tables[0].Rows[0][0];
                 currentBalance += (decimal)dataSet.Tables[0].Rows[0][1];
             }
-            // Decimals are placed into the SQL as text through the current culture's formatting.
+            // Decimals are placed into the SQL as text through the invariant culture's formatting.
             var sqlUpdate = $"UPDATE JobBalance SET " +
-                            $"{"OpeningBalance"}={openBalance}, " +
-                            $"{"CurrentBalance"}={currentBalance} " +
+                            $"{"OpeningBalance"}={openBalance.ToString(CultureInfo.InvariantCulture)}, " +
+                            $"{"CurrentBalance"}={currentBalance.ToString(CultureInfo.InvariantCulture)} " +
                             $"WHERE RecordID={jobId}";
             HuxleySQLAccess.ExecuteScalar(DestDbCeConnection, sqlUpdate);
         }
@@ -419,7 +420,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         private int InsertNewJobBalanceRow(int jobId, int accId, decimal openBalance, decimal currentBalance)
         {
             var sqlInsert = $"INSERT into JobBalance (JobId, AccountId, OpeningBalance, CurrentBalance) " +
-                            $"VALUES ({jobId}, {accId}, {openBalance}, {currentBalance})";
+                            $"VALUES ({jobId}, {accId}, {openBalance.ToString(CultureInfo.InvariantCulture)}, {currentBalance.ToString(CultureInfo.InvariantCulture)})";
             HuxleySQLAccess.ExecuteScalar(DestDbCeConnection, sqlInsert);
             // Returns the identity of the row just inserted, so this call must follow the insert
             // on the same connection.
@@ -447,12 +448,12 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 expense13 += (decimal)dataSet.Tables[0].Rows[0][5];
             }
             var sqlUpdate = $"UPDATE JobRegister SET " +
-                            $"{"Income"}={income}, " +
-                            $"{"Cost"}={cost}, " +
-                            $"{"Expense"}={expense}, " +
-                            $"{"Income13Period"}={income13}, " +
-                            $"{"Cost13Period"}={cost13}, " +
-                            $"{"Expense13Period"}={expense13} " +
+                            $"{"Income"}={income.ToString(CultureInfo.InvariantCulture)}, " +
+                            $"{"Cost"}={cost.ToString(CultureInfo.InvariantCulture)}, " +
+                            $"{"Expense"}={expense.ToString(CultureInfo.InvariantCulture)}, " +
+                            $"{"Income13Period"}={income13.ToString(CultureInfo.InvariantCulture)}, " +
+                            $"{"Cost13Period"}={cost13.ToString(CultureInfo.InvariantCulture)}, " +
+                            $"{"Expense13Period"}={expense13.ToString(CultureInfo.InvariantCulture)} " +
                             $"WHERE RecordID={jobId}";
             HuxleySQLAccess.ExecuteScalar(DestDbCeConnection, sqlUpdate);
         }
@@ -463,7 +464,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         {
             var sqlInsert = $"INSERT into JobRegister " +
                             $"(JobId, AccountId, Year, Month, Income, Cost, Expense, Income13Period, Cost13Period, Expense13Period) " +
-                            $"VALUES ({jobId}, {accId}, {year}, {month}, {income}, {cost}, {expense}, {income13}, {cost13}, {expense13})";
+                            $"VALUES ({jobId}, {accId}, {year}, {month}, {income.ToString(CultureInfo.InvariantCulture)}, {cost.ToString(CultureInfo.InvariantCulture)}, {expense.ToString(CultureInfo.InvariantCulture)}, {income13.ToString(CultureInfo.InvariantCulture)}, {cost13.ToString(CultureInfo.InvariantCulture)}, {expense13.ToString(CultureInfo.InvariantCulture)})";
             HuxleySQLAccess.ExecuteScalar(DestDbCeConnection, sqlInsert);
             return MigrateStepHelpers.SelectIdentity(DestDbCeConnection);
         }
