@@ -163,7 +163,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                             }
                         }
 
-                        if ((int)PayrollCategoryType.EntitlementsAccrual == payrollCategoryType)
+                        if ((int)PayrollCategoryType.EntitlementsAccrual == payrollCategoryType && histType == 1)
                         {
                             // Only the current year's carry-over is stored for an entitlement
                             // accrual.
