@@ -143,8 +143,8 @@ internal class PRListTableMigrateStep : MigrateStep
 						street1, street2, city,
 						state, postcode, country);
 					var electronicReportingSpecificationDataTemplateId =
-						InsertElectronicReportingSpecificationDataTemplate(contactDetailsId,
-						                                                   companyDetailsId);
+						InsertElectronicReportingSpecificationDataTemplate(companyDetailsId,
+						                                                   contactDetailsId);
 
 					AddErsVersions(prCurrentYear, electronicReportingSpecificationDataTemplateId);
 					isErsVersionAdded = true;
@@ -258,7 +258,7 @@ internal class PRListTableMigrateStep : MigrateStep
 			"Empty", string.Empty, "Empty", "VIC", "3000", string.Empty);
 
 		var electronicReportingSpecificationDataTemplateId =
-			InsertElectronicReportingSpecificationDataTemplate(contactDetailsId, companyDetailsId);
+			InsertElectronicReportingSpecificationDataTemplate(companyDetailsId, contactDetailsId);
 
 		AddErsVersions(prCurrentYear, electronicReportingSpecificationDataTemplateId);
 		InsertAllReportablePaymentSummaryFields(prCurrentYear, electronicReportingSpecificationDataTemplateId);
