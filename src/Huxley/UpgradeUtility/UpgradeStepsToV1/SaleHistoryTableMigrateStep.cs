@@ -102,7 +102,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
          INNER JOIN
             (SELECT TOP(1) DATEADD(mm,13,CONVERT(DATETIME, CAST(CurrentFiscalYear AS NVARCHAR(4))+'/'+CAST(LastFiscalMonth AS NVARCHAR(2))+'/01', 111))[StartDate] FROM AccountingProperties) Start ON Date >= StartDate AND OrderStatus = 0
          )
-      Union
+      UNION ALL
          (
             SELECT SaleCardRecordId[CardId],OriginalAmount+TotalFreight[EventAmount],DATEPART(YYYY,Date)[Year],DATEPART(MM,Date)[Month]
             from SaleAndPurchase
@@ -265,7 +265,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                             if (cardId.HasValue)
                             {
                                 var employeeRow = GetEmployeePayrollDetailsRowByEmployeeId(cardId.Value);
-                                if (employeeRow == null)
+                                if (employeeRow == null || employeeRow.Tables[0].Rows.Count == 0)
                                 {
                                     UpgradeLogging.WarningList.Add("SHIST_GCADJUST could not find employee payroll details for cardId " + cardId.Value);
                                     continue;
