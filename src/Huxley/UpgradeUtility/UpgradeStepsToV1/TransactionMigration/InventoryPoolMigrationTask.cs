@@ -151,7 +151,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1.TransactionMigration
             // given unit price.
             if (remainingQty > 0)
             {
-                CreateNegInventoryPool(itemId, locationId, remainingQty, unitPrice);
+                var negativePool = CreateNegInventoryPool(itemId, locationId, remainingQty, unitPrice);
+                _inventoryPoolTableHandle.Target.Rows.Add(negativePool);
+                usedInventoryPool.Add(negativePool);
             }
 
             return usedInventoryPool;
