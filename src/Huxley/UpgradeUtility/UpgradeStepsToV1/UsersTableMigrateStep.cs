@@ -128,8 +128,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     UpgradeLogging.WarningList.Add("UserID: " + userId + " - userSince date is out of range. Set to 1Jan1753.");
                 }
 
-                // Any non-zero userType counts as administrator. Such a user is stored as not
-                // active, because isActiveUser is the inverse of this flag.
+                // Any non-zero userType counts as administrator. Whether a user is stored as
+                // active comes from the prm isInactive flag.
                 bool isAdministrator = (short)dataRow[UserType] != 0;
                 if (isAdministrator)
                 {
@@ -139,7 +139,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     ProcessAdministrator(dataRow, userId.Value);
                 }
 
-                bool isActiveUser = !isAdministrator;
+                bool isActiveUser = (short)dataRow[IsInactive] == 0;
 
                 // lastAccess field might have dates that cant be written to database. The standard practice
                 // in the upgrader if this occurs is to correct the date and write a warning to the logfile.
