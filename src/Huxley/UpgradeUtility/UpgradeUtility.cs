@@ -332,6 +332,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 					xdotransFolder = Path.GetDirectoryName(fullPath);
 					arguments = $"{fullPath} /logdir[{xdotransFolder}]";
 					verifyLog = Path.Combine(xdotransFolder, "VerifyData.log");
+					if (File.Exists(verifyLog))
+					{
+						File.Delete(verifyLog);
+					}
 
 					processstartinfo = new ProcessStartInfo
 					{
@@ -480,6 +484,11 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 								DeletePremierTempDataFile(UpgraderLog);
 							}
 
+							if (parallelExecutionModeEnabled)
+							{
+								assistedDataPath = Path.Combine(Path.GetDirectoryName(fullPath), Path.GetFileName(assistedDataPath));
+							}
+
 							sourceData = $"{assistedDataPath}";
 
 							var sourceFolder = Path.GetDirectoryName(fullPath);
@@ -523,6 +532,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 								xdotransFolder = Path.GetDirectoryName(fullPath);
 								arguments = $"{fullPath} /output {assistedDataPath} /logdir[{xdotransFolder}]";
 								UpgraderLog = Path.Combine(xdotransFolder, "UpgraderData.log");
+								if (File.Exists(UpgraderLog))
+								{
+									File.Delete(UpgraderLog);
+								}
 
 								processstartinfo = new ProcessStartInfo
 								{
