@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Data.SqlServerCe;
 using System.Linq;
 using VALNEVIK.Huxley.API;
@@ -1045,7 +1046,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             var colName = isAdjusted ? "Adjustment13Period" : "Activity13Period";
             // This overwrites the column with the given value; callers pass the new total, not a
             // change.
-            string updateRecordRegister = string.Format("UPDATE AccountRegister SET {0}={1} WHERE AccountId={2} AND Year={3} AND Month={4}", colName, amount, acctId, year, month);
+            string updateRecordRegister = string.Format(CultureInfo.InvariantCulture, "UPDATE AccountRegister SET {0}={1} WHERE AccountId={2} AND Year={3} AND Month={4}", colName, amount, acctId, year, month);
 			ExecuteNonQuery(connection, updateRecordRegister);
 		}
 
@@ -1387,8 +1388,8 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 decimal adjAmt = is13Period ? amount : (decimal)-0.0;
 
                 string updCmd = isNewRow ?
-                    String.Format("INSERT into AccountRegister (AccountId, Year, Month, Activity, Adjustment, Activity13Period, Adjustment13Period) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6})", acctId, year, month, actAmt, (double)-0.0, adjAmt, (double)-0.0) :
-                    String.Format("UPDATE AccountRegister SET {0}={1} WHERE AccountId={2} AND Year={3} AND Month={4}", updateAmtCol, amount, acctId, year, month);
+                    String.Format(CultureInfo.InvariantCulture, "INSERT into AccountRegister (AccountId, Year, Month, Activity, Adjustment, Activity13Period, Adjustment13Period) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6})", acctId, year, month, actAmt, (double)-0.0, adjAmt, (double)-0.0) :
+                    String.Format(CultureInfo.InvariantCulture, "UPDATE AccountRegister SET {0}={1} WHERE AccountId={2} AND Year={3} AND Month={4}", updateAmtCol, amount, acctId, year, month);
 
                 ExecuteNonQuery(connection, updCmd);
             }

@@ -6,6 +6,7 @@ using VALNEVIK.Huxley.UpgradeUtility.DataSets.AlphaFileDataSetTableAdapters;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Data.SqlServerCe;
 using System.Linq;
 using VALNEVIK.Huxley.API.Upgrader;
@@ -794,7 +795,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         {
             // Single quotes in the description are doubled so the text fits inside the SQL string
             // literal. LineNumber is always 0.
-            var queryString = string.Format("INSERT into ReportableEmployeePaymentSummaryField (Type, GeneratedAmount, Amount, Description, ReportablePaymentSummaryFieldId, EmployeePaymentSummaryId, LineNumber) VALUES ({0}, {1}, {2}, '{3}', {4}, {5}, {6})", iType, genA, amt, desc.Replace("'", "''"), repPsfId, empPaySumId, 0);
+            var queryString = string.Format(CultureInfo.InvariantCulture, "INSERT into ReportableEmployeePaymentSummaryField (Type, GeneratedAmount, Amount, Description, ReportablePaymentSummaryFieldId, EmployeePaymentSummaryId, LineNumber) VALUES ({0}, {1}, {2}, '{3}', {4}, {5}, {6})", iType, genA, amt, desc.Replace("'", "''"), repPsfId, empPaySumId, 0);
             HuxleySQLAccess.ExecuteScalar(DestDbCeConnection, queryString);
         }
     }
