@@ -355,7 +355,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                                 {
                                     var cashEventRow =
                                         GetBusinessEventRowById(cashBusinessEventId.Value);
-                                    businessEventUpdatingRows.Add(UpdatePurchaseAllocation(cashEventRow, bussinessId.Value));
+                                    if (cashEventRow != null)
+                                    {
+                                        businessEventUpdatingRows.Add(UpdatePurchaseAllocation(cashEventRow, bussinessId.Value));
+                                    }
                                 }
                             }
                             else

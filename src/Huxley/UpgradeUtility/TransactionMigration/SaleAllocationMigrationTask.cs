@@ -294,7 +294,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                                         // The cash event is linked to the invoice's event and
                                         // marked as an invoice allocation. It is queued now and
                                         // saved with the other rows at the end.
-                                        businessEventUpdateStack.Add(UpdateSaleAllocation(cashEventRow, invoiceEventId.Value));
+                                        if (cashEventRow != null)
+                                        {
+                                            businessEventUpdateStack.Add(UpdateSaleAllocation(cashEventRow, invoiceEventId.Value));
+                                        }
                                     }
                                 }
                                 else
