@@ -44,6 +44,17 @@ namespace UpgradeUtility.Tests
         }
 
         [Fact]
+        public void CreateDatabase_TakesTheNextFreeNameUnlessToldToOverwrite()
+        {
+            var details = new RepositoryDetails { Location = _folder, Name = "Company" };
+            new DbCeManager(details, false, new Version(2, 0), 3).CreateDatabase();
+            Assert.Equal("Company_01", details.Name);
+            // The later steps work on the database under the name that the creation step chose.
+            new DbCeManager(details).DropTempTables();
+            Assert.Equal("Company_01", details.Name);
+        }
+
+        [Fact]
         public void UpdateIdentityColumns_ReseedsAfterExplicitIdsAndRefusesNegativeIds()
         {
             Execute("CREATE TABLE [Sample] ([RecordID] int IDENTITY(1,1) NOT NULL PRIMARY KEY, [Name] nvarchar(20))");

@@ -90,6 +90,7 @@ namespace UpgradeUtility.Tests
             Assert.Equal("1-1110", _migrated.Scalar("SELECT AccountNumber FROM Account WHERE RecordID = 11"));
             Assert.Equal(10.0, _migrated.Scalar("SELECT Rate FROM TaxCode WHERE Code = 'GST'"));
             Assert.Equal(2, _migrated.Scalar("SELECT COUNT(*) FROM [User]"));
+            Assert.Equal(true, _migrated.Scalar("SELECT IsActive FROM [User] WHERE IsAdministrator = 1"));
             Assert.Equal(26, _migrated.Scalar("SELECT COUNT(*) FROM Tag"));
         }
 
@@ -136,12 +137,15 @@ namespace UpgradeUtility.Tests
             Assert.Equal(1, _migrated.Scalar("SELECT COUNT(*) FROM BusinessEventLine WHERE ParentBusinessEventId = 24"));
             // The journal of the next fiscal year moves the current year earnings account.
             Assert.Equal(-50m, _migrated.Scalar("SELECT Activity FROM AccountRegister WHERE AccountId = 32 AND Year = 2016 AND Month = 7"));
+            // A header account's opening month holds the opening balances of all its accounts.
+            Assert.Equal(-990m, _migrated.Scalar("SELECT Adjustment FROM AccountRegister WHERE AccountId = 2 AND Year = 2015 AND Month = 6"));
         }
 
         [Fact]
         public void Inventory_IsMigrated()
         {
             Assert.Equal("Widget", _migrated.Scalar("SELECT Name FROM Item WHERE ItemNumber = 'W-100'"));
+            Assert.Equal(2, _migrated.Scalar("SELECT DefaultBuyLocationId FROM InventoriedItem WHERE ItemId = 2"));
             Assert.Equal(6, _migrated.Scalar("SELECT COUNT(*) FROM InventoryTransaction"));
             // The bill takes its items into stock.
             Assert.Equal(2.0, _migrated.Scalar("SELECT Quantity FROM InventoryTransaction WHERE BusinessEventId = 3"));
