@@ -1501,7 +1501,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
            
             businessEventLine.IsReimbursed = false;
             
-            //Bug 97549 - Incorrect BankAccountRecordId migrated for Electronic event line
             // Add liability detail to a list, create later after converting payment lines
             if (!transactionLine.IsDepositCashTransactionPtrNull())
             {
@@ -1786,7 +1785,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     // property further down.
                     if (isGeneralJournal && hasMultiCol)
                     {
-                        //Copy of Richmond.Bug93969 - Migration does not mark the upgraded GJ entries as "General Journal Reversal".
+                        //Migration does not mark the upgraded GJ entries as "General Journal Reversal".
                         businessEvent.IsEditable = false;
                         businessEvent.IsDeletable = false;
                         
@@ -1831,7 +1830,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                                 empPrEventLineRow = prEventLine;
 
                                 // time to match
-                                // Bug 97835 - migrate may fail if contains trans is at ElectronicSourceJournal
+                                // migrate may fail if contains trans is at ElectronicSourceJournal
                                 var nextTransLine = cashTransactionSet.ElementAtOrDefault(lineIndex + 1);
                                 if (nextTransLine != null && !nextTransLine.IsPayrollCategoryRecordIdNull() &&
                                     nextTransLine.PayrollCategoryRecordId == empPrEventLineRow.PayrollCategoryId)
@@ -1927,7 +1926,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                 lineIndex++;
             }
 
-            //Bug 100738 - Force gain and loss to 1 line
+            //Force gain and loss to 1 line
             if (isMulticurrencyBillOrSalePayment && gainAndLossAmount != 0 && businessEvent != null && businessEvent.Type.In(
                 (int) HuxleyEventType.PaymentMade,
                 (int) HuxleyEventType.PaymentReceived,
@@ -2003,7 +2002,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     UpgradeVersionLegacyToV1Helper.DepositedEventIds.Add((int)businessEventId);
                 }
 
-                //Set event as read-only for migrated payment entry window with not all components migrated - Bug 89094
+                //Set event as read-only for migrated payment entry window with not all components migrated
                 if (HasEventProperty(businessEvent))
                 {
                     // When not every component of an MC payment was migrated, the event is
@@ -2262,7 +2261,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             if (businessEventId != null)
             {
                 //Set event as read-only whenever migrated from purged journal/invoice to avoid having pairs of events
-                //which looks identical - Bug 89423
+                //which looks identical
                 if (HasEventProperty(businessEvent))
                 {
                     MigrateEventProperty(businessEventId.Value, firstCashLine);        
@@ -2533,7 +2532,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
         //Used to determine if deposited or electronically cleared
         private static bool IsDepositTransaction(CashTransactionDataSet.CashTransactionRow transactionLine)
         {   
-            // Bug 91192 - Use Deposit status for Visa spend entries            
+            // Use Deposit status for Visa spend entries            
             var eType = (PremierWindowOwner) transactionLine.EntryWindow;
             // Bank entry and Visa lines never count as deposit lines, so their deposit status is
             // ignored here.
@@ -2744,7 +2743,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                             // migrated in this run.
                             payDetail.EmployeePaymentEventId = _employeePaymentLineIdEventIdMap[listItem.Key];
                             payDetail.ParentBusinessEventLineId = empPrEventLineId;
-                            //Bug 93920, substitute this line amount for the corresponding laibility line amount
+                            //substitute this line amount for the corresponding laibility line amount
                             payDetail.Amount = listItem.Value;
                             payLiabilityDets.Add(payDetail);
                         }
@@ -3138,7 +3137,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             {
                 foreach (var taxRow in taxRows)
                 {
-                    // Bug 90444 - if tta.amount = +ve and tif.flag = true ...Positive or Negated
+                    // if tta.amount = +ve and tif.flag = true ...Positive or Negated
                     var componentTaxCodeId = taxRow.TaxCodeId;
                     var taxInformationRow =
                         taxInformationRows.FirstOrDefault(c => c.TaxCodeRecordId == componentTaxCodeId);
@@ -3180,7 +3179,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 
             var taxBasisAmount = eventAmount;
             decimal taxBasisAmountFor = default;
-            //Fix Bug 90120 - Exclusive amount on line should incl all other tax components
+            //Exclusive amount on line should incl all other tax components
             if ((int)TaxCodeType.Exclusive == taxCodeRow.TaxCodeType && isInclusive)
             {
                 // Amount may be inclusive of other taxes, so get total tax to find exclusive amount.
@@ -3209,7 +3208,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
             //Get comp id
             foreach (var taxRow in taxRows)
             {
-                // Bug 90444 - if tta.amount = +ve and tif.flag = true ...Positive or Negated
+                // if tta.amount = +ve and tif.flag = true ...Positive or Negated
                 var componentTaxCodeId = taxRow.TaxCodeId;
                 var taxInformationRow = taxInformationRows.FirstOrDefault(c => c.TaxCodeRecordId == componentTaxCodeId);
                 var multiPositiveNegatedTax = (taxInformationRow != null && DataConversionUtility.GetBooleanFromBitFields(taxInformationRow.Tif,

@@ -99,8 +99,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 var gstFreePurchases = (Double)(decimal)srcRow[GST_FREE_PURCHASES];
 
                 var gstInstallmentAmt = (decimal)srcRow[GST_INSTAL_AMT];
-                //DE2395 precision/scale out of range
-                //AR756
+                //precision/scale out of range
                 if (!UpgradeLogging.ValidateDecimalRange(mapDecimalColumnKeyName["GSTInstalmentAmount"], gstInstallmentAmt))
                 {
                     gstInstallmentAmt = 0;
@@ -108,8 +107,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 }
 
                 var paygInstallmentAmt = (decimal)srcRow[PAYG_INSTAL_AMT];
-                //DE2395
-                //AR756
                 if (!UpgradeLogging.ValidateDecimalRange(mapDecimalColumnKeyName["PAYGInstalmentAmount"], paygInstallmentAmt))
                 {
                     paygInstallmentAmt = 0;
@@ -119,8 +116,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 var paygInstallmentRate = (Double)(decimal)srcRow[PAYG_INSTAL_RATE];
 
                 var fbtInstalmentAmount = (decimal)srcRow[FBT_INSTAL_AMT];
-                //DE2395
-                //AR756
                 if (!UpgradeLogging.ValidateDecimalRange(mapDecimalColumnKeyName["FBTInstalmentAmount"], fbtInstalmentAmount))
                 {
                     fbtInstalmentAmount = 0;

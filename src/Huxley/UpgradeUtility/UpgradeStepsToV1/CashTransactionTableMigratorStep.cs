@@ -364,7 +364,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                             TaxCodeId = default(int?);
                         // END of G8
 
-                        // Enhancement G30
                         var journal = (short) row[SOURCE_JOURNAL];
                         var period = (short) row[THE_PERIOD];
                         var year = (short) row[THE_YEAR];
@@ -566,7 +565,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                             financialChargeDetails.Add(finChargeRecord);
                         }
 
-                        // G46, G7
                         if (lineNumber == 0 && !invoicePtr.HasValue &&
                             !cardPtr.HasValue && !cardRecordId.HasValue &&
                             (entryWindow == (int) PremierWindowOwner.ReceivePayment ||
@@ -626,7 +624,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                             numPayPeriods, bankDetail, locPtr, NegInvRecordId, NegInvLine, remitStatus,
                             leavePtr, LeaveStartDate, LeaveEndDate);
 
-                        // Enhancement A23
                         if (sourceWindow == (int) PremierWindowOwner.PayEmployee && lineNumber == 0 && payrollValuesDictionary.Count > 0)
                         {
                             // Line 0 of a pay employee set starts a new pay, so the linked
@@ -834,7 +831,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     UpgradeLogging.AddWarning("[MC] {0} Cash transactions skipped", totalTrxSkip);
                 }
             }
-		    //<-- D212-1 Reverse Charges 
             ExecuteNonQuery(DestDbCeConnection, "CREATE INDEX CashIndex1 ON CashTransaction (SetID)");
             ExecuteNonQuery(DestDbCeConnection, "CREATE INDEX CashIndex2 ON CashTransaction (EntryWindow)");
             ExecuteNonQuery(DestDbCeConnection, "CREATE INDEX CashIndex3 ON CashTransaction (LineNumber)");
@@ -1090,13 +1086,12 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             return Convert.ToDecimal(result);
         }
 
-        //<-- D212-1 Reverse Charges
         /// <summary>
-        /// // Enhancement B29 sets entryWindow to 0 for Purge applied transactions
+        /// Sets entryWindow to 0 for Purge applied transactions
         /// </summary>
         private void PatchCashTransactionForPurgeApplyOrPaymentForSalesAndPurchase()
         {
-            // Enhancement B29 sets entryWindow to 0 for Purge applied transactions
+            // Sets entryWindow to 0 for Purge applied transactions
 
             // @type of customer = 15, supplier = 16
             // @journal of customer = 1, supplier = 2
@@ -1162,7 +1157,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     }
                 }
             }
-            //D915: Gapping logs: Ensure opening balance up-to-date based on account register
+            //Ensure opening balance up-to-date based on account register
             if (UpgradeVersionLegacyToV1Helper.AccountOpenBalance.Count > 0)
             {
                 // Opening balances are written to the month before startDate. For example, a start
@@ -1198,7 +1193,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         }
 
         /// <summary>
-        /// This a work around for issue of D301 which created earning to future date
+        /// This a work around for earning created to future date
         /// After that use any previous dates transaction, the current year earning in AccountRegister was not synced.
         /// This method was to remove future date AccountRegister from current year earning account and 
         /// create account register by sum whole current year financial transaction

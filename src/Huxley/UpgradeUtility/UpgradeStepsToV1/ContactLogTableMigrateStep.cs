@@ -57,7 +57,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     {
                         if (notesPtr != null)
                         {
-                            // DE11349 contact log 'Note' is using the Alpha File information fields now use header and body
+                            // contact log 'Note' is using the Alpha File information fields now use header and body
                             // Look up the notes text in the alpha file based on notesPtr.
                             AlphaFileDataSet.AlphaFileRow alphaRow = alphaTable.FindByRecordID((Int32)notesPtr);
                             // A notes pointer with no matching alpha row leaves both notes as
@@ -68,7 +68,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                                 note2 = alphaRow.AlphaInfo02;
                             }
                         }
-                        //AR756
                         var logDate = (DateTime)srcRow[LOG_DATE];
                         // Dates outside the supported range are clamped to DateMin and logged, so
                         // one bad date does not stop the upgrade.
@@ -82,7 +81,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                         // A null next-contact date is kept as null; only a present, out-of-range
                         // date is reset.
                         var nextContact = (DateTime?)srcRow[NEXT_CONTACT];
-                        //AR812
                         if (nextContact != null && !UpgradeLogging.ValidateDateTimeLimit((DateTime)nextContact))
                         {
                             nextContact = UpgradeLogging.DateMin;
