@@ -425,7 +425,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 
                     // Only entry window 113 rows with a job allocation are split into one line per
                     // job.
-                    if (jobList != null && transactionLine.EntryWindow == 113)
+                    if (jobList != null && transactionLine.EntryWindow == (int)PremierWindowOwner.PayEmployee)
                     {
                         isDeductable = !transactionLine.IsPayrollCategoryRecordIdNull()
                                        && IsDeductableAmountPayrollCategory(transactionLine.PayrollCategoryRecordId);
@@ -457,7 +457,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     {
                         // The category is read only when one exists, so non-payroll rows stay
                         // non-deductible.
-                        if (transactionLine.EntryWindow == 113 && !transactionLine.IsPayrollCategoryRecordIdNull())
+                        if (transactionLine.EntryWindow == (int)PremierWindowOwner.PayEmployee && !transactionLine.IsPayrollCategoryRecordIdNull())
                         {
                             isDeductable = IsDeductableAmountPayrollCategory(transactionLine.PayrollCategoryRecordId);
                         }

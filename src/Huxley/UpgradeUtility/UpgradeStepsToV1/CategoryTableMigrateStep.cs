@@ -41,7 +41,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                     // then stay empty.
                     Nullable<int> alphaPtr = (Nullable<int>)prmDataRow[DESC_PTR];
                     string number = PrmDataUtility.ByteArrayToString((byte[])prmDataRow[JOB_NUMBER16]);
-                    bool isActive = Convert.ToBoolean((short)prmDataRow[IS_INACTIVE]);
+                    bool isInactive = Convert.ToBoolean((short)prmDataRow[IS_INACTIVE]);
 
                     // The source job number is a fixed 16-byte field, so its padding is trimmed
                     // before it is stored.
@@ -62,7 +62,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                         }
                     }
 
-                    _categoryTableAdapter.Insert(recordId, description, note, number, isActive);
+                    _categoryTableAdapter.Insert(recordId, description, note, number, isInactive);
 
                     // Progress is raised once per source row, so the item number equals the number
                     // of rows inserted so far.
