@@ -476,7 +476,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                         if (Premper > 1)
                         {
                             prCalculationBasisPremId.Add(prSeq, recordId);
-                            UpdateRow(DestDbCeConnection, prSeq);
+                            DeleteRow(DestDbCeConnection, prSeq);
                             calcTypemaps.Remove(prSeq);
                             prSeq = recordId;
                         }
@@ -1091,10 +1091,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         }
 
         /// <summary>
-        /// Despite the name, this deletes the category row. It is used to drop superseded tax
-        /// categories.
+        /// Deletes the category row. It is used to drop superseded tax categories.
         /// </summary>
-        private static void UpdateRow(SqlCeConnection connectin, int recordId)
+        private static void DeleteRow(SqlCeConnection connectin, int recordId)
         {
             using (SqlCeDataAdapter sqlDataAdapter = new SqlCeDataAdapter())
             using (SqlCeCommand myUpdateCommand = new SqlCeCommand())
