@@ -813,10 +813,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                 bool isValidBsb = ((BitArray)dataRow[FLAGS])[8];
 
                 int? caAlphaInfo = (int?)dataRow[ALPA_FK];
-                if (caAlphaInfo != null && AlphaDataTable.FindByRecordID((int)caAlphaInfo) != null)
+                var alphaInfoRow = caAlphaInfo != null ? AlphaDataTable.FindByRecordID((int)caAlphaInfo) : null;
+                // FindByRecordID is checked for null, as in InsertAccount.
+                if (alphaInfoRow != null)
                 {
-                    var alphaInfoRow = AlphaDataTable.FindByRecordID((int)caAlphaInfo);
-                    // FindByRecordID is checked for null above, as in InsertAccount.
                     alphaInfo02 = alphaInfoRow.AlphaInfo02;
 
                     // An account number of at most 9 characters is taken as the EFT user number; a
