@@ -1394,8 +1394,9 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
             {
                 // Each parent decides whether to insert or update on its own, using its own row
                 // for that month.
-                var parentAmt = is13Period ? Get13AmountAccountRegister(connection, parentAccountPtr, year, month) : GetAmountFromAccountRegister(connection, parentAccountPtr, year, month);
-                isNewRow = (!GetAmountFromAccountRegister(connection, parentAccountPtr, year, month).HasValue);
+                var parentActivity = GetAmountFromAccountRegister(connection, parentAccountPtr, year, month);
+                var parentAmt = is13Period ? Get13AmountAccountRegister(connection, parentAccountPtr, year, month) : parentActivity;
+                isNewRow = (!parentActivity.HasValue);
                 UpdateAccountRegisterForPastFutureTransaction(connection, parentAccountPtr, year, month, parentAmt.GetValueOrDefault() + delta, isNewRow, is13Period);
             }
         }
