@@ -429,8 +429,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
                     {
                         isDeductable = !transactionLine.IsPayrollCategoryRecordIdNull()
                                        && IsDeductableAmountPayrollCategory(transactionLine.PayrollCategoryRecordId);
-                        var isDeduction = !transactionLine.IsPayrollCategoryRecordIdNull()
-                                          && IsDeductionPayrollCategory(transactionLine.PayrollCategoryRecordId);
+                        var isDeduction = isDeductable && IsDeductionPayrollCategory(transactionLine.PayrollCategoryRecordId);
                         // The running remainder starts as the signed line amount. Example: not
                         // deductible, debit 100, jobs 60 and 30 leave 10, which becomes an extra
                         // line with no job.
