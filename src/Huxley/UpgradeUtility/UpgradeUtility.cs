@@ -501,7 +501,7 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 
 							if (File.Exists(sourceBoxFile))
 							{
-								var destFolder = Path.GetDirectoryName(parallelExecutionModeEnabled ? fullPath : sourceData);
+								var destFolder = Path.GetDirectoryName(sourceData);
 								var destBoxFile = !string.IsNullOrEmpty(destFolder)
 									? destFolder.EndsWith("\\")
 									  ? destFolder + Path.GetFileNameWithoutExtension(sourceData) + ".box"
@@ -528,7 +528,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility
 
 							if (parallelExecutionModeEnabled)
 							{
-								assistedDataPath = Path.Combine(Path.GetDirectoryName(fullPath), Path.GetFileName(assistedDataPath));
 								xdotransFolder = Path.GetDirectoryName(fullPath);
 								arguments = $"{fullPath} /output {assistedDataPath} /logdir[{xdotransFolder}]";
 								UpgraderLog = Path.Combine(xdotransFolder, "UpgraderData.log");
