@@ -101,16 +101,16 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
                         {
                             var activitySlipIdList = UpgradeVersionLegacyToV1Helper.ActivitySlipInvoiceMap[dictionaryKey];
 
-                            // A repeated record id for the same key is not added twice.
-                            if (!activitySlipIdList.Contains(recordId))
+                            // A repeated activity slip id for the same key is not added twice.
+                            if (!activitySlipIdList.Contains(activitySlipRecordId.Value))
                             {
-                                activitySlipIdList.Add(recordId);
+                                activitySlipIdList.Add(activitySlipRecordId.Value);
                                 UpgradeVersionLegacyToV1Helper.ActivitySlipInvoiceMap[dictionaryKey] = activitySlipIdList;
                             }
                         }
                         else
                         {
-                            var activitySlipIdList = new List<int> { recordId };
+                            var activitySlipIdList = new List<int> { activitySlipRecordId.Value };
                             UpgradeVersionLegacyToV1Helper.ActivitySlipInvoiceMap.Add(dictionaryKey, activitySlipIdList);
                         }
                     }
