@@ -99,9 +99,6 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
 
                 var defaultJob = string.Empty;
 
-                // The legacy remittance type read earlier is overwritten, so every supplier is
-                // stored as Automated.
-                payMethodId = (int) PmtMethod.Automated;
                 _supplierPaymentDetailsTableAdapter.Insert(recordId, chequeRequired, payMethodId, defaultJob,
                     bankAccountId, string.Empty);
 
