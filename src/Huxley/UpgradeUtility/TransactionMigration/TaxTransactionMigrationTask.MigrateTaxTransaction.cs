@@ -88,11 +88,10 @@ namespace VALNEVIK.Huxley.UpgradeUtility.TransactionMigration
 
                     // For this transaction type, when the exclusive and inclusive amounts arrive
                     // equal, the line is treated as gross and the tax is stripped. For example,
-                    // 110 at a rate of 10 becomes Math.Round(110 × 0.9, 2) = 99.00. This
-                    // approximation is not the same as dividing by 1.1.
+                    // 110 at a rate of 10 becomes Math.Round(110 / 1.1, 2) = 100.00.
                     if (4 == taxCodeTransactionType && lineAmount == lineInclusiveAmount)
                     {
-                        lineAmount = Math.Round(lineAmount * (decimal.One - taxRate / 100), 2);
+                        lineAmount = Math.Round(lineAmount / (decimal.One + taxRate / 100), 2);
                     }
 
                     decimal calculatedTaxAmt;
