@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.MigrationTool.PrmReader
         JET = 7, CashTransactionTableFileID = JET, ACCOUNTLINE = JET,
         Currency = 8, CURRENCY = Currency, CurrencyTableFileID = Currency, ACCCURRENCY = Currency,
         CURTAG = 9,
-        Location = 10, LOCATION = Location, Locations = Location, CompanyPreferences = Location,
+        Location = 10, LOCATION = Location, Locations = Location,
         PrmDefaultLocation = Location, SPBillOrgLocation = Location,
         TAXCODE = 11, TaxRateTables = TAXCODE, TaxCodeTableFileID = TAXCODE,
         TaxAuthorities = 12, TaxRateTableFileID = TaxAuthorities,

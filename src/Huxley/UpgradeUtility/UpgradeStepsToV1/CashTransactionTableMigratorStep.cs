@@ -901,16 +901,16 @@ namespace VALNEVIK.Huxley.UpgradeUtility.UpgradeStepsToV1
         }
 
         /// <summary>
-        /// Getting default location Id from preference file
+        /// Getting default location Id from the default location file
         /// </summary>
         /// <returns>Location Id</returns>
         private int? GetDefaultLocationId()
         {
             int? defaultLocRecID = default(int?);
-            using (var executor = new PrmTableDataAccessor(eFileID.CompanyPreferences, this._superfile))
+            using (var executor = new PrmTableDataAccessor(eFileID.PrmDefaultLocation, this._superfile))
             {
-                // Only the first preferences row is used. A file with none gives a null default
-                // location.
+                // Only the first default-location record is used. A file with none gives a null
+                // default location.
                 var prmDataRow = executor.DataRows.FirstOrDefault();
                 if (prmDataRow != null)
                 {
