@@ -17,12 +17,13 @@ namespace UpgradeUtility.Tests
         }
 
         /// <param name="runToStep">The name of the first step not to run; null runs every step.</param>
-        internal MigratedSample(string runToStep, bool older = false, bool foreignCurrency = false, string fault = null)
+        /// <param name="sql">Run on the built sample first, to vary it.</param>
+        internal MigratedSample(string runToStep, bool older = false, bool foreignCurrency = false, string sql = null)
         {
             var premierFile = SampleCompany.Create(older, foreignCurrency);
-            if (fault != null)
+            if (sql != null)
             {
-                SampleCompany.Execute(premierFile, fault);
+                SampleCompany.Execute(premierFile, sql);
             }
 
             Folder = Path.GetDirectoryName(premierFile);
@@ -109,6 +110,8 @@ namespace UpgradeUtility.Tests
             Assert.Equal(true, _migrated.Scalar("SELECT IsIndividual FROM Card WHERE RecordID = 102"));
             Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM SupplierBuyingDetails"));
             Assert.Equal(3, _migrated.Scalar("SELECT COUNT(*) FROM CustomerSellingDetails"));
+            // The supplier keeps its remittance type as its payment method.
+            Assert.Equal(1, _migrated.Scalar("SELECT PaymentMethod FROM SupplierPaymentDetails WHERE SupplierId = 202"));
             // An employee with no address gets an empty one.
             Assert.Equal("", _migrated.Scalar("SELECT A.Street FROM CardAddress C JOIN Address A ON A.RecordID = C.AddressId WHERE C.CardId = 302"));
         }
@@ -180,6 +183,12 @@ namespace UpgradeUtility.Tests
             // Their lines hang off them: the recurring sale's three, the memorised purchase's two.
             Assert.Equal(new object[] { 3, 2 }, new[] { _migrated.Scalar("SELECT COUNT(*) FROM SaleOrderLineTemplate WHERE ParentSaleOrderTemplateId = 1"),
                 _migrated.Scalar("SELECT COUNT(*) FROM PurchaseQuoteLineTemplate WHERE ParentPurchaseQuoteTemplateId = 2") });
+            // A reverse-charge bill line with equal amounts is taken as gross: 110 at 10% is 100 net and 10 tax.
+            using (var reverseCharge = new MigratedSample(null, sql: "INSERT INTO TaxCode VALUES (7, 1, CAST('RC' AS BLOB), CAST('Reverse charge' AS BLOB), 1, 10, 0, 203, 24, 23, X'04000000');"
+                + " UPDATE InvoiceLines SET taxCodeID = 7, amount = -110, inclusiveAmount = -110 WHERE recordID = 9; UPDATE TaxInfo SET taxCodeID = 7, tif = X'04000000' WHERE recordID = 13"))
+            {
+                Assert.Equal(10m, reverseCharge.Scalar("SELECT CalculatedTaxAmount FROM TaxTransactionComponent WHERE TaxCodeId = 7"));
+            }
         }
 
         [Fact]
@@ -226,7 +235,7 @@ namespace UpgradeUtility.Tests
         [InlineData("UPDATE CurrencyTag SET ExchangeRate = 0", ExceptionCodes.BusinessRuleError, true)]
         public void FaultyData_StopsTheMigration(string fault, ExceptionCodes code, bool foreignCurrency = false)
         {
-            var e = Assert.Throws<HuxleyUpgraderException>(() => new MigratedSample(null, foreignCurrency: foreignCurrency, fault: fault));
+            var e = Assert.Throws<HuxleyUpgraderException>(() => new MigratedSample(null, foreignCurrency: foreignCurrency, sql: fault));
             Assert.Equal(code, e.ExceptionCode);
         }
 
